@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+#if !_EXCEPT_SHIPPING_
+
+public class ModelHeroSkillTaget_Data : ScriptableObject
+{
+    [Serializable]
+    public class Data
+	{
+		public int      id_;
+		public int	    hero_type_;
+		public int	    skill_effect_;
+		public int	    target_width_;
+		public int	    target_height_;
+		public string	    target_;
+	}
+
+    public List<Data> datas = new List<Data>();
+
+    public Data Get( int id )
+    {
+        for ( var i = 0; i < datas.Count; i++ )
+        {
+            if ( datas[ i ].id_ == id )
+            {
+                return datas[ i ];
+            }
+        }
+        return null;
+    }
+}
+
+#endif // !_EXCEPT_SHIPPING_

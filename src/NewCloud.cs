@@ -1,0 +1,215 @@
+/// <summary>
+/// Cloud-clearing goal. The real count drops at once, while the label counts down one step every
+/// 0.2 seconds through mLastCount.
+/// </summary>
+public class NewCloud
+{
+	public static NewCloud Self;
+
+	private AHInt mCount = (AHInt)0;
+
+	private AHInt mTotalCount = (AHInt)0;
+
+	private UnityEngine.GameObject mCloud;
+
+	private NewAnimator mAnimator;
+
+	private NewAnimator mGroupAnimator;
+
+	private UnityEngine.GameObject mCloudUIRoot;
+
+	private NewAnimator mCloudUIAnimator;
+
+	private UILabel mCloudLabel;
+
+	private int mLastCount;
+
+	private bool mIsHit;
+
+	private bool mIsAlert;
+
+	private float mTime;
+
+	public int Count => (int)mCount;
+
+	public int TotalCount => (int)mTotalCount;
+
+	public NewCloud()
+	{
+		Self = this;
+	}
+
+	public void Set(int count)
+	{
+		mIsAlert = false;
+		// All three counters start equal, so Update has nothing to animate until Decrease lowers
+		// mCount.
+		mTotalCount = (mCount = (AHInt)(mLastCount = count));
+		mCloud = (UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Puzzle_Mob/prefab/mob_clouds")) as UnityEngine.GameObject);
+		mAnimator = NewAnimator.Get(mCloud);
+		((NewAnimator)mAnimator).Play("clouds_intro", false);
+		Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kBeginCloudTown);
+		mGroupAnimator = NewAnimator.Get(((UnityEngine.Component)mCloud.transform.FindChild("clouds/group")).gameObject);
+		((NewAnimator)mGroupAnimator).Play("clouds_parts_intro", false);
+		mCloud.transform.parent = Match3Hierarchy.Self.MonsterRoot.transform;
+		mCloud.transform.localPosition = new UnityEngine.Vector3(0f, 187f, -2f);
+		mCloud.transform.localScale = UnityEngine.Vector3.one;
+		mCloudUIRoot = (UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UI/prefab_UI/goal_cloud")) as UnityEngine.GameObject);
+		mCloudUIRoot.transform.parent = Match3Hierarchy.Self.PuzzleUIRoot.transform;
+		mCloudUIRoot.transform.localPosition = new UnityEngine.Vector3(0f, 400f);
+		mCloudUIRoot.transform.localScale = (UnityEngine.Vector3)UnityEngine.Vector2.one;
+		mCloudUIAnimator = NewAnimator.Get(mCloudUIRoot);
+		mCloudLabel = (UILabel)((UnityEngine.Component)mCloudUIRoot.transform.FindChild("count")).GetComponent<UILabel>();
+		SetCount();
+		// The label is filled in while hidden and only shown after the 5 second delay in
+		// ShowGoalUI.
+		mCloudUIRoot.SetActive(false);
+		NewMatch3Manager.Self.StartCoroutine(ShowGoalUI());
+		mIsHit = false;
+	}
+
+	private System.Collections.IEnumerator ShowGoalUI()
+	{
+		yield return (object)new UnityEngine.WaitForSeconds(5f);
+		mCloudUIRoot.SetActive(true);
+	}
+
+	public void SetCount()
+	{
+		mCloudLabel.text = mLastCount.ToString();
+	}
+
+	public void Release()
+	{
+		if ((UnityEngine.Object)mCloud != (UnityEngine.Object)null)
+		{
+			UnityEngine.Object.Destroy(mCloud);
+			mCloud = null;
+		}
+		if ((UnityEngine.Object)mCloudUIRoot != (UnityEngine.Object)null)
+		{
+			UnityEngine.Object.Destroy(mCloudUIRoot);
+			mCloudUIRoot = null;
+		}
+		mLastCount = (int)(mCount = (AHInt)0);
+	}
+
+	public void Decrease(int count)
+	{
+		if (NewMatch3Stage.Self.StageData.goal_type_ != Puzzle.Model.eStageGoalType.kRemoveCloud)
+		{
+			return;
+		}
+		// The count is not clamped. An overshoot skips both the zero check below and every idle
+		// band, because the ratio turns negative.
+		mCount -= count;
+		SetCount();
+		// The remaining fraction picks one of ten damage stages. For example, 7 of 20 left gives
+		// 0.35, which plays idle4. A total of zero makes this 0/0, which matches no band.
+		float num = (float)(int)mCount / (float)(int)mTotalCount;
+		if (num > 0.9f)
+		{
+			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle10", false);
+		}
+		else if (num > 0.8f)
+		{
+			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle9", false);
+		}
+		else if (num > 0.7f)
+		{
+			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle8", false);
+		}
+		else if (num > 0.6f)
+		{
+			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle7", false);
+		}
+		else if (num > 0.5f)
+		{
+			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle6", false);
+		}
+		else if (num > 0.4f)
+		{
+			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle5", false);
+		}
+		else if (num > 0.3f)
+		{
+			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle4", false);
+		}
+		else if (num > 0.2f)
+		{
+			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle3", false);
+		}
+		else if (num > 0.1f)
+		{
+			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle2", false);
+		}
+		else if (num > 0f)
+		{
+			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle1", false);
+		}
+		// Clearing happens only on an exact hit of zero.
+		if ((int)mCount == 0)
+		{
+			((UnityEngine.Component)mGroupAnimator).gameObject.SetActive(false);
+			Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kRemoveCloud);
+			NewMatch3Stage.Self.ClearStage();
+		}
+		// This guard keeps repeated hits from restarting the hit animation before it ends.
+		if (!mIsHit)
+		{
+			mIsHit = true;
+			((NewAnimator)mAnimator).Play("clouds_hit", false);
+			((NewAnimator)mAnimator).SetEndCallback((System.Action)delegate
+			{
+				mIsHit = false;
+			});
+		}
+	}
+
+	public void Update()
+	{
+		// mLastCount is the value currently shown; it steps toward mCount and stops once it
+		// catches up.
+		if (mCount >= mLastCount)
+		{
+			return;
+		}
+		mTime += UnityEngine.Time.deltaTime;
+		if (!(mTime > 0.2f))
+		{
+			return;
+		}
+		mLastCount--;
+		((NewAnimator)mCloudUIAnimator).Play("goal_cloud_count", false);
+		// Keeps the displayed value from dropping below the real count.
+		if (mCount > mLastCount)
+		{
+			mLastCount = (int)mCount;
+		}
+		SetCount();
+		mTime = 0f;
+	}
+
+	public void TurnEnd()
+	{
+		if (NewMatch3Stage.Self.GoalType == Puzzle.Model.eStageGoalType.kRemoveCloud && !mIsAlert)
+		{
+			System.Collections.Generic.List<NewSlot> slots = NewMatch3Stage.Self.GetSlots(Puzzle.Model.eSlotAttr.kCloudBlack);
+			// The alert fires once per stage, the first turn five or fewer black-cloud slots
+			// remain. mIsAlert blocks any repeat until Set runs again.
+			if (slots.Count <= 5)
+			{
+				for (int i = 0; i < slots.Count; i++)
+				{
+					CloudBlack val = (CloudBlack)(object)slots[i].GetAttr(Puzzle.Model.eSlotAttr.kCloudBlack);
+					if ((UnityEngine.Object)val != (UnityEngine.Object)null)
+					{
+						val.Alert();
+					}
+				}
+				((NewAnimator)mCloudUIAnimator).Play("goal_cloud_alert", false);
+				mIsAlert = true;
+			}
+		}
+	}
+}

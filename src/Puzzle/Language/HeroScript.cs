@@ -1,0 +1,42 @@
+using System;
+
+using Puzzle.Network.Message;
+using Puzzle.Network;
+using Puzzle.Global;
+using Puzzle.Stage;
+using Puzzle.Model;
+using Puzzle.Model.Character;
+using Puzzle.Model.PuzzleBlock;
+
+namespace Puzzle.Language
+{
+    class HeroScript
+    {
+        public HeroScript()
+        {
+        }
+
+        /// <summary>
+        /// Name, equipment, job and skill lookups add offsets 7 apart, so hero type 2 reads rows
+        /// 300010, 300003, 300017 and 300024.
+        /// </summary>
+        static public string GetHeroName( eHeroType type) 
+        {
+            return GameData.TableData.GetScript((int)type + 300008, Language.Inst.Type);
+        }
+        static public string GetHeroEquipName( eHeroType type) 
+        {
+            return GameData.TableData.GetScript((int)type + 300001, Language.Inst.Type);
+        }
+
+        static public string GetHeroJobName(eHeroType type)
+        {
+            return GameData.TableData.GetScript((int)type + 300015, Language.Inst.Type);
+        }
+
+        static public string GetHeroSkillName(eHeroType type)
+        {
+            return GameData.TableData.GetScript((int)type + 300022, Language.Inst.Type);
+        }
+    }
+}
