@@ -12,6 +12,12 @@ public class ExceptionHandler : MonoBehaviour
 
 	const int mMargin	= 20;
 
+	// Error codes sent with HandleLog, next to the network ones (-30000, -30001).
+	public enum eERROR
+	{
+		kWWWCustomError	= -30002,
+	}
+
 	struct ConsoleMessage
 	{
 		public readonly string	message;

@@ -3,7 +3,7 @@ using com.eldaza.ph.gen;
 
 using Puzzle;
 using Puzzle.Global;
-using Puzzle.Model.GameData;
+using static Puzzle.Model.GameData;
 
 /// <summary>
 /// Lazily created singleton holding the purchase platform and country, used to build store product

@@ -3,6 +3,7 @@ using Puzzle.Model;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Global = Puzzle.Global;
 
 /// <summary>
 /// Goal for normal stages: a tree whose health is mGoalScore minus mScore; hero bullets raise

@@ -4,6 +4,7 @@ using Puzzle.Popup;
 using Puzzle.UI;
 using System;
 using UnityEngine;
+using Global = Puzzle.Global;
 
 /// <summary>
 /// One hero slot: its animation, skill gauge, shield/stun state, and the way its points become

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameEvent;
 
 /// <summary>
 /// Leaderboard row for a friend who can be invited; tapping the row sends a single invite to that

@@ -5022,7 +5022,7 @@ public class NewMatch3Stage
             yield return null;
             yield return null;
 
-            mPlayLogger.UpdateResult(true, NewScoreManager.score_total_, NewScoreManager.star_count_, remainingTurn);
+            mPlayLogger.UpdateResult(true, NewScoreManager.score_total_, NewScoreManager.star_count_, remainingTurn, false, false);
 
             NewNetManager.Self.EndMatch3();
         }

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using Puzzle;
 using MatchThree;
 using Puzzle.UI;
+using Global = Puzzle.Global;
+using Model = Puzzle.Model;
+using Popup = Puzzle.Popup;
 
 public class NewMatch3UI : MonoBehaviour
 {

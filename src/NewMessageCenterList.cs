@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using MatchThree;
-using GameEvent;
 using Puzzle.Social;
 using Puzzle.Language;
 using Puzzle.Global;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Puzzle;
 using Puzzle.Model;
 using System;
+using Global = Puzzle.Global;
 
 /// <summary>
 /// A single cursed monster or boss on the puzzle board. It holds health, which is cleared when a

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Puzzle;
 using Puzzle.Model;
+using Global = Puzzle.Global;
 
 
 /// <summary>

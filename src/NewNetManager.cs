@@ -3,7 +3,7 @@ using Puzzle;
 using Puzzle.Popup;
 using Puzzle.UI;
 using Puzzle.Global;
-using Puzzle.Model.GameData;
+using static Puzzle.Model.GameData;
 using System.Collections;
 using System;
 using System.Collections.Generic;
@@ -11,6 +11,7 @@ using MatchThree;
 using Facebook;
 using Puzzle.Social;
 using com.eldaza.ph.gen;
+using GamePopup = Puzzle.Popup.GamePopup;
 
 public class NewNetManager : MonoBehaviour
 {
@@ -537,7 +538,7 @@ public class NewNetManager : MonoBehaviour
                                     }
                                 });
                             }
-                        }, UserIdType.SYSTEM);
+                        }, UserIdType.SYSTEM, facebookID);
                     }
                 }
             }, facebookID);
@@ -649,7 +650,7 @@ public class NewNetManager : MonoBehaviour
                         }
                     });
                 }
-            }, UserIdType.SYSTEM);
+            }, UserIdType.SYSTEM, facebookID);
         }
     }
 

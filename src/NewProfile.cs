@@ -6,6 +6,7 @@ using Puzzle.Popup;
 using Puzzle.Popup.GamePopup;
 using Puzzle.UI;
 using Puzzle.Social;
+using Global = Puzzle.Global;
 
 /// <summary>
 /// Marker for the player or a friend on the world map. Friends standing on the same step are kept
@@ -191,7 +192,7 @@ public class NewProfile : MonoBehaviour
         myTransform.DOLocalPath(mMoveNextEpisodePath, 4.5f, PathType.Linear, PathMode.Full3D, 10).SetDelay(0.2f).OnComplete(MoveNextEpisodeEnd);
 
 		// The tutorial event takes a world stage number, with 25 stages to an episode.
-		NewTutorialManager.Self.StartStageEvent( NewUserData.GetLastEpisodeIndex() * 25, true );
+		NewTutorialManager.Self.StartStageEvent( NewUserData.GetLastEpisodeIndex() * 25, true, false );
     }
 
     private void OpenStage()

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using com.eldaza.ph.gen.RainbowHeroesService;
+using static com.eldaza.ph.gen.RainbowHeroesService;
 
 /// <summary>
 /// One pending server request: the request kind, the generated service client, the caller's

@@ -15,7 +15,7 @@ using Puzzle.Popup.GamePopup;
 /// Friend picker popup for invites, life or key requests and daily gifts. Friends whose ids are in
 /// the request history are left out of the list.
 /// </summary>
-public class NewRequestToFriendPopup : GamePopup.PopupObjectWithPrefabData    
+public class NewRequestToFriendPopup : PopupObjectWithPrefabData    
 {
     /// <summary>
     /// Set both in Awake and in Open, so it refers to the latest instance. The static callbacks

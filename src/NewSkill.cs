@@ -6,8 +6,6 @@ using Puzzle;
 using Puzzle.Language;
 using Puzzle.Model;
 using Puzzle.Global;
-using Puzzle.ClientData;
-using P31RestKit;
 
 public class NewSkill : MonoBehaviour {
 	// 상태
@@ -178,7 +176,7 @@ public class NewSkill : MonoBehaviour {
 					hero.transform.localPosition = Vector3.one;
 					hero.transform.localScale = new Vector3(0.8f, 0.8f, 1.0f);
 				}
-				EquipmentStats.EquipClass eclass = EquipmentStats.GetEquipClassForStarCount(heroType, NewUserData.GetStarCountForHeroLv());
+				int eclass = EquipmentStats.GetEquipClassForStarCount(heroType, NewUserData.GetStarCountForHeroLv());
 				NewHero.SetAppearance(t.GetChild(0).gameObject, heroType, eclass );	
 		
 		

@@ -36,7 +36,7 @@ public class NewSkillHippo : NewSkill
 	{
 		int[] skillData = Puzzle.HeroLevelDataManager.GetSkillEff(Puzzle.Global.eHeroType.kViolet, lv);
 		// Normal stages use the first value and all other stage types use the second.
-		if (NewMatch3Stage.Self.StageData.type_ == Puzzle.Model.StageData.eType.NORMAL)
+		if (NewMatch3Stage.Self.StageData.type_ == Puzzle.Model.eStageType.kTurn)
 		{
 			return skillData[0];
 		}

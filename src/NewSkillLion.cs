@@ -1,6 +1,7 @@
 using Puzzle;
 using System.Collections;
 using UnityEngine;
+using Global = Puzzle.Global;
 
 /// <summary>
 /// Hero skill that adds a level-based count to every tile in square rings spreading out from the

@@ -1,6 +1,7 @@
 using Puzzle;
 using System.Collections;
 using UnityEngine;
+using Global = Puzzle.Global;
 
 /// <summary>
 /// Hero skill that lets the player make a fixed number of free swaps, either by tapping two

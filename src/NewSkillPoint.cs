@@ -2,6 +2,7 @@ using Puzzle;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using Global = Puzzle.Global;
 
 /// <summary>
 /// A tile point that flies along a Bezier curve to a target and then runs a callback; the static

@@ -52,6 +52,16 @@ public class NewTutorialManager : MonoBehaviour {
 
 	public static NewTutorialManager Self;
 
+	/// <summary>
+	/// Custom step numbers (the tutorial data's custom field) of the first potion tutorial: 1 while
+	/// the item popup is being opened (items stay usable under the dim), 3 while a potion is used.
+	/// </summary>
+	public enum FlickCustomType
+	{
+		kFirstItemOpen = 1,
+		kFirstItemUse = 3,
+	}
+
 	public bool IsStageEvent {
 		get { return m_isStageEvent; }
 	}
@@ -1160,6 +1170,10 @@ public class NewTutorialManager : MonoBehaviour {
 		} else {
 			return -1;
 		}
+	}
+
+	public bool IsCustom(FlickCustomType type) {
+		return IsCustom((int)type);
 	}
 
 	public bool IsCustom(int no) {

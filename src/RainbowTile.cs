@@ -63,7 +63,7 @@ public class RainbowTile
             {
                 // Tiles in any state other than Process, such as tiles already falling or popping,
                 // are left untouched.
-                if(slot.LinkedTile.State != NewTile.eState.Process)
+                if(slot.LinkedTile.State != NewMatch3Global.TILE_STATE.NONE)
                 {
                     return;
                 }

@@ -6,7 +6,7 @@ using Puzzle.UI;
 using MatchThree.Heroes;
 using NGUI_Extend;
 using Puzzle.Language;
-using Puzzle.Common;
+using Common;
 using Puzzle.Popup.GamePopup;
 
 public class RoadMapSlot : NewInfiniteListItem {

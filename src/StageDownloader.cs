@@ -20,7 +20,7 @@ public class StageDownloader : MonoBehaviour
 
 	public void Decompress(byte[] inData)
 	{
-        ZipConstants.DefaultCodePage = System.Text.Encoding.UTF8.CodePage;  
+        ZipStrings.CodePage = System.Text.Encoding.UTF8.CodePage;  
         Stream inputStream = new MemoryStream(inData);  
         ZipInputStream zipInputStream = new ZipInputStream(inputStream);  
         

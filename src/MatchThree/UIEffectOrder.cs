@@ -59,5 +59,10 @@ namespace MatchThree
         kMagicalPowder	= 16,
         kSieg           = 17,
         kDarkJumping    = 18,
+        kEmpty          = 19,
+        kRect           = 20,
+        // The fossil (stone) tiles as one range.
+        kStone_P        = kFossil_1,
+        kStone_B        = kFossil_6,
     }
 }

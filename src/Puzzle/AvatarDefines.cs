@@ -209,5 +209,14 @@ namespace Puzzle
         /// </summary>
         kOpenCollectGate        = 139,
         kFlowerIntoTree         = kBossLaugh,
+
+        /// <summary>
+        /// Big tile breaking sounds, five in a row after kOpenCollectGate; one is picked at random.
+        /// </summary>
+        kBigTile_break1         = 140,
+        kBigTile_break2,
+        kBigTile_break3,
+        kBigTile_break4,
+        kBigTile_break5,
     }
 }

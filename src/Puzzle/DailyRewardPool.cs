@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Puzzle.Global;
-using Puzzle.Model.GameData;
+using static Puzzle.Model.GameData;
 
 namespace Puzzle
 {

@@ -13,6 +13,7 @@ namespace Puzzle
             kTurn           = 0,
             kTimeAttack     = 1,
             kBomb           = 2,
+            kNumberRage     = 3,
         }
      
         [Serializable]
@@ -35,7 +36,12 @@ namespace Puzzle
             kRescue         = 4,
             kBattle         = 5,
             kBossBattle     = 6,
-            kDefence        = 7
+            kDefence        = 7,
+
+            // Other names the game uses for the normal (tree) goal; kNone is no goal at all.
+            kNormal         = kTree,
+            kCurse          = kTree,
+            kNone           = -1,
         }
         [Serializable]
 
@@ -45,7 +51,11 @@ namespace Puzzle
             kType_2 = 1,
             kType_3 = 2,
             
-            kLength = 3
+            kLength = 3,
+
+            // Animal 0 is the squirrel, any other the rabbit (see NewTile.GetTileSpriteName).
+            kSquirrel = kType_1,
+            kRabbit = kType_2,
         }
 
         [Serializable]

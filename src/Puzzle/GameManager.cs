@@ -7,17 +7,11 @@ using MatchThree;
 using MatchThree.Heroes;
 using Puzzle.Social;
 using Puzzle.UI;
-using Puzzle.UI.News;
-using Puzzle.Platform;
 using Puzzle.Language;
 using Puzzle.Global;
 using Puzzle.Popup;
 using Puzzle.Popup.GamePopup;
 using Puzzle.Model;
-using Puzzle.Skill;
-using Puzzle.Title;
-using Puzzle.Social.AppRequest;
-using Puzzle.Game.Tutorial;
 
 namespace Puzzle
 {
@@ -584,7 +578,7 @@ namespace Puzzle
 
             if( FB.IsLoggedIn )
             {
-                AppRequestManager.RequestMyAppRequest(false);
+                AppRequestManager.RequestMyAppRequest(false, false);
             }
 
             // cut scene

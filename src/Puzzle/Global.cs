@@ -66,7 +66,8 @@ namespace Puzzle
 	public enum eDarkAttackType
 	{
 		kBreedable		= 0,
-		kMovable		= 1
+		kMovable		= 1,
+		kCircuit		= 2,
 	}
 
 	public enum eBinType

@@ -5,12 +5,10 @@ using System.IO;
 using System.Linq;
 using MatchThree;
 using MatchThree.Heroes;
-using P31RestKit;
 using Puzzle;
 using Puzzle.Global;
 using Puzzle.Language;
 using Puzzle.Model;
-using Puzzle.Model.Event;
 using Puzzle.Popup;
 using Puzzle.UI;
 

@@ -4,7 +4,7 @@ using Global = Puzzle.Global;
 
 namespace MatchThree.Heroes
 {
-	public class HeroColor
+	public static class HeroColor
 	{
 		/// <summary>
 		/// These strings double as hero tags and as names matched in Match3Hierarchy; violet is
@@ -119,7 +119,7 @@ namespace MatchThree.Heroes
 			return null;
 		}
 
-		public static string GetHeroColor(Global.eHeroType type)
+		public static string GetHeroColor(this Global.eHeroType type)
 		{
 			switch (type)
 			{
@@ -149,7 +149,7 @@ namespace MatchThree.Heroes
 		/// <summary>
 		/// An unknown colour, including null, is logged and falls back to kRed instead of throwing.
 		/// </summary>
-		public static Global.eHeroType ToHeroType(string color)
+		public static Global.eHeroType ToHeroType(this string color)
 		{
 			switch (color)
 			{

@@ -50,6 +50,10 @@ namespace Puzzle.Global
         kCrystal_4  = 14,
         kCrystal_5  = 15,
         kCrystal_6  = 16,
+
+        kNone       = 0,
+        kDoublePass = 17,
+        kVip30      = 18,
     }
 
     /// <summary>
@@ -70,7 +74,9 @@ namespace Puzzle.Global
     {
         kSelf    = 1,
         kGift    = 2,
-        
+        // Names the purchase paths use: a purchase with no friend is for oneself.
+        kFriendNone = kSelf,
+        kFriend     = kGift,
     }
     
     /// <summary>
@@ -153,6 +159,12 @@ namespace Puzzle.Global
         kCollectTileGreenInGame     = 2143,
         kCollectTileBlueInGame      = 2144,
         kCollectTilePurpleInGame    = 2145,
+
+        kCloudGroupManager          = 2043,
+
+        // The crystal pack buttons of the shop.
+        obj_btnbuycrystal           = kCrystalBuySlot,
+        obj_btngiftcrystal          = kCrystalGiftSlot,
     }
     
     /// <summary>
@@ -716,6 +728,78 @@ namespace Puzzle.Global
         kClearBall              = 1410,
         kClearText              = 1411,
         kClearClock             = 1412,
+
+        // Episode effects, from 1500 up (numbers no other effect id uses).
+        kRescueAnimalFxSeq_1            = 1500,
+        kRescueAnimalFxSeq_2            = 1501,
+        kRescueAnimalFxSeq_3            = 1502,
+
+        kJungleSeatTreasureBox5         = 1510,
+        kJungleSeatTreasureBoxGold5     = 1511,
+        kJungleSeatTreasureBox10        = 1512,
+        kJungleSeatTreasureBoxGold10    = 1513,
+        kRacingSeatTreasureBox5         = 1514,
+        kRacingSeatTreasureBoxGold5     = 1515,
+        kRacingSeatTreasureBox10        = 1516,
+        kRacingSeatTreasureBoxGold10    = 1517,
+        kSnowSeatTreasureBox3           = 1518,
+        kSnowSeatTreasureBoxGold3       = 1519,
+        kGhostSeatTreasureBox5          = 1520,
+        kGhostSeatTreasureBoxGold5      = 1521,
+
+        kSeatDeadEffectForEp5           = 1530,
+        kCircusSeatGlassBreak3          = 1531,
+        kTreasureBoxSnowSeatGoldApear   = 1532,
+        kSeatDestroyDustBlow            = 1533,
+        kDebuffSeatIconForEp5           = 1534,
+        kFallCarpet                     = 1535,
+
+        kSpinCountdown                  = 1540,
+        kHotAirBalloonProjecttile       = 1541,
+        kBombCollpath                   = 1542,
+        kSelectedTileBgSpriteAnim       = 1543,
+    }
+    
+    /// <summary>
+    /// Effects played on a board cell, from 1600 up in blocks of ten; they share the number space of the
+    /// other effect ids.
+    /// </summary>
+    public enum eFxResIdOnCell {
+        kEpResFxResAttack_1     = 1600,
+        kEpResFxResAttack_2     = 1601,
+        kEpResFxResAttack_3     = 1602,
+        kEpResFxResAttack_4     = 1603,
+        kEpResFxResAttack_5     = 1604,
+        kEpResFxResAttack_6     = 1605,
+
+        kEpResFxAreaEnemy_1     = 1610,
+        kEpResFxAreaEnemy_2     = 1611,
+        kEpResFxAreaEnemy_3     = 1612,
+
+        kEpResFxBuffEffect_2    = 1620,
+        kEpResFxBuffEffect_3    = 1621,
+        kEpResFxBuffEffect_4    = 1622,
+        kEpResFxBuffEffect_5    = 1623,
+
+        kEpResFxDoingEffect_1   = 1630,
+        kEpResFxDoingEffect_2   = 1631,
+        kEpResFxDoingEffect_3   = 1632,
+        kEpResFxDoingEffect_4   = 1633,
+        kEpResFxDoingEffect_5   = 1634,
+        kEpResFxDoingEffect_6   = 1635,
+
+        kAttackByMonster_1      = 1640,
+        kAttackByMonster_2      = 1641,
+
+        kItemIceCardLvUp        = 1650,
+        kItemRainbowCardLvUp    = 1651,
+        kItemWhipCardLvUp       = 1652,
+        kItemIceCardFade        = 1653,
+        kItemRainbowCardFade    = 1654,
+        kItemWhipCardFade       = 1655,
+
+        kWaterBrush_1           = 1660,
+        kWaterBrush_2           = 1661,
     }
     
     /// <summary>
@@ -860,5 +944,9 @@ namespace Puzzle.Global
         
         //mobile
         kRainbowMobile          = 11,
+
+        // Play-on products: more turns, or more time in time attack stages.
+        kTurn                   = kAddMove,
+        kTimeAttackTime         = kAddTime,
     }
 }

@@ -1,12 +1,7 @@
 using System;
 
-using Puzzle.Network.Message;
-using Puzzle.Network;
 using Puzzle.Global;
-using Puzzle.Stage;
 using Puzzle.Model;
-using Puzzle.Model.Character;
-using Puzzle.Model.PuzzleBlock;
 
 namespace Puzzle.Language
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Puzzle.Network.Message;
-using Puzzle.Network;
 
 using Puzzle.Global;
 using Puzzle.Model;

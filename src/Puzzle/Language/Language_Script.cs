@@ -10,6 +10,11 @@ namespace Puzzle.Language
 		eFBConnectionFailContents 		= 100013,
 		eFBConnectionSuccessfulTitle 	= 100014,
 		eFBConnectionSuccessfulContents = 100015,
+
+		eFBConnectResultSuccessTitle	= eFBConnectionSuccessfulTitle,
+		eFBConnectResultSuccessContents	= eFBConnectionSuccessfulContents,
+		eFBConnectResultFailTitle		= eFBConnectionFailTitle,
+		eFBConnectResultFailContents	= eFBConnectionFailContents,
 	}
 
 
@@ -147,6 +152,13 @@ namespace Puzzle.Language
 		
 		kTermsofService			= 200080,
 		kPrivacyPolicy			= 200081,
+
+		kPauseGameTitle			= 200071,
+		kPauseGameQuitMsg		= 200072,
+		kPauseGameRetryMsg		= 200073,
+
+		kLoginWithFacebook		= kConnectFB,
+		kLogout					= kLogOutFB,
 	}
 
 	public enum eSocialScript {
@@ -222,6 +234,13 @@ namespace Puzzle.Language
         
         kStars                          = 400073,
         kLevel                          = 400074,
+
+		kPlayOnTime						= 400047,
+		kGetMorePlayOnReward			= 400050,
+		kGetGoalPlayOnTime				= 400051,
+		kShareMsg						= 400066,
+		kShareScript					= 400067,
+		kStageCompletion3				= 400068,
 	}
 
 	/// <summary>
@@ -293,7 +312,20 @@ namespace Puzzle.Language
 		kBonusDetail				= 300051,
 		kShieldDetail				= 300052,
 	}
-	
-	
-	
+
+	/// <summary>
+	/// Support popup texts: the category label and the first of five consecutive category buttons
+	/// (the same rows as ePopupScript.kSupportCategori and kSupportBillingIssue onward).
+	/// </summary>
+	public enum eNewGameScript {
+		kSupport				= 200064,
+		kSupport1				= 200065,
+	}
+
+	/// <summary>
+	/// Texts shared by several screens, in the 6000xx range.
+	/// </summary>
+	public enum eCommonScript {
+		kShare					= 600001,
+	}
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 namespace Puzzle.Model
 {
 	using Random = UnityEngine.Random;
-	using InfoRating = Puzzle.Manager.LevelConstructionSO.InfoTileRating;
 
 	[System.Serializable]
 	public class PopTileRating

@@ -238,7 +238,7 @@ namespace Puzzle.Popup
             {
                 SoundManager.Inst.Play(eSndEfm.kOnBtnClick);
                 PopupManager.Instance.ShiftAll(eDir.kLeft);
-                HowToPopup.Open();
+                HowToPopup.Open(0);
             }
 
             private void OnBtnMsgBgm()

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Puzzle.Language;
-using Puzzle.Network;
 using Puzzle.Popup;
 using Puzzle.Social;
 using Puzzle.UI;

@@ -47,7 +47,7 @@ namespace Puzzle.Popup
 
             private void OnBtnMsgClose()
             {
-				Puzzle.SoundManager.Inst.Play(Global.eSndEfm.kClosePopup);
+				Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kClosePopup);
 
 				PopupManager.Close(this);
 				// Undoes the left shift that settings applied when it opened this popup.
@@ -56,7 +56,7 @@ namespace Puzzle.Popup
 
             private void OnBtnMsg0()
             {
-				Puzzle.SoundManager.Inst.Play(Global.eSndEfm.kOnBtnClick);
+				Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kOnBtnClick);
 
                 WaitResponsePopup.Open();
                 NewNetManager.Self.InternetConnection((connect) =>
@@ -77,7 +77,7 @@ namespace Puzzle.Popup
 
             private void OnBtnMsg1()
             {
-				Puzzle.SoundManager.Inst.Play(Global.eSndEfm.kOnBtnClick);
+				Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kOnBtnClick);
                 WaitResponsePopup.Open();
                 NewNetManager.Self.InternetConnection((connect) =>
                     {
@@ -94,7 +94,7 @@ namespace Puzzle.Popup
 
             private void OnBtnMsg2()
             {
-				Puzzle.SoundManager.Inst.Play(Global.eSndEfm.kOnBtnClick);
+				Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kOnBtnClick);
 				WaitResponsePopup.Open();
 				NewNetManager.Self.InternetConnection((connect) =>
                     {
@@ -111,7 +111,7 @@ namespace Puzzle.Popup
 
             private void OnBtnMsg3()
             {
-				Puzzle.SoundManager.Inst.Play(Global.eSndEfm.kOnBtnClick);
+				Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kOnBtnClick);
                 WaitResponsePopup.Open();
                 NewNetManager.Self.InternetConnection((connect) =>
                     {
@@ -128,7 +128,7 @@ namespace Puzzle.Popup
 
             private void OnBtnMsg4()
             {
-				Puzzle.SoundManager.Inst.Play(Global.eSndEfm.kOnBtnClick);
+				Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kOnBtnClick);
                 WaitResponsePopup.Open();
                 NewNetManager.Self.InternetConnection((connect) =>
                     {

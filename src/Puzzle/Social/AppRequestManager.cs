@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using Facebook;
 using Facebook.MiniJSON;
 using com.eldaza.ph.gen;
 
@@ -380,7 +381,7 @@ namespace Puzzle.Social
                     // blocks friends who were already asked.
                     if (app_reqeust.return_request_ != 0
                     && !sendedList.Contains(game_id)
-                    && !Puzzle.Popup.NewRequestToFriendPopup.IsContainHistory(fbID))
+                    && !NewRequestToFriendPopup.IsContainHistory(fbID))
                     {   
                         sendedList.Add(game_id);
                         SendRequest(null, (eSocialReqeustCode)(app_reqeust.return_request_), game_id);

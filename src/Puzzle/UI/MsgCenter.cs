@@ -2,7 +2,6 @@ using UnityEngine;
 using NGUI_Extend;
 using Puzzle.Global;
 using Puzzle.Language;
-using Puzzle.Model.User;
 using Puzzle.Popup;
 using Puzzle.Popup.GamePopup;
 using Puzzle.Social;
@@ -110,7 +109,7 @@ public class MsgCenter : MonoBehaviour
         {
             btn_.SetEnabled(false);
 
-            SoundManager.Inst.Play(Puzzle.Model.eSndEfm.kOnBtnClick);
+            SoundManager.Inst.Play(Puzzle.eSndEfm.kOnBtnClick);
 
 
             // IsInspect is checked again here because the earlier return already covers it. When

@@ -1,5 +1,5 @@
 using System;
-using Puzzle.Common;
+using Common;
 using Puzzle.Global;
 using Puzzle.Language;
 using UnityEngine;

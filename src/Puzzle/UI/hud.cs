@@ -486,7 +486,7 @@ namespace Puzzle.UI
                 return;
             }
 
-			SoundManager.Inst.Play( Puzzle.Model.eSndEfm.kOnBtnClick );
+			SoundManager.Inst.Play( Puzzle.eSndEfm.kOnBtnClick );
 
 			if (UiManager.Inst.popup_.IsActivatePopup())
             {
@@ -547,7 +547,7 @@ namespace Puzzle.UI
                 return;
             }
 
-            SoundManager.Inst.Play( Puzzle.Model.eSndEfm.kOnBtnClick );
+            SoundManager.Inst.Play( Puzzle.eSndEfm.kOnBtnClick );
 
             if (UiManager.Inst.popup_.IsActivatePopup())
             {
@@ -555,7 +555,7 @@ namespace Puzzle.UI
             }
             else
             {
-                HeroesPopup.Open(NewUserData.GetStarCountForHeroLv(), NewUserData.GetStarCount());
+                HeroesPopup.Open(NewUserData.GetStarCountForHeroLv(), NewUserData.GetStarCount(), false);
             }
         }
 
@@ -588,7 +588,7 @@ namespace Puzzle.UI
                 Application.ExternalEval(call_script);
             }
 
-			SoundManager.Inst.Play( Puzzle.Model.eSndEfm.kOnBtnClick );
+			SoundManager.Inst.Play( Puzzle.eSndEfm.kOnBtnClick );
 
 			if (UiManager.Inst.popup_.IsActivatePopup())
             {
@@ -735,7 +735,7 @@ namespace Puzzle.UI
                 return;
             }
 
-            SoundManager.Inst.Play(Puzzle.Model.eSndEfm.kOnBtnClick);
+            SoundManager.Inst.Play(Puzzle.eSndEfm.kOnBtnClick);
 
             if (NewNetManager.Self.IsInspect)
             {

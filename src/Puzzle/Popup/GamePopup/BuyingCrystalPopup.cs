@@ -246,7 +246,7 @@ namespace Puzzle.Popup.GamePopup
 			WaitResponsePopup.Close();
 			closed_ = false;
 			is_hide_bonus_ = false;
-			NewNetManager.Self.LoadAssetState();
+			NewNetManager.Self.LoadAssetState(null);
 			NewNetManager.Self.UpdateRainbowState();
 			if (!closed_)
 			{
@@ -283,7 +283,7 @@ namespace Puzzle.Popup.GamePopup
 					// either object is gone.
 					if (!(base.gameObject == null) && !(res_ == null))
 					{
-						btn_close_ = new NguiButton(Common.GO.GetChild(res_, base.PrefabInfo.GetValue("btn_close")), base.gameObject);
+						btn_close_ = new NguiButton(Common.GO.GetChild(res_, base.PrefabInfo.GetValue("btn_close")), base.gameObject, "OnBtnMsgClose");
 						btn_close_.ChangeFunc("OnBtnMsgClose");
 						WaitResponsePopup.Close();
 						if (connect)

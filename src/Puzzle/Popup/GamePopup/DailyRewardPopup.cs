@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using NGUI_Extend;
 using Puzzle;
 using Puzzle.Global;
-using Puzzle.Model.GameData;
-using Puzzle.Model.NetData;
+using static Puzzle.Model.GameData;
 using Puzzle.Language;
 using Puzzle.Social;
 using Puzzle.UI;
 using Common;
-using Puzzle_GMCommon;
 
 namespace Puzzle.Popup.GamePopup
 {

@@ -6,7 +6,7 @@ using Puzzle.Language;
 using Puzzle.Global;
 using Puzzle.Social;
 using Puzzle.UI;
-using Puzzle.Model.GameData;
+using static Puzzle.Model.GameData;
 using Common;
 using MatchThree;
 using DG.Tweening;

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Puzzle.Serial;
-using Puzzle.Build.Commands;
 using Puzzle;
 using Puzzle.Language;
 

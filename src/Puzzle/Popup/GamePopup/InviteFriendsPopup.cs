@@ -110,7 +110,7 @@ public class InviteFriendsPopup : PopupObject
     res_.transform.localPosition = new Vector3(1024, res_.transform.localPosition.y);
     ScriptManager.Inst.WriteTextWithScriptID(mBtnInvite.go_.transform.FindChild("Label").gameObject, ePopupScript.kSend);
     res_.SetActive(true);
-    In(0,0f);
+    In(0f);
     // アクティブにするまでInviteBTを押せないように先にブロックしておきます。
     SetActiveButtonAll(false);
     NewNetManager.Self.InternetConnection(

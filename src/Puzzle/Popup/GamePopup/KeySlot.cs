@@ -80,7 +80,7 @@ namespace Puzzle.Popup.GamePopup {
 						// サーバーからの情報が間に合うか間に合わないかで差し替え表示が行われない
 						if(_sprPath != null && _texture != null) {
 							// OnしかおりませんのでON用だけの差し替えで良し
-							NguiExtendUtils.RelocateUISpriteToTexture2D(_sprPath,_texture);
+							NGUI_Extend.NguiExtendUtils.RelocateUISpriteToTexture2D(_sprPath,_texture);
 							// ハートが出てきては台無しなので非表示にする
 							GameObject _sieg = Common.GO.GetChild(mRoot, "profile_frame","sieg_pic");
 							if(_sieg != null) {

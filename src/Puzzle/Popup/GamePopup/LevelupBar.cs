@@ -4,7 +4,7 @@ using Puzzle;
 using Puzzle.Global;
 using Puzzle.Language;
 using Puzzle.Model;
-using Puzzle.Model.GameData;
+using static Puzzle.Model.GameData;
 using Puzzle.Popup;
 using Puzzle.Popup.GamePopup;
 using Puzzle.UI;

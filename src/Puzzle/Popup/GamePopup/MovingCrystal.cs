@@ -39,7 +39,7 @@ namespace Puzzle.Popup.GamePopup
 			gameObject.transform.parent = parent.transform;
 			gameObject.transform.localPosition = localPos;
 			gameObject.transform.localScale = Vector3.one;
-			MovingCrystal movingCrystal = Common.GO.GetComponent<MovingCrystal>(gameObject);
+			MovingCrystal movingCrystal = Common.GO.GetComponent<MovingCrystal>(gameObject) as MovingCrystal;
 			if (movingCrystal == null)
 			{
 				movingCrystal = (Common.GO.AddComponent<MovingCrystal>(gameObject) as MovingCrystal);

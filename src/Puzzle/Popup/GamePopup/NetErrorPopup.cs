@@ -2,7 +2,7 @@ using UnityEngine;
 using Puzzle;
 using GOTracker;
 using NGUI_Extend;
-using Global;
+using Puzzle.Global;
 namespace Puzzle.Popup.GamePopup
 {
 public class NetErrorPopup : PopupObject

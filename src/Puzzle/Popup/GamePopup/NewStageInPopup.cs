@@ -8,7 +8,6 @@ using Puzzle.Model;
 using Puzzle.Language;
 using Puzzle.Social;
 using Puzzle.UI;
-using Puzzle.Util;
 using MatchThree;
 using MatchThree.Heroes;
 using MatchThree.Monsters;

@@ -5,7 +5,7 @@ using UnityEngine;
 using Puzzle.UI;
 using Puzzle.Popup;
 using NGUI_Extend;
-using ePopup = Puzzle.UI.ePopup;
+using ePopup = Puzzle.Popup.ePopup;
 
 #endregion
 

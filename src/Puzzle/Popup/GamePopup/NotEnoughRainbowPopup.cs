@@ -6,7 +6,7 @@ using Puzzle.UI;
 using Puzzle.Popup;
 using Puzzle.Language;
 using NGUI_Extend;
-using ePopup = Puzzle.UI.ePopup;
+using ePopup = Puzzle.Popup.ePopup;
 
 #endregion
 

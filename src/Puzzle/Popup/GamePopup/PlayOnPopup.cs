@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Facebook.Unity;
 using MatchThree;
 using Puzzle;
 using Puzzle.Global;

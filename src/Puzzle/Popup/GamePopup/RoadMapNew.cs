@@ -7,7 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Puzzle.Model;
-using Puzzle.Common;
+using Common;
 
 namespace Puzzle.Popup.GamePopup
 {
@@ -105,7 +105,7 @@ namespace Puzzle.Popup.GamePopup
 		void OnBtnMsgClose()
 		{
 			SoundManager.Inst.Play(eSndEfm.kClosePopup);
-			UiManager.Inst.popup_.ShiftAll(eDir.kRight);
+			UiManager.Inst.popup_.ShiftAll(MatchThree.eDir.kRight);
 			PopupManager.Close(this);
 		}
 

@@ -4,7 +4,6 @@ using DG.Tweening;
 using MatchThree;
 using NGUI_Extend;
 using Puzzle.Global;
-using Puzzle.Hero;
 using Puzzle.Language;
 using Puzzle.Popup;
 using Puzzle.UI;

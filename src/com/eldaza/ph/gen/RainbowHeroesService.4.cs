@@ -864,6 +864,50 @@ namespace com.eldaza.ph.gen
                 }
                 iprot.ReadStructEnd();
             }
+            
+            public void Write(TProtocol oprot) {
+                TStruct struc = new TStruct("endRequest_result");
+                oprot.WriteStructBegin(struc);
+                TField field = new TField();
+                if (this.__isset.success) {
+                    field.Name = "Success";
+                    field.Type = TType.Byte;
+                    field.ID = 0;
+                    oprot.WriteFieldBegin(field);
+                    oprot.WriteByte(Success);
+                    oprot.WriteFieldEnd();
+                } else if (this.__isset.rhe) {
+                    if (Rhe != null) {
+                        field.Name = "Rhe";
+                        field.Type = TType.Struct;
+                        field.ID = 1;
+                        oprot.WriteFieldBegin(field);
+                        Rhe.Write(oprot);
+                        oprot.WriteFieldEnd();
+                    }
+                }
+                oprot.WriteFieldStop();
+                oprot.WriteStructEnd();
+            }
+
+            public override string ToString() {
+                StringBuilder __sb = new StringBuilder("endRequest_result(");
+                bool __first = true;
+                if (__isset.success) {
+                    if(!__first) { __sb.Append(", "); }
+                    __first = false;
+                    __sb.Append("Success: ");
+                    __sb.Append(Success);
+                }
+                if (Rhe != null && __isset.rhe) {
+                    if(!__first) { __sb.Append(", "); }
+                    __first = false;
+                    __sb.Append("Rhe: ");
+                    __sb.Append(Rhe== null ? "<null>" : Rhe.ToString());
+                }
+                __sb.Append(")");
+                return __sb.ToString();
+            }
         }
     }
 }

@@ -1,6 +1,30 @@
 namespace com.eldaza.ph.gen {
   public partial class RainbowHeroesService {
     public partial class requestFreeCrystalReward_result : Thrift.Protocol.TAbstractBase, Thrift.Protocol.TBase {
+      private System.Collections.Generic.List<int> _success;
+      private RHException _rhe;
+
+      public RainbowHeroesService.requestFreeCrystalReward_result.Isset __isset;
+      public System.Collections.Generic.List<int> Success {
+        get {
+          return _success;
+        }
+        set {
+          __isset.success = true;
+          this._success = value;
+        }
+      }
+
+      public RHException Rhe {
+        get {
+          return _rhe;
+        }
+        set {
+          __isset.rhe = true;
+          this._rhe = value;
+        }
+      }
+
       /// <summary>
       /// Fills this result from the stream until the Stop marker. Fields that do not appear keep
       /// whatever value and isset flag they already had, so reusing an instance can carry over a
@@ -1151,6 +1175,114 @@ namespace com.eldaza.ph.gen {
       private int _id;
 
       public RainbowHeroesService.loadInvitedFriends_args.Isset __isset;
+      public HeaderP HeaderP
+      {
+        get
+        {
+          return _headerP;
+        }
+        set
+        {
+          __isset.headerP = true;
+          this._headerP = value;
+        }
+      }
+
+      public int Id
+      {
+        get
+        {
+          return _id;
+        }
+        set
+        {
+          __isset.id = true;
+          this._id = value;
+        }
+      }
+
+      public struct Isset {
+        public bool headerP;
+        public bool id;
+      }
+
+      public void Read (Thrift.Protocol.TProtocol iprot)
+      {
+        iprot.ReadStructBegin();
+        while (true)
+        {
+          Thrift.Protocol.TField field = iprot.ReadFieldBegin();
+          if (field.Type == Thrift.Protocol.TType.Stop) { 
+            break;
+          }
+          switch (field.ID)
+          {
+            case 1:
+              if (field.Type == Thrift.Protocol.TType.Struct) {
+                HeaderP = new HeaderP();
+                HeaderP.Read(iprot);
+              } else { 
+                Thrift.Protocol.TProtocolUtil.Skip(iprot, field.Type);
+              }
+              break;
+            case 2:
+              if (field.Type == Thrift.Protocol.TType.I32) {
+                Id = iprot.ReadI32();
+              } else { 
+                Thrift.Protocol.TProtocolUtil.Skip(iprot, field.Type);
+              }
+              break;
+            default: 
+              Thrift.Protocol.TProtocolUtil.Skip(iprot, field.Type);
+              break;
+          }
+          iprot.ReadFieldEnd();
+        }
+        iprot.ReadStructEnd();
+      }
+
+      public void Write(Thrift.Protocol.TProtocol oprot) {
+        Thrift.Protocol.TStruct struc = new Thrift.Protocol.TStruct("loadInvitedFriends_args");
+        oprot.WriteStructBegin(struc);
+        Thrift.Protocol.TField field = new Thrift.Protocol.TField();
+        if (HeaderP != null && __isset.headerP) {
+          field.Name = "headerP";
+          field.Type = Thrift.Protocol.TType.Struct;
+          field.ID = 1;
+          oprot.WriteFieldBegin(field);
+          HeaderP.Write(oprot);
+          oprot.WriteFieldEnd();
+        }
+        if (__isset.id) {
+          field.Name = "id";
+          field.Type = Thrift.Protocol.TType.I32;
+          field.ID = 2;
+          oprot.WriteFieldBegin(field);
+          oprot.WriteI32(Id);
+          oprot.WriteFieldEnd();
+        }
+        oprot.WriteFieldStop();
+        oprot.WriteStructEnd();
+      }
+
+      public override string ToString() {
+        System.Text.StringBuilder __sb = new System.Text.StringBuilder("loadInvitedFriends_args(");
+        bool __first = true;
+        if (HeaderP != null && __isset.headerP) {
+          if(!__first) { __sb.Append(", "); }
+          __first = false;
+          __sb.Append("HeaderP: ");
+          __sb.Append(HeaderP== null ? "<null>" : HeaderP.ToString());
+        }
+        if (__isset.id) {
+          if(!__first) { __sb.Append(", "); }
+          __first = false;
+          __sb.Append("Id: ");
+          __sb.Append(Id);
+        }
+        __sb.Append(")");
+        return __sb.ToString();
+      }
     }
   }
 }

@@ -4,6 +4,23 @@ namespace com.eldaza.ph.gen {
   public partial class RainbowHeroesService {
   public partial class checkOrderHistoryByRequestId_result : Thrift.Protocol.TAbstractBase, Thrift.Protocol.TBase
   {
+    private sbyte _success;
+    private RHException _rhe;
+
+    public RainbowHeroesService.checkOrderHistoryByRequestId_result.Isset __isset;
+    public sbyte Success
+    {
+      get
+      {
+        return _success;
+      }
+      set
+      {
+        __isset.success = true;
+        this._success = value;
+      }
+    }
+
     /// <summary>
     /// Assigning through the setter marks the field as present even when the value is null. Write
     /// and ToString check both the flag and null, so a null assignment still produces no output.

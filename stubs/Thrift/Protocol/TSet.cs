@@ -1,0 +1,17 @@
+// Stand-in for the Apache Thrift C# runtime (Thrift library): plain implementation for running the game's generated service code under .NET.
+namespace Thrift.Protocol
+{
+  public struct TSet
+  {
+    public TSet(TType elementType, int count) : this()
+    {
+      ElementType = elementType;
+      Count = count;
+    }
+
+    public TSet(TList list) : this(list.ElementType, list.Count) { }
+
+    public TType ElementType { get; set; }
+    public int Count { get; set; }
+  }
+}
