@@ -13,7 +13,7 @@ namespace Puzzle
             kTurn           = 0,
             kTimeAttack     = 1,
             kBomb           = 2,
-            kNumberRage     = 3,
+            kNumberRage     = kTurn,
         }
      
         [Serializable]

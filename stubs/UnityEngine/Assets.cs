@@ -99,6 +99,8 @@ namespace UnityEngine
 			{
 				var go = new GameObject(name, true);
 				go.mPlaceholder = true;
+				Action<GameObject> build;
+				if (EngineHost.Prefabs.TryGetValue(path.ToLowerInvariant(), out build)) build(go);
 				if (type == typeof(Object) || type == typeof(GameObject)) return go;
 				return go.GetOrAdd(type);
 			}

@@ -58,6 +58,7 @@ namespace UnityEngine
 		static void Write(LogType type, string text, string stack)
 		{
 			string line = type == LogType.Log ? text : type == LogType.Warning ? "[Warning] " + text : type == LogType.Exception ? "[Exception] " + text : "[Error] " + text;
+			if (type == LogType.Exception && EngineHost.LogStacks) line += "\n" + stack;
 			lock (sLock) { try { (EngineHost.Log ?? Console.WriteLine)(line); } catch { } }
 			if (type == LogType.Log || sInCallback) return;
 			sInCallback = true;
@@ -94,6 +95,7 @@ namespace UnityEngine
 		public static float FrameStep = 1f / 30f;
 		public static Action<string> Log = Console.WriteLine;
 		public static GameObject ClickTarget;
+		public static bool LogStacks = Environment.GetEnvironmentVariable("GAME_LOG_STACKS") == "1";
 		public static bool QuitRequested;
 		static string sResPath;
 		public static string ResourcesPath
@@ -101,17 +103,20 @@ namespace UnityEngine
 			get
 			{
 				if (sResPath != null) return sResPath;
-				for (var d = new System.IO.DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-				{
-					string r = System.IO.Path.Combine(d.FullName, "Resources");
-					if (System.IO.Directory.Exists(r) && System.IO.Directory.Exists(System.IO.Path.Combine(d.FullName, "src"))) return sResPath = r;
-				}
+				foreach (string start in new[] { AppContext.BaseDirectory, Environment.CurrentDirectory })
+					for (var d = new System.IO.DirectoryInfo(start); d != null; d = d.Parent)
+					{
+						string r = System.IO.Path.Combine(d.FullName, "Resources");
+						if (System.IO.Directory.Exists(r) && System.IO.Directory.Exists(System.IO.Path.Combine(d.FullName, "src"))) return sResPath = r;
+					}
 				return sResPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
 			}
 			set { sResPath = value; }
 		}
 		public static NetworkReachability Reachability { get { return Application.internetReachability; } set { Application.internetReachability = value; } }
 
+		// The host's builders for prefabs whose scripts the project needs (path in lower case); art stays blank.
+		public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
 		public static void RegisterScene(string name, Action build) { sScenes[name] = build; }
 		public static void LoadScene(string name) { Engine.LoadScene(name); }
 		public static void Step() { Engine.Step(); }

@@ -1,0 +1,103 @@
+// The host's typed commands: click, drag, key, wait, show, quit. No game logic.
+using System;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Commands
+	{
+		public static Action<string> Out = Console.WriteLine;
+
+		// Runs one command line; false when the host should stop.
+		public static bool Run(string line)
+		{
+			string[] parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 0 || parts[0].StartsWith("#")) return true;
+			switch (parts[0])
+			{
+				case "click": Click(Find(parts, 1)); break;
+				case "drag": Drag(Find(parts, 1), Find(parts, 2)); break;
+				case "key": EngineHost.KeyPress((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true)); Frames(2); break;
+				case "wait": EngineHost.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); break;
+				case "show": Out(Show(parts.Length > 1 ? parts[1] : null)); break;
+				case "quit": return false;
+				default: Out("unknown command: " + parts[0]); break;
+			}
+			return !EngineHost.QuitRequested;
+		}
+
+		static GameObject Find(string[] parts, int i)
+		{
+			GameObject go = parts.Length > i ? EngineHost.FindPath(parts[i]) : null;
+			if (go == null) Out("no object at " + (parts.Length > i ? parts[i] : "(none)"));
+			return go;
+		}
+
+		static void Frames(int n)
+		{
+			for (int i = 0; i < n; i++) EngineHost.Step();
+		}
+
+		public static void Click(GameObject go)
+		{
+			if (go == null) return;
+			EngineHost.ClickTarget = go;
+			EngineHost.MouseMove(EngineHost.ScreenPointOf(go));
+			EngineHost.MouseDown();
+			Frames(2);
+			EngineHost.MouseUp();
+			Frames(2);
+			EngineHost.ClickTarget = null;
+		}
+
+		public static void Drag(GameObject from, GameObject to)
+		{
+			if (from == null || to == null) return;
+			Vector3 a = EngineHost.ScreenPointOf(from), b = EngineHost.ScreenPointOf(to);
+			EngineHost.ClickTarget = from;
+			EngineHost.MouseMove(a);
+			EngineHost.MouseDown();
+			Frames(2);
+			EngineHost.ClickTarget = to;
+			for (int i = 1; i <= 4; i++)
+			{
+				EngineHost.MouseMove(Vector3.Lerp(a, b, i / 4f));
+				Frames(1);
+			}
+			EngineHost.MouseUp();
+			Frames(2);
+			EngineHost.ClickTarget = null;
+		}
+
+		// The active hierarchy under path (all roots when none), with each label's text and sprite's name.
+		public static string Show(string path)
+		{
+			StringBuilder sb = new StringBuilder();
+			if (path == null)
+			{
+				foreach (GameObject go in EngineHost.Roots()) Show(go, "", sb);
+			}
+			else
+			{
+				GameObject go = EngineHost.FindPath(path);
+				if (go == null) sb.Append("no object at " + path);
+				else Show(go, "", sb);
+			}
+			return sb.ToString().TrimEnd();
+		}
+
+		static void Show(GameObject go, string indent, StringBuilder sb)
+		{
+			if (!go.activeSelf) return;
+			sb.Append(indent).Append(go.name);
+			UILabel label = go.GetComponents<UILabel>().Length > 0 ? go.GetComponents<UILabel>()[0] : null;
+			if (label != null) sb.Append(" [label \"").Append(label.text).Append("\"]");
+			UISprite sprite = go.GetComponents<UISprite>().Length > 0 ? go.GetComponents<UISprite>()[0] : null;
+			if (sprite != null) sb.Append(" [sprite ").Append(sprite.spriteName).Append("]");
+			sb.AppendLine();
+			for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, indent + "  ", sb);
+		}
+	}
+}

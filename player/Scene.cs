@@ -1,0 +1,81 @@
+// The scene "game" of the engine's editor, rebuilt in code: its root objects with their real components.
+// Art is blank: the roots are placeholders, so the children the scripts look up by name are made on lookup.
+using Puzzle;
+using Puzzle.UI;
+using UnityEngine;
+
+namespace Player
+{
+	public static class GameScene
+	{
+		public const string Name = "game";
+
+		public static void Register()
+		{
+			EngineHost.RegisterScene(Name, Build);
+		}
+
+		static GameObject Root(string name)
+		{
+			GameObject go = EngineHost.MakePlaceholder(name);
+			go.SetActive(false);
+			return go;
+		}
+
+		static Camera AddCamera(GameObject go, int layer, float depth)
+		{
+			Camera cam = go.AddComponent<Camera>();
+			cam.orthographic = true;
+			cam.orthographicSize = 1f;
+			cam.depth = depth;
+			cam.cullingMask = 1 << layer;
+			go.layer = layer;
+			return cam;
+		}
+
+		// Every root is made inactive first and switched on when all exist, so that each Awake finds the others,
+		// as in a scene loaded by the engine.
+		static void Build()
+		{
+			GameObject uiRoot = Root(UiManager.kUIRootName);
+			GameObject cam = uiRoot.transform.FindChild("cam").gameObject;
+			AddCamera(cam, 5, 1f).gameObject.AddComponent<UICamera>();
+			cam.tag = "MainCamera";
+			GameObject popupCam = uiRoot.transform.FindChild("PopupManager/popup_cam").gameObject;
+			AddCamera(popupCam, 8, 2f).gameObject.AddComponent<UICamera>();
+			uiRoot.transform.FindChild("PopupManager/popup_bg/bg");
+			uiRoot.transform.FindChild("hud_ex");
+			AddCamera(uiRoot.transform.FindChild("world_cam").gameObject, 9, 0f);
+			uiRoot.AddComponent<UiManager>();
+
+			GameObject fadeCam = Root("fade_cam");
+			AddCamera(fadeCam, 10, 3f);
+			GameObject fade = fadeCam.transform.FindChild("SceneFadeInOut").gameObject;
+			SceneFadeInOut fader = fade.AddComponent<SceneFadeInOut>();
+			fader.mBlackTexture = fade.transform.FindChild("black").GetComponent<UITexture>();
+			fader.mFadeTexture = fade.transform.FindChild("fade").GetComponent<UITexture>();
+			fader.mLoaingTexture = fade.transform.FindChild("loading/texture").GetComponent<UITexture>();
+			fader.mLoaingLabel = fade.transform.FindChild("loading/Label").GetComponent<UILabel>();
+			fader.mLoaingObj = fade.transform.FindChild("loading").gameObject;
+
+			GameObject board = Root("Match3Hierarchy");
+			AddCamera(board, 11, 0.5f);
+			board.AddComponent<Match3Hierarchy>();
+			Root("NewMatch3Manager").AddComponent<NewMatch3Manager>();
+			GameObject match3UI = Root("NewMatch3UI");
+			match3UI.AddComponent<NewMatch3UI>();
+			Root("popup_loading");
+			Root("NewLeaderBoard").AddComponent<NewLeaderBoard>();
+			Root("ExceptionHandler").AddComponent<ExceptionHandler>();
+			Root("AndroidBackgroundMusic").AddComponent<AndroidBackgroundMusic>();
+			Root("GameManager").AddComponent<GameManager>();
+
+			foreach (GameObject go in EngineHost.Roots())
+			{
+				go.SetActive(true);
+			}
+			// The stage UI sits hidden until a stage starts (NewMatch3Manager.StartGame shows it).
+			match3UI.SetActive(false);
+		}
+	}
+}
