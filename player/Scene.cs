@@ -28,7 +28,7 @@ namespace Player
 			cam.orthographic = true;
 			cam.orthographicSize = 1f;
 			cam.depth = depth;
-			cam.cullingMask = 1 << layer;
+			cam.cullingMask = -1;
 			go.layer = layer;
 			return cam;
 		}

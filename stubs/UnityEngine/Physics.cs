@@ -205,6 +205,7 @@ namespace UnityEngine
 			if (target != null && target.Live)
 			{
 				var own = target.FindComp(typeof(Collider)) as Collider;
+				if (own == null && target.mPlaceholder) own = (Collider)target.GetOrAdd(typeof(BoxCollider)); // the prefab's collider
 				if (own != null && own.enabled && Usable(target, mask))
 				{
 					float t;
@@ -263,6 +264,7 @@ namespace UnityEngine
 			if (target != null && target.Live)
 			{
 				var own = target.FindComp(typeof(Collider2D)) as Collider2D;
+				if (own == null && target.mPlaceholder) own = (Collider2D)target.GetOrAdd(typeof(BoxCollider2D));
 				if (own != null && own.enabled && Usable(target, mask))
 				{
 					res.Add(new RaycastHit2D { mCollider = own, point = origin, normal = -d });

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using GameServer;
+using Player;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	// One run of the game as the player starts it: the server stand-in in this process, a fresh data folder, scene "game"
+	// loaded through the player's own code and driven with its commands.
+	public sealed class GameRun : IDisposable
+	{
+		public static readonly string Root = FindRoot();
+		public readonly GameServerHost Server;
+		public readonly string DataDir;
+		public readonly List<string> Log = new List<string>();
+
+		public GameRun(string dataDir = null)
+		{
+			Server = GameServerHost.Start(0, Path.Combine(Root, "stubs/GameServer/www"));
+			Server.Log = s => { };
+			DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+			Environment.SetEnvironmentVariable("GAME_HOSTS", Server.BaseUrl);
+			EngineHost.Log = s => { lock (Log) Log.Add(s); };
+			Commands.Out = s => { lock (Log) Log.Add(s); };
+			EngineHost.ResourcesPath = Path.Combine(Root, "Resources");
+			EngineHost.Reset();
+			GameScene.Register();
+			EngineHost.LoadScene(GameScene.Name);
+			EngineHost.Run(1f);
+		}
+
+		static string FindRoot()
+		{
+			foreach (AssemblyMetadataAttribute a in typeof(GameRun).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>())
+				if (a.Key == "RepoRoot") return Path.GetFullPath(a.Value);
+			throw new InvalidOperationException("no RepoRoot");
+		}
+
+		public void Do(params string[] lines)
+		{
+			foreach (string line in lines) Commands.Run(line);
+		}
+
+		public GameObject Find(string path) { return EngineHost.FindPath(path); }
+
+		public bool Active(string path)
+		{
+			GameObject go = Find(path);
+			return go != null && go.activeInHierarchy;
+		}
+
+		// Runs frames until the condition holds or the seconds of game time pass.
+		public bool WaitFor(Func<bool> condition, float seconds = 20f)
+		{
+			for (float t = 0; t < seconds; t += EngineHost.FrameStep)
+			{
+				if (condition()) return true;
+				EngineHost.Step();
+			}
+			return condition();
+		}
+
+		public List<string> Exceptions()
+		{
+			lock (Log) return Log.FindAll(l => l.StartsWith("[Exception]"));
+		}
+
+		public void Dispose()
+		{
+			EngineHost.Reset();
+			Server.Stop();
+			try { Directory.Delete(DataDir, true); } catch (IOException) { }
+		}
+	}
+}
