@@ -60,6 +60,7 @@ namespace Player
 
 			GameObject board = Root("Match3Hierarchy");
 			AddCamera(board, 11, 0.5f);
+			SceneBoard.Build(board);
 			board.AddComponent<Match3Hierarchy>();
 			Root("NewMatch3Manager").AddComponent<NewMatch3Manager>();
 			GameObject match3UI = Root("NewMatch3UI");

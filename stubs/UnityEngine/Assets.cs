@@ -113,6 +113,9 @@ namespace UnityEngine
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			var r = new List<Object>();
+			Sprite[] sheet;
+			if (path != null && EngineHost.SpriteSheets.TryGetValue(path.ToLowerInvariant(), out sheet))
+				r.AddRange(sheet.Where(x => (systemTypeInstance ?? typeof(Object)).IsInstanceOfType(x)));
 			string dir = Path.Combine(EngineHost.ResourcesPath, path ?? "");
 			if (Directory.Exists(dir))
 				foreach (var f in Directory.GetFiles(dir).OrderBy(x => x, StringComparer.Ordinal))

@@ -117,6 +117,8 @@ namespace UnityEngine
 
 		// The host's builders for prefabs whose scripts the project needs (path in lower case); art stays blank.
 		public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
+		// The host's sprite sheets (path in lower case): the sprites an atlas texture is cut into, for Resources.LoadAll.
+		public static readonly Dictionary<string, Sprite[]> SpriteSheets = new Dictionary<string, Sprite[]>();
 		public static void RegisterScene(string name, Action build) { sScenes[name] = build; }
 		public static void LoadScene(string name) { Engine.LoadScene(name); }
 		public static void Step() { Engine.Step(); }

@@ -20,9 +20,10 @@ namespace Game.Tests
 		public readonly string DataDir;
 		public readonly List<string> Log = new List<string>();
 
-		public GameRun(string dataDir = null)
+		// wwwDir: the server's file folder (default stubs/GameServer/www).
+		public GameRun(string dataDir = null, string wwwDir = null)
 		{
-			Server = GameServerHost.Start(0, Path.Combine(Root, "stubs/GameServer/www"));
+			Server = GameServerHost.Start(0, wwwDir ?? Path.Combine(Root, "stubs/GameServer/www"));
 			Server.Log = s => { };
 			DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
@@ -30,10 +31,22 @@ namespace Game.Tests
 			EngineHost.Log = s => { lock (Log) Log.Add(s); };
 			Commands.Out = s => { lock (Log) Log.Add(s); };
 			EngineHost.ResourcesPath = Path.Combine(Root, "Resources");
+			Start();
+		}
+
+		void Start()
+		{
 			EngineHost.Reset();
 			GameScene.Register();
 			EngineHost.LoadScene(GameScene.Name);
 			EngineHost.Run(1f);
+		}
+
+		// Quits and starts the game again on the same server and data folder, as a player reopening the app.
+		public void Restart()
+		{
+			lock (Log) Log.Clear();
+			Start();
 		}
 
 		static string FindRoot()

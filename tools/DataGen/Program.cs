@@ -62,6 +62,8 @@ static class Program
 	// The date each episode's stage pack is stamped with in Stages/Ep (one line per episode).
 	const string kEpisodeDate = "2015-01-01T00:00:00";
 
+	static string PackDir { get { return Path.Combine(Root, "stubs", "GameServer", "www", "ph", "assets", "live"); } }
+
 	static void WriteStages()
 	{
 		var files = Directory.GetFiles(Path.Combine(Src, "stages"), "N_*.txt").OrderBy(f => f, StringComparer.Ordinal).ToList();
@@ -78,14 +80,15 @@ static class Program
 		}
 
 		// Stages/Ep: "date,md5" per episode, the md5 being that of the episode pack Ep###.stg (a zip of the
-		// episode's stage files), which is written to tools/DataGen/packs/ for a server that hands packs out.
+		// episode's stage files). The packs and a copy of Ep go to the server stand-in's files, at the path the
+		// game's StageDownloader asks for (ph/assets/live/).
 		var lines = new List<string>();
 		int last = episodes.Count == 0 ? 0 : episodes.Keys.Max();
 		for (int ep = 1; ep <= last; ep++)
 		{
 			if (!episodes.ContainsKey(ep)) { lines.Add(string.Empty); continue; }
 			byte[] pack = MakePack(episodes[ep]);
-			string packPath = Path.Combine(Src, "packs", string.Format("Ep{0:000}.stg", ep));
+			string packPath = Path.Combine(PackDir, string.Format("Ep{0:000}.stg", ep));
 			Directory.CreateDirectory(Path.GetDirectoryName(packPath));
 			File.WriteAllBytes(packPath, pack);
 			string md5 = Convert.ToHexString(MD5.HashData(pack)).ToLowerInvariant();
@@ -94,6 +97,8 @@ static class Program
 		string epPath = Path.Combine(Root, "Resources", "Stages", "Ep.bytes");
 		File.WriteAllText(epPath, string.Join("\n", lines) + "\n");
 		Console.WriteLine("wrote " + Path.GetRelativePath(Root, epPath));
+		File.Copy(epPath, Path.Combine(PackDir, "Ep.bytes"), true);
+		Console.WriteLine("wrote " + Path.GetRelativePath(Root, Path.Combine(PackDir, "Ep.bytes")) + " and the packs");
 	}
 
 	static byte[] MakePack(List<string> stageFiles)

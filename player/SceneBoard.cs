@@ -1,0 +1,21 @@
+// The board's part of scene "game" (root Match3Hierarchy): the children its scripts look up by name and read
+// as they are, without making them. Art is blank.
+using UnityEngine;
+
+namespace Player
+{
+	public static class SceneBoard
+	{
+		static readonly string[] Colours = { "red", "orange", "yellow", "green", "blue", "purple" };
+
+		public static void Build(GameObject board)
+		{
+			Transform root = board.transform;
+			foreach (string colour in Colours)
+			{
+				// Each gauge has a "shield" child, found by a search of the existing children.
+				root.FindChild("UI/obj_skillgauge/gauge_" + colour + "/shield");
+			}
+		}
+	}
+}
