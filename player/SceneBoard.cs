@@ -13,8 +13,12 @@ namespace Player
 			Transform root = board.transform;
 			foreach (string colour in Colours)
 			{
-				// Each gauge has a "shield" child, found by a search of the existing children.
-				root.FindChild("UI/obj_skillgauge/gauge_" + colour + "/shield");
+				// Each gauge has children found by a search of the existing ones: "shield", the "point" label and
+				// the "increse" gauge sprite.
+				Transform gauge = root.FindChild("UI/obj_skillgauge/gauge_" + colour);
+				gauge.FindChild("shield");
+				gauge.FindChild("point").GetComponent<UILabel>();
+				gauge.FindChild("increse").GetComponent<UISprite>();
 			}
 		}
 	}

@@ -99,6 +99,11 @@ namespace UnityEngine
 			{
 				var go = new GameObject(name, true);
 				go.mPlaceholder = true;
+				// A prefab's layout (one child path a line) gives the blank prefab the children its scripts search by name.
+				var layout = FindFile(path, ".prefab");
+				if (layout != null)
+					foreach (var line in File.ReadAllLines(layout))
+						if (line.Trim().Length > 0 && !line.StartsWith("#")) go.transform.Find(line.Trim());
 				Action<GameObject> build;
 				if (EngineHost.Prefabs.TryGetValue(path.ToLowerInvariant(), out build)) build(go);
 				if (type == typeof(Object) || type == typeof(GameObject)) return go;
