@@ -17,11 +17,11 @@ namespace Player
 			if (parts.Length == 0 || parts[0].StartsWith("#")) return true;
 			switch (parts[0])
 			{
-				case "click": Click(Find(parts, 1)); break;
+				case "click": Click(Find(new[] { parts[0], line.Trim().Substring(parts[0].Length).Trim() }, 1)); break;
 				case "drag": Drag(Find(parts, 1), Find(parts, 2)); break;
 				case "key": EngineHost.KeyPress((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true)); Frames(2); break;
 				case "wait": EngineHost.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); break;
-				case "show": Out(Show(parts.Length > 1 ? parts[1] : null)); break;
+				case "show": Out(Show(parts.Length > 1 ? line.Trim().Substring(parts[0].Length).Trim() : null)); break;
 				case "quit": return false;
 				default: Out("unknown command: " + parts[0]); break;
 			}
@@ -88,6 +88,13 @@ namespace Player
 			return sb.ToString().TrimEnd();
 		}
 
+		static string RootPosition(GameObject go)
+		{
+			Transform root = go.transform.root;
+			Vector3 p = root.InverseTransformPoint(go.transform.position);
+			return Mathf.RoundToInt(p.x) + "," + Mathf.RoundToInt(p.y);
+		}
+
 		static void Show(GameObject go, string indent, StringBuilder sb)
 		{
 			if (!go.activeSelf) return;
@@ -96,6 +103,11 @@ namespace Player
 			if (label != null) sb.Append(" [label \"").Append(label.text).Append("\"]");
 			UISprite sprite = go.GetComponents<UISprite>().Length > 0 ? go.GetComponents<UISprite>()[0] : null;
 			if (sprite != null) sb.Append(" [sprite ").Append(sprite.spriteName).Append("]");
+			SpriteRenderer renderer = go.GetComponents<SpriteRenderer>().Length > 0 ? go.GetComponents<SpriteRenderer>()[0] : null;
+			if (renderer != null && renderer.sprite != null) sb.Append(" [sprite ").Append(renderer.sprite.name).Append("]");
+			// Sprites of the 2D world (board, heroes, monsters) are placed by position: it is given in the units of the
+			// object's parent root (pixels on the board).
+			if (renderer != null) sb.Append(" @").Append(RootPosition(go));
 			sb.AppendLine();
 			for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, indent + "  ", sb);
 		}

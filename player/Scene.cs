@@ -13,6 +13,7 @@ namespace Player
 		public static void Register()
 		{
 			EngineHost.RegisterScene(Name, Build);
+			Prefabs.RegisterAll();
 		}
 
 		static GameObject Root(string name)
@@ -44,7 +45,7 @@ namespace Player
 			GameObject popupCam = uiRoot.transform.FindChild("PopupManager/popup_cam").gameObject;
 			AddCamera(popupCam, 8, 2f).gameObject.AddComponent<UICamera>();
 			uiRoot.transform.FindChild("PopupManager/popup_bg/bg");
-			uiRoot.transform.FindChild("hud_ex");
+			SceneHud.Build(uiRoot.transform.FindChild("hud_ex").gameObject);
 			AddCamera(uiRoot.transform.FindChild("world_cam").gameObject, 9, 0f);
 			uiRoot.AddComponent<UiManager>();
 

@@ -11,6 +11,9 @@ namespace Player
 		public static void Build(GameObject board)
 		{
 			Transform root = board.transform;
+			// The board is laid out in pixels (80 a tile) and scaled, as the UI root is, to the cameras' height of 2
+			// world units for the 1280 pixels of the screen; the game maps touches back through this scale.
+			root.localScale = Vector3.one * (2f / Screen.height);
 			foreach (string colour in Colours)
 			{
 				// Each gauge has children found by a search of the existing ones: "shield", the "point" label and

@@ -3644,6 +3644,8 @@ public class NewMatch3Stage
                 {
                     if (!mIsFailedStage && !mIsClearStage)
                     {
+                        mTime -= Time.deltaTime;
+                        NewMatch3UI.Self.SetLimitCount(Mathf.Max(0, (int)(float)mTime));
                         if (mTime <= 0)
                         {
                             SetMatch3State(NewMatch3Global.MATCH3_STATE.FAILEDSTAGE);

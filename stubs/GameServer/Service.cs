@@ -543,11 +543,14 @@ namespace GameServer
 		}
 
 		// Adds the crystals named by the SKU's last number (com...item.20 = 20); a "gift" SKU goes to friendId as a gift.
-		// A transaction id seen before is refused (0).
+		// A transaction id seen before is refused (0), and so is a receipt the store didn't sign (the billing stand-in's
+		// signature is the base64 SHA-256 of the receipt JSON) or one for another order or product.
 		public sbyte buyCrystalMobile(HeaderP headerP, PlatformType platformType, int id, int friendId, string productId, string transId, string receipt, string signature)
 		{
 			Enter(headerP);
 			User u = Get(headerP, id);
+			if (!StoreReceiptValid(productId, transId, receipt, signature))
+				return 0;
 			int crystals = 0;
 			string last = (productId ?? string.Empty).Split('.', '_').LastOrDefault(p => p.Length > 0 && p.All(char.IsDigit));
 			if (last == null || !int.TryParse(last, out crystals) || crystals <= 0)
@@ -560,6 +563,25 @@ namespace GameServer
 			else
 				u.Crystal += crystals;
 			return 1;
+		}
+
+		static bool StoreReceiptValid(string productId, string transId, string receipt, string signature)
+		{
+			if (string.IsNullOrEmpty(receipt) || signature != Convert.ToBase64String(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(receipt))))
+				return false;
+			try
+			{
+				using (JsonDocument doc = JsonDocument.Parse(receipt))
+				{
+					JsonElement order, product;
+					return doc.RootElement.TryGetProperty("orderId", out order) && order.GetString() == transId
+						&& doc.RootElement.TryGetProperty("productId", out product) && product.GetString() == productId;
+				}
+			}
+			catch (Exception e) when (e is JsonException || e is InvalidOperationException)
+			{
+				return false;
+			}
 		}
 
 		// Spends the product's price; rainbow products add rainbows, gate-key products add keys to the next gate.
@@ -584,14 +606,15 @@ namespace GameServer
 			return 1;
 		}
 
-		// Buys quantity hero-level stars at the product's per-star price.
+		// Buys quantity hero-level stars at the product's per-star price. A refusal is an error (-9999): the client
+		// counts any answer as done and spends the crystals itself.
 		public sbyte buyItemQuantity(HeaderP headerP, PlatformType platformType, int id, int productId, int quantity)
 		{
 			Enter(headerP);
 			User u = Get(headerP, id);
 			ServerSettings.Product p;
 			if (quantity <= 0 || !Settings.products.TryGetValue(productId.ToString(), out p) || u.Crystal < p.price * quantity)
-				return 0;
+				throw Error(-9999, "cannot buy " + quantity + " of " + productId);
 			u.Crystal -= p.price * quantity;
 			int stars = u.Stages.Values.Where(s => s.Score > 0).Sum(s => s.Star);
 			u.UpgradeStar = Math.Max(u.UpgradeStar, stars + quantity);
@@ -645,14 +668,15 @@ namespace GameServer
 			return granted;
 		}
 
-		// Once per star count reached at max level.
+		// Once per star count reached at max level. A repeat is an error (-9999): the client takes any list as the
+		// reward granted and adds its crystals.
 		public List<int> requestMaxLevelReward(HeaderP headerP, int id, short star)
 		{
 			Enter(headerP);
 			User u = Get(headerP, id);
 			List<int> granted = new List<int>();
 			if (star <= u.MaxLevelRewardStar)
-				return granted;
+				throw Error(-9999, "max-level reward already taken at " + star + " stars");
 			u.MaxLevelRewardStar = star;
 			if (u.StarInMaxLevel == 0)
 				u.StarInMaxLevel = star;

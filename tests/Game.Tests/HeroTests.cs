@@ -1,0 +1,202 @@
+using System;
+using System.Reflection;
+using GameServer;
+using Puzzle;
+using Puzzle.Global;
+using Puzzle.Model;
+using Puzzle.Popup;
+using Puzzle.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// J19 hero level-up and equipment class: the world map HUD's hero button, the level bar's buy-now and view-all,
+	// and the max-level reward of the stage clear.
+	public class HeroTests
+	{
+		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
+		const string Map = "UI_Root/cam/WorldMap(Clone)/";
+		const string Heroes = "UI_Root/PopupManager/popup_heroes_new/";
+
+		static void PressPlay(GameRun run)
+		{
+			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play")));
+			if (run.Active(Title + "guide_balloon"))
+				run.Do("click " + Title + "guide_balloon");
+			run.Do("click " + Title + "btn_play");
+		}
+
+		static bool Idle()
+		{
+			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
+		}
+
+		static User Me(GameRun run)
+		{
+			return run.Server.Service.Users[NewUserData.UserID];
+		}
+
+		// A new guest plays, stages 1-1 .. 1-last are cleared with 2 stars each through the game's own update and
+		// synced, the server's record is set as the test needs, then the app is reopened and Play goes to the world map.
+		static GameRun OnWorldMap(int last, Action<User> onServer)
+		{
+			EngineHost.LogStacks = true;
+			GameRun run = new GameRun();
+			NewWorldManager.Self.Destroy();
+			PressPlay(run);
+			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
+			for (int i = 1; i <= last; i++)
+			{
+				NewUserData.UpdateStage(1, i, 5000, 2, 30f);
+				Assert.True(run.WaitFor(() => Idle()));
+			}
+			onServer(Me(run));
+			run.Restart();
+			NewWorldManager.Self.Destroy();
+			PressPlay(run);
+			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1") && Idle()));
+			run.Do("wait 1");
+			return run;
+		}
+
+		static void NoExceptions(GameRun run)
+		{
+			Assert.True(run.Exceptions().Count == 0, string.Join("\n", run.Exceptions()));
+		}
+
+		static string Text(GameRun run, string path)
+		{
+			return run.Find(path).GetComponent<UILabel>().text;
+		}
+
+		// The hero's name in the current language (Puzzle.Language.HeroScript is internal to the game).
+		static string Name(eHeroType hero)
+		{
+			return (string)typeof(NewUserData).Assembly.GetType("Puzzle.Language.HeroScript").GetMethod("GetHeroName").Invoke(null, new object[] { hero });
+		}
+
+		// The one active child of a level icon group names the level it shows.
+		static string Level(GameRun run, string path)
+		{
+			for (int i = 1; i <= 5; i++)
+				if (run.Active(path + "/" + i)) return i.ToString();
+			return "none";
+		}
+
+		[Fact]
+		public void LevelAndClassComeFromTheStarCount()
+		{
+			using (GameRun run = OnWorldMap(16, u => { }))
+			{
+				// 32 stars: every hero unlocked (the last at 18), red's class 2 needs 40.
+				Assert.Equal(1, EquipmentStats.GetEquipClassForStarCount(eHeroType.kRed, 39));
+				Assert.Equal(2, EquipmentStats.GetEquipClassForStarCount(eHeroType.kRed, 40));
+				Assert.Equal(0, EquipmentStats.GetEquipClassForStarCount(eHeroType.kViolet, 17));
+				Assert.Equal(EquipmentStats.GetMaxEquipClass(), EquipmentStats.GetEquipClassForStarCount(eHeroType.kRed, 5000));
+				// The next upgrade is the nearest requirement above the stars, whichever hero it is.
+				Assert.Equal(eHeroType.kOrange, EquipmentStats.GetHeroToUpgradbleEquip(2));
+				Assert.Equal(eHeroType.kRed, EquipmentStats.GetHeroToUpgradbleEquip(32));
+				Assert.Equal(6, NewHeroes.GetHeroCount());
+
+				run.Do("click UI_Root/hud_ex/btn_hero", "wait 2");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kHeroes));
+				Assert.Equal("1", Level(run, Heroes + "btn_tab_group/btn_tab1/level"));
+				Assert.Equal("1", Level(run, Heroes + "btn_tab_group/btn_tab6/level"));
+				Assert.Equal("cha_purple_0", run.Find(Heroes + "btn_tab_group/btn_tab6/character").GetComponent<UISprite>().spriteName);
+				Assert.Equal("32", Text(run, Heroes + "obj_lvgauge/gauge/mystars/amount"));
+				Assert.Equal("40", Text(run, Heroes + "obj_lvgauge/stars_next/amount"));
+				Assert.Equal("2", Level(run, Heroes + "obj_lvgauge/thumb_next/level"));
+
+				// Tabs, arrows and the profile pick the hero shown on the bar.
+				run.Do("click " + Heroes + "btn_tab_group/btn_tab2", "wait 1");
+				Assert.Equal(Name(eHeroType.kOrange), Text(run, Heroes + "bar/Label_name"));
+				run.Do("click " + Heroes + "btn_right", "wait 1");
+				Assert.Equal(Name(eHeroType.kYellow), Text(run, Heroes + "bar/Label_name"));
+				run.Do("click " + Heroes + "btn_left", "click " + Heroes + "btn_left", "wait 1");
+				Assert.Equal(Name(eHeroType.kRed), Text(run, Heroes + "bar/Label_name"));
+				Assert.False(run.Active(Heroes + "btn_left"));
+				run.Do("click " + Heroes + "bar/btn_profile", "wait 1");
+				Assert.True(run.Active(Heroes + "profile"));
+				run.Do("click " + Heroes + "profile/btn_close", "wait 1");
+				Assert.False(run.Active(Heroes + "profile"));
+
+				// View all: the road map lists every class of every hero with its stars.
+				run.Do("click " + Heroes + "obj_lvgauge/btn_viewall", "wait 2");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kRoadMap));
+				Assert.True(run.Active("UI_Root/PopupManager/popup_levelup/scroll_view/item6"));
+				Assert.Equal("40", Text(run, "UI_Root/PopupManager/popup_levelup/scroll_view/item6/stars/amount"));
+				NoExceptions(run);
+			}
+		}
+
+		[Fact]
+		public void BuyingALevelSpendsTheCrystalsAndRaisesTheLevel()
+		{
+			using (GameRun run = OnWorldMap(16, u => u.Crystal = 1000))
+			{
+				Assert.Equal(1000, NewUserData.Crystal);
+				run.Do("click UI_Root/hud_ex/btn_hero", "wait 2", "click " + Heroes + "obj_lvgauge/btn_getnow", "wait 1");
+				// 8 stars short of red's class 2, at 20 crystals each.
+				Assert.Equal("160", Text(run, Heroes + "popup_levelupconfirm/btn_buy/Label_cost"));
+				Assert.Equal("2", Level(run, Heroes + "popup_levelupconfirm/bar/level"));
+				run.Do("click " + Heroes + "popup_levelupconfirm/btn_buy");
+				Assert.True(run.WaitFor(() => NewUserData.GetStarCountForHeroLv() == 40 && Idle()));
+				Assert.Equal(840, Me(run).Crystal);
+				Assert.Equal(840, NewUserData.Crystal);
+				Assert.Equal(40, Me(run).UpgradeStar);
+				run.Do("wait 6");
+				Assert.Equal(Name(eHeroType.kRed), Text(run, Heroes + "bar/Label_name"));
+				Assert.Equal("2", Level(run, Heroes + "bar/level"));
+				Assert.Equal("60", Text(run, Heroes + "obj_lvgauge/stars_next/amount"));
+				NoExceptions(run);
+			}
+		}
+
+		// The client thinks it has the crystals but the server's record has fewer: the server refuses and nothing is
+		// spent or raised.
+		[Fact]
+		public void RefusedPurchaseSpendsNothing()
+		{
+			using (GameRun run = OnWorldMap(16, u => u.Crystal = 1000))
+			{
+				Me(run).Crystal = 100;
+				run.Do("click UI_Root/hud_ex/btn_hero", "wait 2", "click " + Heroes + "obj_lvgauge/btn_getnow", "wait 1",
+					"click " + Heroes + "popup_levelupconfirm/btn_buy", "wait 3");
+				Assert.True(run.WaitFor(() => Idle()));
+				Assert.Equal(1000, NewUserData.Crystal);
+				Assert.Equal(32, NewUserData.GetStarCountForHeroLv());
+				Assert.Equal(100, Me(run).Crystal);
+				Assert.Equal(0, Me(run).UpgradeStar);
+			}
+		}
+
+		// A player at max level clears a stage: the clear asks the server for the max-level reward once per star
+		// count; asking again for the same count grants nothing. The stage is cleared by the game's own clear
+		// (NewMatch3Stage.OnBtMsgClear: a fixed three-star score).
+		[Fact]
+		public void MaxLevelRewardIsGrantedOnce()
+		{
+			using (GameRun run = OnWorldMap(1, u => u.UpgradeStar = 858))
+			{
+				Assert.Equal(EquipmentStats.GetMaxEquipClass(), EquipmentStats.GetEquipClassForStarCount(eHeroType.kViolet, NewUserData.GetStarCountForHeroLv()));
+				int crystal = NewUserData.Crystal;
+				MethodInfo clear = typeof(NewMatch3Stage).GetMethod("OnBtMsgClear", BindingFlags.Instance | BindingFlags.NonPublic);
+				NewUserData.Rainbow = NewUserData.MaxRainbow;
+				run.Do("click " + Map + "Episode_1/Root/Stage/stage_1/obj_stage(Clone)", "wait 1", "click UI_Root/PopupManager/popup_stagein/btn_play");
+				bool m3 = run.WaitFor(() => GameManager.Scene == GameManager.eScene.kMatch3);
+				if (!m3) Console.WriteLine(Player.Commands.Show("UI_Root/PopupManager") + string.Join("\n", run.Log));
+				Assert.True(m3);
+				run.Do("wait 6");
+				clear.Invoke(NewMatch3Stage.Self, null);
+				Assert.True(run.WaitFor(() => Me(run).MaxLevelRewardStar > 0 && Idle()));
+				run.Do("wait 8");
+				Console.WriteLine(Player.Commands.Show("UI_Root/PopupManager"));
+				Console.WriteLine(string.Join("\n", run.Log));
+				Assert.Equal(crystal + 10, Me(run).Crystal);
+				Assert.Equal(crystal + 10, NewUserData.Crystal);
+				NoExceptions(run);
+			}
+		}
+	}
+}

@@ -1,0 +1,186 @@
+using System;
+using Puzzle;
+using Puzzle.Popup;
+using Puzzle.Popup.GamePopup;
+using Puzzle.UI;
+using UnityEngine;
+using static Puzzle.Model.GameData;
+using Xunit;
+
+namespace Game.Tests
+{
+	// J26 daily reward, J27 settings and language, J28 tutorials, J32 back key.
+	public class MiscTests
+	{
+		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
+		const string Map = "UI_Root/cam/WorldMap(Clone)/";
+		const string Popups = "UI_Root/PopupManager/";
+
+		static void PressPlay(GameRun run)
+		{
+			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play")));
+			if (run.Active(Title + "guide_balloon"))
+				run.Do("click " + Title + "guide_balloon");
+			run.Do("click " + Title + "btn_play");
+		}
+
+		static bool Idle()
+		{
+			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
+		}
+
+		// A new guest who has cleared stage 1-1, back on the world map after reopening the app.
+		static GameRun OnWorldMap()
+		{
+			EngineHost.LogStacks = true;
+			GameRun run = new GameRun();
+			NewWorldManager.Self.Destroy();
+			PressPlay(run);
+			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
+			NewUserData.UpdateStage(1, 1, 5000, 2, 30f);
+			Assert.True(run.WaitFor(() => Idle()));
+			Reopen(run);
+			return run;
+		}
+
+		static void Reopen(GameRun run)
+		{
+			run.Restart();
+			NewWorldManager.Self.Destroy();
+			PressPlay(run);
+			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
+			run.Do("wait 1");
+		}
+
+		static void NoExceptions(GameRun run)
+		{
+			Assert.True(run.Exceptions().Count == 0, string.Join("\n", run.Exceptions()));
+		}
+
+		static string Text(GameRun run, string path)
+		{
+			return run.Find(path).GetComponent<UILabel>().text;
+		}
+
+		static void Dump(GameRun run, string name)
+		{
+			System.IO.File.WriteAllText("/tmp/misc/" + name + ".txt", Player.Commands.Show("UI_Root/PopupManager") + "\n" + string.Join("\n", run.Log));
+		}
+
+		// J26: the first visit of a new day shows that day's reward; Collect grants it once; the same day brings no popup.
+		[Fact]
+		public void DailyRewardIsGrantedOncePerDay()
+		{
+			using (GameRun run = OnWorldMap())
+			{
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kDailyReward));
+				run.Server.Service.ClockOffset += 86400;
+				Reopen(run);
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kDailyReward));
+				Assert.Equal("2", Text(run, Popups + "popup_daily/label_day_count"));
+				int crystals = NewUserData.Crystal;
+				run.Do("click " + Popups + "popup_daily/btn_collect");
+				Assert.True(run.WaitFor(() => !UiManager.Inst.popup_.IsOpen(ePopup.kDailyReward) && Idle()));
+				int reward = TableData.GetReward(DailyRewardPool.GetRewardIdForDay(2)).crystal_;
+				Assert.True(reward > 0);
+				Assert.True(run.WaitFor(() => NewUserData.Crystal == crystals + reward));
+
+				Reopen(run);
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kDailyReward));
+				NoExceptions(run);
+			}
+		}
+
+		// J27: the HUD's settings button, the language list, German: the settings title is German, and stays so on the
+		// next start after the settings went to the server.
+		[Fact]
+		public void LanguageSwitchChangesTheTexts()
+		{
+			using (GameRun run = OnWorldMap())
+			{
+				run.Do("click UI_Root/hud_ex/btn_setting", "wait 1");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kGameSetting));
+				Assert.Equal("Settings Title", Text(run, Popups + "popup_setting/6_title"));
+				run.Do("click " + Popups + "popup_setting/btn_language", "wait 1");
+				run.Do("click " + Popups + "popup_languagelist/scroll_view/slot_de", "wait 1");
+				Assert.Equal("Einstellungen", Text(run, Popups + "popup_setting/6_title"));
+				run.Do("click " + Popups + "popup_setting/btn_close", "wait 1");
+				Assert.True(run.WaitFor(() => Idle()));
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kGameSetting));
+
+				Reopen(run);
+				run.Do("click UI_Root/hud_ex/btn_setting", "wait 1");
+				Assert.Equal("Einstellungen", Text(run, Popups + "popup_setting/6_title"));
+				NoExceptions(run);
+			}
+		}
+
+		// J32: the back key on the map opens the exit popup; a second press closes it.
+		[Fact]
+		public void BackOnTheMapOpensTheExitPopup()
+		{
+			using (GameRun run = OnWorldMap())
+			{
+				run.Do("key escape", "wait 1");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kExitGame));
+				Assert.Equal("Exit Game", Text(run, Popups + "popup_exit/label1"));
+				run.Do("key escape", "wait 1");
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kExitGame));
+				NoExceptions(run);
+			}
+		}
+
+		static void ClearStage(GameRun run)
+		{
+			typeof(NewMatch3Stage).GetMethod("OnBtMsgClear", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(NewMatch3Stage.Self, null);
+			run.Do("wait 3");
+			Dump(run, "clear");
+			run.Do("click " + Popups + "popup_stageclear/btn_continue");
+		}
+
+		static bool StageEventShown(GameRun run)
+		{
+			return NewTutorialManager.Self.IsStageEvent && NewTutorialManager.Self.IsBlock && run.Active(Popups + "obj_tut_dialog_3(Clone)");
+		}
+
+		// J28: a new player's stage 1-1 runs its tutorial, which lets only the shown swap through; the first clear of
+		// stage 1 plays its story event on the map once, a second clear does not.
+		[Fact]
+		public void TutorialsRunOnceAndBlockOtherInput()
+		{
+			EngineHost.LogStacks = true;
+			using (GameRun run = new GameRun())
+			{
+				NewWorldManager.Self.Destroy();
+				PressPlay(run);
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kMatch3));
+				run.Do("wait 6");
+				Assert.True(run.Find("Match3Hierarchy").GetComponentsInChildren<Transform>().Length > 0);
+				Assert.True(NewTutorialManager.Self.IsTutorialHintBlock);
+				Assert.True(NewTutorialManager.Self.IsMovingStartSlot(11));
+				Assert.False(NewTutorialManager.Self.IsMovingStartSlot(0));
+				Assert.Equal(1, AHPlayerPrefs.GetInt("Stage Tutorial N_001_001", 0));
+
+				// The stage's clear button (the board's own play is another job), then the result popup's continue.
+				ClearStage(run);
+				run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && StageEventShown(run));
+				Dump(run, "tut");
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && StageEventShown(run)));
+				Assert.Equal(1, AHPlayerPrefs.GetInt("Clear Stage Event 1", 0));
+				run.Do("wait 5");
+				Assert.False(NewTutorialManager.Self.IsBlock);
+				Assert.True(run.WaitFor(() => Idle()));
+
+				NewUserData.Rainbow = NewUserData.MaxRainbow;
+				run.Do("click " + Map + "Episode_1/Root/Stage/stage_1/obj_stage(Clone)", "wait 1", "click " + Popups + "popup_stagein/btn_play");
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kMatch3));
+				run.Do("wait 6");
+				ClearStage(run);
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
+				run.Do("wait 2");
+				Assert.False(StageEventShown(run));
+				NoExceptions(run);
+			}
+		}
+	}
+}

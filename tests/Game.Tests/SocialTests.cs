@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Linq;
+using com.eldaza.ph.gen;
+using GameServer;
+using Puzzle;
+using Puzzle.Popup;
+using Puzzle.Social;
+using Puzzle.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// J22-J25: a Facebook user (the stand-in's users file) with two playing friends and one to invite.
+	public class SocialTests : IDisposable
+	{
+		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
+		const string Map = "UI_Root/cam/WorldMap(Clone)/";
+		const string Popups = "UI_Root/PopupManager/";
+		const string MeId = "10000001", Friend1 = "10000002", Friend2 = "10000003", Invitable = "10000004";
+
+		readonly string usersFile = Path.Combine(Path.GetTempPath(), "fb-users-" + Guid.NewGuid().ToString("N") + ".json");
+
+		public SocialTests()
+		{
+			File.WriteAllText(usersFile, "{\"app_ids\":[\"100000000000001\"],"
+				+ "\"me\":{\"id\":\"" + MeId + "\",\"name\":\"Me\",\"picture\":\"http://127.0.0.1/p/me.png\"},"
+				+ "\"friends\":[{\"id\":\"" + Friend1 + "\",\"name\":\"Ann\",\"installed\":true,\"picture\":\"http://127.0.0.1/p/1.png\"},"
+				+ "{\"id\":\"" + Friend2 + "\",\"name\":\"Bob\",\"installed\":true,\"picture\":\"http://127.0.0.1/p/2.png\"},"
+				+ "{\"id\":\"" + Invitable + "\",\"name\":\"Cid\",\"installed\":false,\"picture\":\"http://127.0.0.1/p/3.png\"}],"
+				+ "\"apprequests\":[]}");
+			Environment.SetEnvironmentVariable(FB.kUsersEnvVar, usersFile);
+			FB.Logout();
+			FB.Sent.Clear();
+		}
+
+		public void Dispose()
+		{
+			FB.Logout();
+			FB.Sent.Clear();
+			Environment.SetEnvironmentVariable(FB.kUsersEnvVar, null);
+			File.Delete(usersFile);
+		}
+
+		static bool Idle()
+		{
+			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
+		}
+
+		// A friend who plays: an account made and linked through the server's own calls, with a score on stage 1.
+		static int MakeFriend(GameRun run, string fbId, int score)
+		{
+			GameService s = run.Server.Service;
+			NewUserP nu = s.saveNewUser(UserIdType.SYSTEM, PlatformType.ANDROID, fbId);
+			HeaderP h = s.loadSession(UserIdType.SYSTEM, "{\"user_id\":\"" + nu.GameId + "\",\"user_pw\":\"" + nu.GameIdPw + "\"}", EnvironmentType.LIVE);
+			s.synchronizeUserData(h, h.Id, new SyncDataP
+			{
+				EpisodeOpenStep = 1, StageStep = 3,
+				StageList = new System.Collections.Generic.List<StageP> { new StageP { StageNo = 1, Score = score, Star = 3, PlayCount = 1, ClearCount = 1 } }
+			}, 0);
+			return h.Id;
+		}
+
+		// Connect on the title signs in and makes the account (stage 1-1 starts); stage 1 is cleared and the app
+		// reopened: the signed-in player goes straight to the world map.
+		static GameRun OnMapSignedIn(int friendScore = 9000)
+		{
+			EngineHost.LogStacks = true;
+			GameRun run = new GameRun();
+			MakeFriend(run, Friend1, friendScore);
+			MakeFriend(run, Friend2, 100);
+			NewWorldManager.Self.Destroy();
+			Assert.True(run.WaitFor(() => run.Active(Title + "btn_connect")));
+			run.Do("click " + Title + "btn_connect", "wait 1", "click " + Popups + "popup_fbresult/btn_ok");
+			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
+			NewUserData.UpdateStage(1, 1, 5000, 2, 30f);
+			Assert.True(run.WaitFor(() => Idle()));
+			run.Restart();
+			NewWorldManager.Self.Destroy();
+			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
+			run.Do("wait 2");
+			return run;
+		}
+
+		static string Text(GameRun run, string path)
+		{
+			return run.Find(path).GetComponent<UILabel>().text;
+		}
+
+		static void NoExceptions(GameRun run)
+		{
+			Assert.True(run.Exceptions().Count == 0, string.Join("\n", run.Exceptions()));
+		}
+
+		[Fact]
+		public void LoginLinksTheIdAndListsFriends()
+		{
+			using (GameRun run = OnMapSignedIn())
+			{
+				Assert.Equal(MeId, run.Server.Service.FindUser(NewUserData.UserID).SocialId);
+				Assert.Equal(new[] { Friend1, Friend2 }, NewFriends.GameFriends.Values.Select(f => f.FbId).OrderBy(x => x).ToArray());
+				NoExceptions(run);
+			}
+		}
+	
+		const string Board = "NewLeaderBoard/4_content_stroke/3_content_bg/Scroll View/Grid/";
+
+		// J23: the stage popup's leaderboard ranks the friends' scores on the stage with the player's; a friend's
+		// slot sends a rainbow (J24), which the server records.
+		[Fact]
+		public void StageLeaderboardListsFriendsAndSendsARainbow()
+		{
+			using (GameRun run = OnMapSignedIn())
+			{
+				run.Do("click " + Map + "Episode_1/Root/Stage/stage_1/obj_stage(Clone)", "wait 2");
+				// Invite slot first, then by score: Ann 9000, the player 5000, Bob 100.
+				Assert.Equal("Ann", Text(run, Board + "1/3_username"));
+				Assert.Equal("9,000", Text(run, Board + "1/3_score"));
+				Assert.Equal("5,000", Text(run, Board + "2/3_score"));
+				Assert.Equal("Bob", Text(run, Board + "3/3_username"));
+				Assert.True(run.Active(Board + "1/3_icon"));
+
+				run.Do("click " + Board + "1", "wait 1");
+				Console.WriteLine("DBG\n" + string.Join("\n", run.Log));
+				Assert.Contains(FB.Sent, x => x.Kind == "apprequest" && x.To.SequenceEqual(new[] { Friend1 }) && x.Data == "kGiftRainbowForDaily");
+				Assert.True(run.WaitFor(() => Idle()));
+				Assert.Contains(run.Server.Service.Requests, r => r.SenderId == NewUserData.UserID && r.Code == 4001001 && r.To == Friend1);
+				Assert.False(run.Active(Board + "1/3_icon"));
+				NoExceptions(run);
+			}
+		}
+	}
+}
