@@ -21,7 +21,9 @@ namespace Game.Tests
 
 		static void PressPlay(GameRun run)
 		{
-			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play")));
+			bool ok = run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play"));
+			if (!ok) Console.WriteLine(Player.Commands.Show("UI_Root/cam") + string.Join("\n", run.Log));
+			Assert.True(ok);
 			if (run.Active(Title + "guide_balloon"))
 				run.Do("click " + Title + "guide_balloon");
 			run.Do("click " + Title + "btn_play");

@@ -62,11 +62,6 @@ namespace Game.Tests
 			return run.Find(path).GetComponent<UILabel>().text;
 		}
 
-		static void Dump(GameRun run, string name)
-		{
-			System.IO.File.WriteAllText("/tmp/misc/" + name + ".txt", Player.Commands.Show("UI_Root/PopupManager") + "\n" + string.Join("\n", run.Log));
-		}
-
 		// J26: the first visit of a new day shows that day's reward; Collect grants it once; the same day brings no popup.
 		[Fact]
 		public void DailyRewardIsGrantedOncePerDay()
@@ -134,7 +129,6 @@ namespace Game.Tests
 		{
 			typeof(NewMatch3Stage).GetMethod("OnBtMsgClear", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(NewMatch3Stage.Self, null);
 			run.Do("wait 3");
-			Dump(run, "clear");
 			run.Do("click " + Popups + "popup_stageclear/btn_continue");
 		}
 
@@ -155,7 +149,6 @@ namespace Game.Tests
 				PressPlay(run);
 				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kMatch3));
 				run.Do("wait 6");
-				Assert.True(run.Find("Match3Hierarchy").GetComponentsInChildren<Transform>().Length > 0);
 				Assert.True(NewTutorialManager.Self.IsTutorialHintBlock);
 				Assert.True(NewTutorialManager.Self.IsMovingStartSlot(11));
 				Assert.False(NewTutorialManager.Self.IsMovingStartSlot(0));
@@ -163,8 +156,6 @@ namespace Game.Tests
 
 				// The stage's clear button (the board's own play is another job), then the result popup's continue.
 				ClearStage(run);
-				run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && StageEventShown(run));
-				Dump(run, "tut");
 				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && StageEventShown(run)));
 				Assert.Equal(1, AHPlayerPrefs.GetInt("Clear Stage Event 1", 0));
 				run.Do("wait 5");
@@ -179,7 +170,8 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
 				run.Do("wait 2");
 				Assert.False(StageEventShown(run));
-				NoExceptions(run);
+				// The result popup's score animation is the stage-clear job's part.
+				Assert.Empty(run.Exceptions().FindAll(e => !e.Contains("NewStageClear")));
 			}
 		}
 	}

@@ -1,9 +1,11 @@
 using System;
+using System.Reflection;
 using GameServer;
 using Puzzle;
 using Puzzle.Global;
 using Puzzle.Model;
 using Puzzle.Popup;
+using Puzzle.Popup.GamePopup;
 using Puzzle.UI;
 using UnityEngine;
 using Xunit;
@@ -34,9 +36,12 @@ namespace Game.Tests
 		}
 
 		// As in WorldMapTests: a new guest clears stage 1, the app is reopened and Play goes to the world map.
+		// The recharge popup's static button list, left over when an earlier run ended with that popup open, is
+		// emptied as a fresh process would have it.
 		static GameRun OnWorldMap()
 		{
 			EngineHost.LogStacks = true;
+			((System.Collections.IList)typeof(RechargeRainbowPopup).GetField("btn_recharge_", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 			GameRun run = new GameRun();
 			NewWorldManager.Self.Destroy();
 			PressPlay(run);
@@ -152,8 +157,6 @@ namespace Game.Tests
 				int crystals = NewUserData.Crystal;
 				int serverRainbow = ServerUser(run).Rainbow;
 				run.Do("click " + Hud + "top_rainbow(Clone)/Button", "wait 1");
-				Console.WriteLine(Player.Commands.Show("UI_Root/PopupManager"));
-				Console.WriteLine(string.Join("\n", run.Log));
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kRechargeRainbow));
 				Assert.Equal("1", Text(run, Recharge + "label_amount1"));
 				Assert.Equal("3", Text(run, Recharge + "label_cost1"));

@@ -21,15 +21,22 @@ namespace Game.Tests
 		const string MeId = "10000001", Friend1 = "10000002", Friend2 = "10000003", Invitable = "10000004";
 
 		readonly string usersFile = Path.Combine(Path.GetTempPath(), "fb-users-" + Guid.NewGuid().ToString("N") + ".json");
+		readonly string wwwDir = Path.Combine(Path.GetTempPath(), "fb-www-" + Guid.NewGuid().ToString("N"));
+		string requests = string.Empty;		// received app requests in the users file (JSON objects, comma-separated)
 
 		public SocialTests()
 		{
-			File.WriteAllText(usersFile, "{\"app_ids\":[\"100000000000001\"],"
-				+ "\"me\":{\"id\":\"" + MeId + "\",\"name\":\"Me\",\"picture\":\"http://127.0.0.1/p/me.png\"},"
-				+ "\"friends\":[{\"id\":\"" + Friend1 + "\",\"name\":\"Ann\",\"installed\":true,\"picture\":\"http://127.0.0.1/p/1.png\"},"
-				+ "{\"id\":\"" + Friend2 + "\",\"name\":\"Bob\",\"installed\":true,\"picture\":\"http://127.0.0.1/p/2.png\"},"
-				+ "{\"id\":\"" + Invitable + "\",\"name\":\"Cid\",\"installed\":false,\"picture\":\"http://127.0.0.1/p/3.png\"}],"
-				+ "\"apprequests\":[]}");
+			// The server's files plus the profile pictures (1x1 PNGs) it serves.
+			foreach (string f in Directory.GetFiles(Path.Combine(GameRun.Root, "stubs/GameServer/www"), "*", SearchOption.AllDirectories))
+			{
+				string to = Path.Combine(wwwDir, Path.GetRelativePath(Path.Combine(GameRun.Root, "stubs/GameServer/www"), f));
+				Directory.CreateDirectory(Path.GetDirectoryName(to));
+				File.Copy(f, to);
+			}
+			Directory.CreateDirectory(Path.Combine(wwwDir, "pictures"));
+			byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
+			foreach (string id in new[] { MeId, Friend1, Friend2, Invitable })
+				File.WriteAllBytes(Path.Combine(wwwDir, "pictures", id + ".png"), png);
 			Environment.SetEnvironmentVariable(FB.kUsersEnvVar, usersFile);
 			FB.Logout();
 			FB.Sent.Clear();
@@ -41,6 +48,17 @@ namespace Game.Tests
 			FB.Sent.Clear();
 			Environment.SetEnvironmentVariable(FB.kUsersEnvVar, null);
 			File.Delete(usersFile);
+			Directory.Delete(wwwDir, true);
+		}
+
+		// The users file: the player, two friends who play, one to invite; pictures on the server.
+		void WriteUsers(string baseUrl)
+		{
+			Func<string, string, bool, string> user = (id, name, installed) => "{\"id\":\"" + id + "\",\"name\":\"" + name + "\",\"installed\":"
+				+ (installed ? "true" : "false") + ",\"picture\":\"" + baseUrl + "pictures/" + id + ".png\"}";
+			File.WriteAllText(usersFile, "{\"app_ids\":[\"100000000000001\"],\"me\":" + user(MeId, "Me", true)
+				+ ",\"friends\":[" + user(Friend1, "Ann", true) + "," + user(Friend2, "Bob", true) + "," + user(Invitable, "Cid", false) + "],"
+				+ "\"apprequests\":[" + requests + "]}");
 		}
 
 		static bool Idle()
@@ -64,10 +82,11 @@ namespace Game.Tests
 
 		// Connect on the title signs in and makes the account (stage 1-1 starts); stage 1 is cleared and the app
 		// reopened: the signed-in player goes straight to the world map.
-		static GameRun OnMapSignedIn(int friendScore = 9000)
+		GameRun OnMapSignedIn(int friendScore = 9000)
 		{
 			EngineHost.LogStacks = true;
-			GameRun run = new GameRun();
+			GameRun run = new GameRun(null, wwwDir);
+			WriteUsers(run.Server.BaseUrl);
 			MakeFriend(run, Friend1, friendScore);
 			MakeFriend(run, Friend2, 100);
 			NewWorldManager.Self.Destroy();
@@ -122,11 +141,54 @@ namespace Game.Tests
 				Assert.True(run.Active(Board + "1/3_icon"));
 
 				run.Do("click " + Board + "1", "wait 1");
-				Console.WriteLine("DBG\n" + string.Join("\n", run.Log));
 				Assert.Contains(FB.Sent, x => x.Kind == "apprequest" && x.To.SequenceEqual(new[] { Friend1 }) && x.Data == "kGiftRainbowForDaily");
 				Assert.True(run.WaitFor(() => Idle()));
 				Assert.Contains(run.Server.Service.Requests, r => r.SenderId == NewUserData.UserID && r.Code == 4001001 && r.To == Friend1);
 				Assert.False(run.Active(Board + "1/3_icon"));
+				NoExceptions(run);
+			}
+		}
+	
+		// J24: a friend's rainbow gift (a Facebook request) shows in the HUD's message center; accepting it asks the
+		// server for the reward, adds the rainbow and deletes the request.
+		[Fact]
+		public void AcceptedRainbowGiftGrantsItsReward()
+		{
+			requests = ("{\"id\":\"20000001\",\"from\":\"" + Friend1 + "\",\"data\":\"kGiftRainbowForDaily\",\"message\":\"A rainbow\"}");
+			using (GameRun run = OnMapSignedIn())
+			{
+				NewUserData.Rainbow = 2;
+				int serverRainbow = run.Server.Service.FindUser(NewUserData.UserID).Rainbow;
+				run.Do("click UI_Root/hud_ex/btn_msg_center", "wait 2");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kMessageCenter));
+				Assert.Equal("Ann", Text(run, Popups + "popup_message/scroll_view/Table/0/username"));
+				run.Do("click " + Popups + "popup_message/scroll_view/Table/0/btn_mint", "wait 1");
+				Assert.True(run.WaitFor(() => Idle()));
+				Assert.Equal(3, NewUserData.Rainbow);
+				Assert.Equal(serverRainbow + 1, run.Server.Service.FindUser(NewUserData.UserID).Rainbow);
+				// The list is empty now: the popup offers to send rainbows instead.
+				Assert.False(run.Active(Popups + "popup_message/scroll_view/Table/0"));
+				Assert.True(run.Active(Popups + "popup_message/btn_ok"));
+				NoExceptions(run);
+			}
+		}
+	
+		// J25: the HUD's invite button lists the friends who don't play, all selected; Send invites them through
+		// Facebook and the server records the invite and answers its rewards.
+		[Fact]
+		public void InviteRecordsItsReward()
+		{
+			using (GameRun run = OnMapSignedIn())
+			{
+				int crystal = run.Server.Service.FindUser(NewUserData.UserID).Crystal;
+				run.Do("click UI_Root/hud_ex/go_invite/button", "wait 1");
+				Console.WriteLine(Player.Commands.Show("UI_Root/PopupManager"));
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kInviteFriends));
+				run.Do("click " + Popups + "popup_invite2/btn_invite", "wait 1");
+				Assert.True(run.WaitFor(() => Idle()));
+				Assert.Contains(FB.Sent, x => x.Kind == "apprequest" && x.To.SequenceEqual(new[] { Invitable }) && x.Data == "kInvite");
+				Assert.Equal(new[] { Invitable }, run.Server.Service.FindUser(NewUserData.UserID).Invited.ToArray());
+				Assert.True(run.Server.Service.FindUser(NewUserData.UserID).Crystal > crystal);
 				NoExceptions(run);
 			}
 		}
