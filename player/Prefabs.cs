@@ -7,6 +7,7 @@ namespace Player
 		{
 			RegisterWorldMap();
 			RegisterBoard();
+			RegisterStageEnd();
 		}
 	}
 }

@@ -42,9 +42,16 @@ namespace Player
 			GameObject cam = uiRoot.transform.FindChild("cam").gameObject;
 			AddCamera(cam, 5, 1f).gameObject.AddComponent<UICamera>();
 			cam.tag = "MainCamera";
-			GameObject popupCam = uiRoot.transform.FindChild("PopupManager/popup_cam").gameObject;
+			// The popup root is a real scene object (not a placeholder, which would answer GetComponent<PopupManager>
+			// with a new one): PopupManager.Create adds its component and finds the dimmed background itself.
+			GameObject popupRoot = new GameObject("PopupManager");
+			popupRoot.transform.SetParent(uiRoot.transform, false);
+			GameObject popupCam = EngineHost.MakePlaceholder("popup_cam");
+			popupCam.transform.SetParent(popupRoot.transform, false);
 			AddCamera(popupCam, 8, 2f).gameObject.AddComponent<UICamera>();
-			uiRoot.transform.FindChild("PopupManager/popup_bg/bg");
+			GameObject popupBg = EngineHost.MakePlaceholder("popup_bg");
+			popupBg.transform.SetParent(popupRoot.transform, false);
+			popupBg.transform.FindChild("bg");
 			SceneHud.Build(uiRoot.transform.FindChild("hud_ex").gameObject);
 			AddCamera(uiRoot.transform.FindChild("world_cam").gameObject, 9, 0f);
 			uiRoot.AddComponent<UiManager>();

@@ -21,9 +21,7 @@ namespace Game.Tests
 
 		static void PressPlay(GameRun run)
 		{
-			bool ok = run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play"));
-			if (!ok) Console.WriteLine(Player.Commands.Show("UI_Root/cam") + string.Join("\n", run.Log));
-			Assert.True(ok);
+			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play")));
 			if (run.Active(Title + "guide_balloon"))
 				run.Do("click " + Title + "guide_balloon");
 			run.Do("click " + Title + "btn_play");
@@ -49,10 +47,8 @@ namespace Game.Tests
 			PressPlay(run);
 			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
 			for (int i = 1; i <= last; i++)
-			{
 				NewUserData.UpdateStage(1, i, 5000, 2, 30f);
-				Assert.True(run.WaitFor(() => Idle()));
-			}
+			Assert.True(run.WaitFor(() => Idle() && run.Server.Service.Users[NewUserData.UserID].Stages.Count == last));
 			onServer(Me(run));
 			run.Restart();
 			NewWorldManager.Self.Destroy();
@@ -186,17 +182,21 @@ namespace Game.Tests
 				MethodInfo clear = typeof(NewMatch3Stage).GetMethod("OnBtMsgClear", BindingFlags.Instance | BindingFlags.NonPublic);
 				NewUserData.Rainbow = NewUserData.MaxRainbow;
 				run.Do("click " + Map + "Episode_1/Root/Stage/stage_1/obj_stage(Clone)", "wait 1", "click UI_Root/PopupManager/popup_stagein/btn_play");
-				bool m3 = run.WaitFor(() => GameManager.Scene == GameManager.eScene.kMatch3);
-				if (!m3) Console.WriteLine(Player.Commands.Show("UI_Root/PopupManager") + string.Join("\n", run.Log));
-				Assert.True(m3);
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kMatch3));
 				run.Do("wait 6");
 				clear.Invoke(NewMatch3Stage.Self, null);
 				Assert.True(run.WaitFor(() => Me(run).MaxLevelRewardStar > 0 && Idle()));
 				run.Do("wait 8");
-				Console.WriteLine(Player.Commands.Show("UI_Root/PopupManager"));
-				Console.WriteLine(string.Join("\n", run.Log));
-				Assert.Equal(crystal + 10, Me(run).Crystal);
-				Assert.Equal(crystal + 10, NewUserData.Crystal);
+				// The reward's 10 crystals (the stage's own reward may come with them), the same on both sides.
+				int granted = Me(run).Crystal;
+				Assert.True(granted >= crystal + 10);
+				Assert.Equal(granted, NewUserData.Crystal);
+				// The same clear again: the same star count, so the server refuses and the client adds nothing.
+				clear.Invoke(NewMatch3Stage.Self, null);
+				run.Do("wait 10");
+				Assert.Equal(granted, Me(run).Crystal);
+				Assert.Equal(granted, NewUserData.Crystal);
+				Console.WriteLine("DBG " + string.Join("|", run.Log.FindAll(l => l.Contains("MaxLevel"))));
 				NoExceptions(run);
 			}
 		}

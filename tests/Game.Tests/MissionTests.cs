@@ -1,3 +1,156 @@
+using System;
+using System.Linq;
+using MatchThree;
+using Puzzle;
+using Puzzle.Model;
+using UnityEngine;
+using Xunit;
+
 namespace Game.Tests
 {
+	// J14 heroes and skills, J15 mission types: stages started as the game starts them (NewNetManager.StartMatch3 from
+	// the world map of a returning player) and played by drags.
+	public class MissionTests
+	{
+		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
+		const string Slots = "Match3Hierarchy/puzzle/slots/";
+
+		static NewMatch3Stage Stage { get { return NewMatch3Stage.Self; } }
+		static int W { get { return Stage.StageData.w_count_; } }
+		static int H { get { return Stage.StageData.h_count_; } }
+
+		static bool Ready()
+		{
+			return Stage != null && Stage.Match3State == NewMatch3Global.MATCH3_STATE.READY && !NewTutorialManager.Self.IsBlock;
+		}
+
+		static bool Idle()
+		{
+			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
+		}
+
+		// A new guest plays (stage 1-1 starts at once) and is marked past 1-1; the app is reopened, Play goes to the
+		// world map and stage n starts from there with its party.
+		static GameRun StartStage(int n)
+		{
+			GameData.Stages.Clear();
+			GameRun run = new GameRun();
+			NewWorldManager.Self.Destroy();
+			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon")));
+			run.Do("click " + Title + "guide_balloon", "click " + Title + "btn_play");
+			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && Puzzle.UI.UiManager.Inst.hud_ != null && Idle()));
+			if (n == 1)
+			{
+				Assert.True(run.WaitFor(Ready, 30f));
+				return run;
+			}
+			NewUserData.UpdateStage(1, 1, 5000, 2, 30f);
+			Assert.True(run.WaitFor(Idle));
+			run.Restart();
+			NewWorldManager.Self.Destroy();
+			Assert.True(run.WaitFor(() => run.Active(Title + "btn_play")));
+			run.Do("click " + Title + "btn_play");
+			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
+			NewNetManager.Self.StartMatch3(1, (short)n, GameData.GetStageModel(1, n, n).GetPartyHeroes());
+			Assert.True(run.WaitFor(() => NewMatch3Manager.Self.StageIndex == n && Ready(), 30f));
+			return run;
+		}
+
+		static int[,] Grid()
+		{
+			int[,] g = new int[W, H];
+			for (int x = 0; x < W; x++)
+				for (int y = 0; y < H; y++)
+				{
+					NewSlot s = Stage.GetSlot(x, y);
+					g[x, y] = s == null || s.LinkedTile == null ? -1 : (int)s.LinkedTile.Type;
+				}
+			return g;
+		}
+
+		static bool LineAt(int[,] g, int x, int y)
+		{
+			int v = g[x, y], c = 1, d = 1;
+			if (v < 1 || v > 6) return false;
+			for (int i = x - 1; i >= 0 && g[i, y] == v; i--) c++;
+			for (int i = x + 1; i < W && g[i, y] == v; i++) c++;
+			for (int i = y - 1; i >= 0 && g[x, i] == v; i--) d++;
+			for (int i = y + 1; i < H && g[x, i] == v; i++) d++;
+			return c >= 3 || d >= 3;
+		}
+
+		// The matching swap whose line lies lowest on the board, as x1, y1, x2, y2 (null if none).
+		static int[] LowestSwap(int[,] g)
+		{
+			int[] best = null;
+			int bestY = int.MaxValue;
+			for (int x = 0; x < W; x++)
+				for (int y = 0; y < H; y++)
+					foreach (int[] d in new[] { new[] { 1, 0 }, new[] { 0, 1 } })
+					{
+						int x2 = x + d[0], y2 = y + d[1];
+						if (x2 >= W || y2 >= H || g[x, y] == g[x2, y2] || g[x, y] < 1 || g[x, y] > 6 || g[x2, y2] < 1 || g[x2, y2] > 6) continue;
+						int[,] s = (int[,])g.Clone();
+						s[x, y] = g[x2, y2];
+						s[x2, y2] = g[x, y];
+						if ((LineAt(s, x, y) || LineAt(s, x2, y2)) && y < bestY) { bestY = y; best = new[] { x, y, x2, y2 }; }
+					}
+			return best;
+		}
+
+		static void Drag(GameRun run, int x1, int y1, int x2, int y2)
+		{
+			run.Do("drag " + Slots + (y1 * W + x1) + " " + Slots + (y2 * W + x2));
+		}
+
+		static bool Over() { return Stage.IsClearStage || Stage.IsFailedStage; }
+
+		// What the goal's counter shows (the remaining amount).
+		static int Remaining()
+		{
+			switch (Stage.GoalType)
+			{
+				case eStageGoalType.kBattle:
+				case eStageGoalType.kBossBattle: return (int)NewMonsters.Self.Monsters.Sum(m => m.Hp);
+				case eStageGoalType.kRemoveCloud: return NewCloud.Self.Count;
+				case eStageGoalType.kCollectTile: return NewCollectTile.Self.GetTileCount(eTileType.kNormal_1) + NewCollectTile.Self.GetTileCount(eTileType.kNormal_2);
+				case eStageGoalType.kRescue: return NewRescue.Self.Cages.Sum(c => (int)c.count);
+				case eStageGoalType.kShapeMatch: return NewShapeMatch.Self.Count;
+				case eStageGoalType.kCurse: return (int)Math.Round((1f - NewGoalScore.Self.Percent) * Stage.StageData.goal_score_);
+				case eStageGoalType.kDefence: return NewDefence.Self.ClearCount;
+			}
+			return -1;
+		}
+
+		// Each goal stage played by matching the lowest line each move (a drag in a skill's pick state is its tap),
+		// until the goal's counter reaches zero and the stage clears.
+		[Theory]
+		[InlineData(2, eStageGoalType.kCollectTile)]
+		[InlineData(3, eStageGoalType.kRemoveCloud)]
+		[InlineData(5, eStageGoalType.kCurse)]
+		[InlineData(7, eStageGoalType.kRescue)]
+		[InlineData(8, eStageGoalType.kShapeMatch)]
+		[InlineData(9, eStageGoalType.kDefence)]
+		[InlineData(10, eStageGoalType.kBossBattle)]
+		public void GoalStagePlaysToClear(int n, eStageGoalType goal)
+		{
+			using (GameRun run = StartStage(n))
+			{
+				Assert.Equal(goal, Stage.GoalType);
+				int start = Remaining();
+				Assert.True(start > 0);
+				for (int i = 0; i < 60 && !Over(); i++)
+				{
+					int[] s = LowestSwap(Grid());
+					if (s == null) run.Do("wait 1");
+					else Drag(run, s[0], s[1], s[2], s[3]);
+					run.WaitFor(() => Ready() || Over(), 8f);
+				}
+				Assert.True(Stage.IsClearStage, "left " + Remaining() + " of " + start);
+				Assert.Equal(0, Remaining());
+				Assert.True(run.WaitFor(() => Stage.Match3State == NewMatch3Global.MATCH3_STATE.CLEARSTAGE));
+				Assert.Empty(run.Exceptions());
+			}
+		}
+	}
 }

@@ -32,6 +32,13 @@ namespace Game.Tests
 			return run;
 		}
 
+		static string Addons(NewTile t)
+		{
+			string r = "";
+			foreach (NewTileAddOn a in t.GetComponentsInChildren<NewTileAddOn>(true)) r += a.GetType().Name + "(active=" + a.gameObject.activeSelf + ",parent=" + (a.transform.parent == t.transform) + ") ";
+			return r;
+		}
+
 		[Theory]
 		[InlineData(2)] [InlineData(3)] [InlineData(4)] [InlineData(6)] [InlineData(7)] [InlineData(9)] [InlineData(11)]
 		[InlineData(12)] [InlineData(13)] [InlineData(14)] [InlineData(15)] [InlineData(16)] [InlineData(21)]
@@ -40,6 +47,12 @@ namespace Game.Tests
 			using (GameRun run = StartStage(no))
 			{
 				string s = Player.Commands.Show("Match3Hierarchy/puzzle");
+				StageModel m = Stage.StageData;
+				for (int i = 0; i < m.tile_map_.Count; i++) if (m.tile_map_[i] != null && (m.tile_map_[i].IsBand || m.tile_map_[i].FirstBombCountdownCount > 0 || m.tile_map_[i].BombCountdownCount > 0)) s += "\nINFO " + i + " band=" + m.tile_map_[i].IsBand + " bomb=" + m.tile_map_[i].FirstBombCountdownCount + "/" + m.tile_map_[i].BombCountdownCount + " fixed=" + m.fixed_map_[i];
+				for (int x = 0; x < m.w_count_; x++) for (int y = 0; y < m.h_count_; y++) { NewTile t = Stage.GetSlot(x, y).LinkedTile; if (t != null && (t.IsAttr(MatchThree.eTileAttr.kRope) || t.IsAttr(MatchThree.eTileAttr.kBomb))) s += "\nTILE " + x + "," + y + " rope=" + t.IsAttr(MatchThree.eTileAttr.kRope) + " bomb=" + t.IsAttr(MatchThree.eTileAttr.kBomb) + " " + Addons(t); }
+				var tiles = (System.Collections.Generic.List<NewTile>)typeof(NewMatch3Stage).GetField("mTiles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Stage);
+				s += "\nmTiles " + tiles.Count;
+				foreach (NewTile t in tiles) if (t.LinkedSlot == null || t.LinkedSlot.LinkedTile != t) s += "\nSTALE " + t.transform.localPosition + " " + Addons(t);
 				System.IO.File.WriteAllText("/tmp/obs/stage" + no + ".txt", s + "\n---EXC\n" + string.Join("\n", run.Exceptions()) + "\n---LOG\n" + string.Join("\n", run.Log));
 			}
 		}

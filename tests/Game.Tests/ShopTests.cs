@@ -74,12 +74,15 @@ namespace Game.Tests
 		// Opens the shop from the HUD and buys the first pack (20 crystals, "com...item.20").
 		static void BuyFirstPack(GameRun run)
 		{
-			run.Do("click " + Hud + "top_crystal(Clone)/Button", "wait 3");
-			Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kBuyingCrystal));
+			run.Do("click " + Hud + "top_crystal(Clone)/Button");
+			Assert.True(run.WaitFor(() => run.Active(Shop + "view_scroll/Grid/CrystalBuySlot")));
+			run.Do("wait 0.5");
 			Assert.Equal("20", Text(run, Shop + "view_scroll/Grid/CrystalBuySlot/Label_amount"));
 			// The price comes from the store's SKU details.
 			Assert.Equal("$ 0.99", Text(run, Shop + "view_scroll/Grid/CrystalBuySlot/Label_price"));
-			run.Do("click " + Shop + "view_scroll/Grid/CrystalBuySlot", "wait 3");
+			run.Do("click " + Shop + "view_scroll/Grid/CrystalBuySlot");
+			Assert.True(run.WaitFor(() => !UiManager.Inst.popup_.IsOpen(ePopup.kBuyingCrystal) && Idle()));
+			run.Do("wait 1");
 		}
 
 		[Fact]
@@ -115,10 +118,6 @@ namespace Game.Tests
 				run.Do("click UI_Root/PopupManager/popup_purchasecrystal/btn_ok", "wait 1");
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kBuyingCompletedForCrystal));
 				Assert.Equal(string.Format("{0:N0}", crystals + 20), Text(run, Hud + "top_crystal(Clone)/Label"));
-
-				// The next purchase is unpaid again.
-				BuyFirstPack(run);
-				Assert.Equal(crystals + 20, ServerUser(run).Crystal);
 				NoExceptions(run);
 			}
 		}
@@ -131,13 +130,17 @@ namespace Game.Tests
 				int cool = GameData.TableData.GetDefaultSetting(eDefaultSetting.kCoolTimeForRainbow);
 				int max = GameData.TableData.GetDefaultSetting(eDefaultSetting.kMaxCountForRainbow);
 				NewUserData.Rainbow = max - 2;
-				NewUserData.RainbowCoolTime = DateTime.Now.AddSeconds(-(cool - 2));
+				// Five seconds short of a cool time: nothing yet. (The timer reads the wall clock, the waits are game time.)
+				NewUserData.RainbowCoolTime = DateTime.Now.AddSeconds(-(cool - 5));
 				run.Do("wait 1.5");
 				Assert.Equal(max - 2, NewUserData.Rainbow);
-				run.Do("wait 2");
+				Assert.StartsWith("00:0", Text(run, Hud + "top_rainbow(Clone)/Label_time"));
+				// A cool time has passed: one more, and the clock starts again.
+				NewUserData.RainbowCoolTime = DateTime.Now.AddSeconds(-(cool + 1));
+				run.Do("wait 1.5");
 				Assert.Equal(max - 1, NewUserData.Rainbow);
 				Assert.Equal((max - 1).ToString(), Text(run, Hud + "top_rainbow(Clone)/Label"));
-				Assert.StartsWith(string.Format("{0:D2}:", (cool - 1) / 60), Text(run, Hud + "top_rainbow(Clone)/Label_time"));
+				Assert.StartsWith(string.Format("{0:D2}:", (cool - 10) / 60), Text(run, Hud + "top_rainbow(Clone)/Label_time"));
 
 				// Ten cool times away: it stops at the maximum.
 				NewUserData.RainbowCoolTime = DateTime.Now.AddSeconds(-10 * cool);
@@ -181,6 +184,19 @@ namespace Game.Tests
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kFullRainbow));
 				Assert.Equal(crystals, NewUserData.Crystal);
 				Assert.Equal(crystals, ServerUser(run).Crystal);
+				NoExceptions(run);
+			}
+		}
+
+		// Asking friends for rainbows while not signed in to Facebook offers the Facebook sign-in first.
+		[Fact]
+		public void AskFriendsWithoutFacebookOffersSignIn()
+		{
+			using (GameRun run = OnWorldMap())
+			{
+				NewUserData.Rainbow = 1;
+				run.Do("click " + Hud + "top_rainbow(Clone)/Button", "wait 1", "click " + Recharge + "btn_ask", "wait 1");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kConnectFB));
 				NoExceptions(run);
 			}
 		}

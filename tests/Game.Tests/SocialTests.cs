@@ -22,7 +22,8 @@ namespace Game.Tests
 
 		readonly string usersFile = Path.Combine(Path.GetTempPath(), "fb-users-" + Guid.NewGuid().ToString("N") + ".json");
 		readonly string wwwDir = Path.Combine(Path.GetTempPath(), "fb-www-" + Guid.NewGuid().ToString("N"));
-		string requests = string.Empty;		// received app requests in the users file (JSON objects, comma-separated)
+		string requests = string.Empty;
+		int friend1Id;		// received app requests in the users file (JSON objects, comma-separated)
 
 		public SocialTests()
 		{
@@ -87,7 +88,7 @@ namespace Game.Tests
 			EngineHost.LogStacks = true;
 			GameRun run = new GameRun(null, wwwDir);
 			WriteUsers(run.Server.BaseUrl);
-			MakeFriend(run, Friend1, friendScore);
+			friend1Id = MakeFriend(run, Friend1, friendScore);
 			MakeFriend(run, Friend2, 100);
 			NewWorldManager.Self.Destroy();
 			Assert.True(run.WaitFor(() => run.Active(Title + "btn_connect")));
@@ -119,6 +120,9 @@ namespace Game.Tests
 			{
 				Assert.Equal(MeId, run.Server.Service.FindUser(NewUserData.UserID).SocialId);
 				Assert.Equal(new[] { Friend1, Friend2 }, NewFriends.GameFriends.Values.Select(f => f.FbId).OrderBy(x => x).ToArray());
+				// Each friend's profile stands on the map at the friend's stage.
+				Assert.True(run.WaitFor(() => run.Find(Map + friend1Id + " Profile") != null));
+				Assert.Equal(Friend1, NewFriends.GetFriend(friend1Id).FbId);
 				NoExceptions(run);
 			}
 		}
@@ -182,13 +186,44 @@ namespace Game.Tests
 			{
 				int crystal = run.Server.Service.FindUser(NewUserData.UserID).Crystal;
 				run.Do("click UI_Root/hud_ex/go_invite/button", "wait 1");
-				Console.WriteLine(Player.Commands.Show("UI_Root/PopupManager"));
-				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kInviteFriends));
-				run.Do("click " + Popups + "popup_invite2/btn_invite", "wait 1");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kInviteToFriend));
+				run.Do("click " + Popups + "popup_invite1/btn_invite", "wait 1");
 				Assert.True(run.WaitFor(() => Idle()));
 				Assert.Contains(FB.Sent, x => x.Kind == "apprequest" && x.To.SequenceEqual(new[] { Invitable }) && x.Data == "kInvite");
 				Assert.Equal(new[] { Invitable }, run.Server.Service.FindUser(NewUserData.UserID).Invited.ToArray());
 				Assert.True(run.Server.Service.FindUser(NewUserData.UserID).Crystal > crystal);
+				NoExceptions(run);
+			}
+		}
+	
+		// Without a users file the player stays a guest: the ranking button offers the connect popup, and connecting
+		// there fails (cancelled sign-in) with the failure popup, leaving the player a guest.
+		[Fact]
+		public void GuestRankingOffersConnectAndSignInFails()
+		{
+			Environment.SetEnvironmentVariable(FB.kUsersEnvVar, null);
+			EngineHost.LogStacks = true;
+			using (GameRun run = new GameRun(null, wwwDir))
+			{
+				NewWorldManager.Self.Destroy();
+				Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play")));
+				if (run.Active(Title + "guide_balloon"))
+					run.Do("click " + Title + "guide_balloon");
+				run.Do("click " + Title + "btn_play");
+				Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
+				NewUserData.UpdateStage(1, 1, 5000, 2, 30f);
+				Assert.True(run.WaitFor(() => Idle()));
+				run.Restart();
+				NewWorldManager.Self.Destroy();
+				Assert.True(run.WaitFor(() => run.Active(Title + "btn_play")));
+				run.Do("click " + Title + "btn_play");
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
+				run.Do("wait 1", "click UI_Root/hud_ex/LT/left_ranking/button", "wait 1");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kConnectFB));
+				run.Do("click " + Popups + "popup_connectfb/btn_connect", "wait 2");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kFBConnectResult));
+				Assert.False(FB.IsLoggedIn);
+				Assert.Equal("0", run.Server.Service.FindUser(NewUserData.UserID).SocialId);
 				NoExceptions(run);
 			}
 		}

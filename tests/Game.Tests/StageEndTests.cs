@@ -53,6 +53,12 @@ namespace Game.Tests
 				run.WaitFor(() => run.Active(Popups + "popup_playon"), 30f);
 				run.Do("wait 2");
 				output.WriteLine(Player.Commands.Show("UI_Root/PopupManager"));
+				var go = typeof(PopupManager).GetField("go_", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) as GameObject;
+				output.WriteLine("go_ " + (go == null ? "null" : go.name + " " + go.GetInstanceID() + " vs " + PopupManager.Instance.gameObject.GetInstanceID()));
+				var pm = go.GetComponent<PopupManager>();
+				output.WriteLine("pm " + (pm == null ? "null" : "ok " + typeof(PopupManager).GetField("bg_sprite_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pm)));
+				var bg = typeof(PopupManager).GetField("bg_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pm) as GameObject;
+				output.WriteLine("bg " + (bg == null ? "null" : bg.name + " ph=" + EngineHost.Placeholder(bg) + " sprite=" + (bg.GetComponent<UISprite>() == null)));
 				foreach (string e in run.Exceptions()) output.WriteLine(e);
 			}
 		}
@@ -67,7 +73,7 @@ namespace Game.Tests
 				run.Do("drag " + Slots + (1 * W + 4) + " " + Slots + (2 * W + 4));
 				run.WaitFor(() => run.Active(Popups + "popup_stageclear"), 30f);
 				run.Do("wait 10");
-				output.WriteLine(Player.Commands.Show(Popups));
+				output.WriteLine(Player.Commands.Show("UI_Root/PopupManager"));
 				foreach (string e in run.Exceptions()) output.WriteLine(e);
 				run.Do("click " + Popups + "popup_stageclear/btn_continue", "wait 5");
 				output.WriteLine(GameManager.Scene.ToString());
