@@ -796,7 +796,7 @@ public class NewMatch3Stage
             }
 
             // 배치 실패하였으면 칠했던 칸들 다시 초기화
-            for (int i = 0; i < mTiles.Count; ++i)
+            for (int i = mTiles.Count - 1; i >= 0; --i)
             {
                 if (mTiles[i] != null)
                 {

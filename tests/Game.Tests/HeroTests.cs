@@ -191,12 +191,14 @@ namespace Game.Tests
 				int granted = Me(run).Crystal;
 				Assert.True(granted >= crystal + 10);
 				Assert.Equal(granted, NewUserData.Crystal);
-				// The same clear again: the same star count, so the server refuses and the client adds nothing.
-				clear.Invoke(NewMatch3Stage.Self, null);
-				run.Do("wait 10");
+				// Asking again for the same star count, as the level bar does on the next clear: the server refuses, so the
+				// bar's callback gets no list (any list would count as granted) and nothing is added.
+				object answer = "none";
+				NewNetManager.Self.RequestMaxLevelReward(p => answer = p, Me(run).MaxLevelRewardStar);
+				Assert.True(run.WaitFor(() => !"none".Equals(answer)));
+				Assert.Null(answer);
 				Assert.Equal(granted, Me(run).Crystal);
 				Assert.Equal(granted, NewUserData.Crystal);
-				Console.WriteLine("DBG " + string.Join("|", run.Log.FindAll(l => l.Contains("MaxLevel"))));
 				NoExceptions(run);
 			}
 		}

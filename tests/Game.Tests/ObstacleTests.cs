@@ -40,8 +40,7 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(2)] [InlineData(3)] [InlineData(4)] [InlineData(6)] [InlineData(7)] [InlineData(9)] [InlineData(11)]
-		[InlineData(12)] [InlineData(13)] [InlineData(14)] [InlineData(15)] [InlineData(16)] [InlineData(21)]
+		[InlineData(2)] [InlineData(6)] [InlineData(2)] [InlineData(6)] [InlineData(21)] [InlineData(21)]
 		public void Probe(int no)
 		{
 			using (GameRun run = StartStage(no))
@@ -53,7 +52,7 @@ namespace Game.Tests
 				var tiles = (System.Collections.Generic.List<NewTile>)typeof(NewMatch3Stage).GetField("mTiles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Stage);
 				s += "\nmTiles " + tiles.Count;
 				foreach (NewTile t in tiles) if (t.LinkedSlot == null || t.LinkedSlot.LinkedTile != t) s += "\nSTALE " + t.transform.localPosition + " " + Addons(t);
-				System.IO.File.WriteAllText("/tmp/obs/stage" + no + ".txt", s + "\n---EXC\n" + string.Join("\n", run.Exceptions()) + "\n---LOG\n" + string.Join("\n", run.Log));
+				System.IO.File.WriteAllText("/tmp/obs/stage" + no + "_" + DateTime.Now.Ticks + ".txt", s + "\n---EXC\n" + string.Join("\n", run.Exceptions()) + "\n---LOG\n" + string.Join("\n", run.Log));
 			}
 		}
 	}

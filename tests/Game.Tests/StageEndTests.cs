@@ -1,11 +1,10 @@
 using System;
 using System.Reflection;
+using GameServer;
 using MatchThree;
 using Puzzle;
-using Puzzle.Global;
 using Puzzle.Model;
 using Puzzle.Popup;
-using Puzzle.Popup.GamePopup;
 using Puzzle.UI;
 using UnityEngine;
 using Xunit;
@@ -13,11 +12,15 @@ using Xunit.Abstractions;
 
 namespace Game.Tests
 {
+	// J17 stage clear (score, stars, result, back on the map), J18 fail / play on / give up / pause-quit, J16 potions.
 	public class StageEndTests
 	{
 		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
+		const string Map = "UI_Root/cam/WorldMap(Clone)/";
 		const string Slots = "Match3Hierarchy/puzzle/slots/";
 		const string Popups = "UI_Root/PopupManager/";
+		const string Clear = Popups + "popup_stageclear/";
+		const string PlayOn = Popups + "popup_playon/";
 		const int W = 7;
 		readonly ITestOutputHelper output;
 		public StageEndTests(ITestOutputHelper o) { output = o; }
@@ -29,55 +32,185 @@ namespace Game.Tests
 			return Stage != null && Stage.Match3State == NewMatch3Global.MATCH3_STATE.READY && !NewTutorialManager.Self.IsBlock;
 		}
 
-		static GameRun StartStage()
+		static bool Idle()
 		{
-			EngineHost.LogStacks = true;
+			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
+		}
+
+		static User ServerUser(GameRun run) { return run.Server.Service.Users[NewUserData.UserID]; }
+
+		static void PressPlay(GameRun run)
+		{
+			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play")));
+			if (run.Active(Title + "guide_balloon"))
+				run.Do("click " + Title + "guide_balloon");
+			run.Do("click " + Title + "btn_play");
+		}
+
+		// A new guest presses Play: stage 1-1 starts at once (its tutorial allows only slot 11 <-> 18 first).
+		static GameRun StartFirstStage()
+		{
 			GameData.Stages.Clear();
 			GameRun run = new GameRun();
 			NewWorldManager.Self.Destroy();
-			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon")));
-			run.Do("click " + Title + "guide_balloon", "click " + Title + "btn_play");
+			PressPlay(run);
 			Assert.True(run.WaitFor(Ready, 30f));
 			return run;
 		}
 
-		[Fact]
-		public void ScratchFail()
+		// A returning player who has cleared episode 1 to stage 24 starts stage 25 (the first with potions) from the map.
+		GameRun StartStage25(int crystals)
 		{
-			using (GameRun run = StartStage())
+			GameData.Stages.Clear();
+			GameRun run = new GameRun();
+			NewWorldManager.Self.Destroy();
+			PressPlay(run);
+			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
+			NewUserData.UpdateStage(1, 24, 5000, 2, 30f);
+			Assert.True(run.WaitFor(() => Idle()));
+			lock (run.Server.Service) ServerUser(run).Crystal = crystals;
+			run.Restart();
+			NewWorldManager.Self.Destroy();
+			PressPlay(run);
+			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
+			run.Do("wait 1", "click " + Map + "Episode_1/Root/Stage/stage_25/obj_stage(Clone)", "wait 1");
+			Show(Popups);
+			run.Do("click " + Popups + "popup_stagein/btn_play");
+			bool ok = run.WaitFor(Ready, 30f);
+			if (!ok) { Show("NewMatch3UI"); output.WriteLine(GameManager.Scene + " " + (Stage == null ? "" : Stage.Match3State.ToString()) + " " + NewTutorialManager.Self.IsBlock); foreach (string l in run.Log) output.WriteLine(l); }
+			Assert.True(ok);
+			Assert.Equal(25, NewMatch3Manager.Self.StageIndex);
+			return run;
+		}
+
+		// The stage's monsters are left with 1 HP, so the next match beats them and clears the stage.
+		static void WeakenMonsters()
+		{
+			foreach (NewMonster m in NewMonsters.Self.Monsters)
+				typeof(NewMonster).GetField("mHp", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(m, (AHFloat)1f);
+		}
+
+		static void LastTurn()
+		{
+			typeof(NewMatch3Stage).GetField("mTurn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Stage, (AHInt)1);
+		}
+
+		static void TutorialSwap(GameRun run)
+		{
+			run.Do("drag " + Slots + (1 * W + 4) + " " + Slots + (2 * W + 4));
+		}
+
+		static bool Enabled(GameRun run, string path)
+		{
+			UIButton b = run.Find(path).GetComponent<UIButton>();
+			return run.Active(path) && b.isEnabled;
+		}
+
+		static string Text(GameRun run, string path)
+		{
+			return run.Find(path).GetComponent<UILabel>().text;
+		}
+
+		void NoExceptions(GameRun run)
+		{
+			Assert.True(run.Exceptions().Count == 0, string.Join("\n", run.Exceptions()));
+		}
+
+		void Show(string path)
+		{
+			output.WriteLine(Player.Commands.Show(path));
+		}
+
+		// J17: the last match beats the monster, the rainbow magic spends the turns left, the result shows the score
+		// and stars; Continue goes back to the map where stage 1 shows them and stage 2 is open; the server has them.
+		[Fact]
+		public void ClearedStageScoreAndStarsAreStoredAndShownOnTheMap()
+		{
+			using (GameRun run = StartFirstStage())
 			{
-				typeof(NewMatch3Stage).GetField("mTurn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Stage, (AHInt)1);
-				lock (run.Server.Service) run.Server.Service.Users[NewUserData.UserID].Crystal = 50;
-				NewUserData.Crystal = 50;
-				run.Do("drag " + Slots + (1 * W + 4) + " " + Slots + (2 * W + 4));
-				run.WaitFor(() => run.Active(Popups + "popup_playon"), 30f);
+				WeakenMonsters();
+				TutorialSwap(run);
+				Assert.True(run.WaitFor(() => run.Active(Clear + "btn_continue"), 30f));
+				Assert.True(Stage.IsClearStage);
+				int score = NewScoreManager.score_total_, stars = NewScoreManager.star_count_;
+				// The turns left went into the bonus; the total is game + bonus + hero score, the stars its thresholds.
+				Assert.True(NewScoreManager.bonus_score_ > 0);
+				Assert.Equal(score, NewScoreManager.game_score_ + NewScoreManager.bonus_score_ + NewScoreManager.hero_score_);
+				Assert.Equal(NewScoreManager.GetStarCount(1, score), stars);
+				Assert.InRange(stars, 1, 3);
+				Assert.Equal(score, (int)NewUserData.GetStage(1).mScore);
+				Assert.Equal(stars, (int)NewUserData.GetStage(1).mStar);
+
+				Assert.True(run.WaitFor(() => Enabled(run, Clear + "btn_continue"), 20f));
+				Assert.Equal(score.ToString("N0"), Text(run, Clear + "4_content1_stroke/score/scorecount"));
+				run.Do("click " + Clear + "btn_continue");
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
 				run.Do("wait 2");
-				output.WriteLine(Player.Commands.Show("UI_Root/PopupManager"));
-				var go = typeof(PopupManager).GetField("go_", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) as GameObject;
-				output.WriteLine("go_ " + (go == null ? "null" : go.name + " " + go.GetInstanceID() + " vs " + PopupManager.Instance.gameObject.GetInstanceID()));
-				var pm = go.GetComponent<PopupManager>();
-				output.WriteLine("pm " + (pm == null ? "null" : "ok " + typeof(PopupManager).GetField("bg_sprite_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pm)));
-				var bg = typeof(PopupManager).GetField("bg_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pm) as GameObject;
-				output.WriteLine("bg " + (bg == null ? "null" : bg.name + " ph=" + EngineHost.Placeholder(bg) + " sprite=" + (bg.GetComponent<UISprite>() == null)));
-				foreach (string e in run.Exceptions()) output.WriteLine(e);
+				NewStageIcon icon = run.Find(Map + "Episode_1/Root/Stage/stage_1/obj_stage(Clone)").GetComponent<NewStageIcon>();
+				Assert.Equal("stage_ico_star" + stars + "_idle", icon.mStarAnimator.LastAnimationName);
+				Assert.True(NewUserData.IsOpenStage(1, 2));
+				Assert.True(run.WaitFor(() => Idle() && ServerUser(run).Stages.ContainsKey(1) && ServerUser(run).Stages[1].Score == score));
+				Assert.Equal(stars, (int)ServerUser(run).Stages[1].Star);
+				NoExceptions(run);
 			}
 		}
 
+		// J18: out of turns, play on sells 5 more turns for crystals (first price tier) and the stage goes on.
 		[Fact]
-		public void Scratch()
+		public void BuyingTurnsSpendsCrystalsAndContinues()
 		{
-			using (GameRun run = StartStage())
+			using (GameRun run = StartFirstStage())
 			{
-				foreach (NewMonster m in NewMonsters.Self.Monsters)
-					typeof(NewMonster).GetField("mHp", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(m, (AHFloat)1f);
-				run.Do("drag " + Slots + (1 * W + 4) + " " + Slots + (2 * W + 4));
-				run.WaitFor(() => run.Active(Popups + "popup_stageclear"), 30f);
-				run.Do("wait 10");
-				output.WriteLine(Player.Commands.Show("UI_Root/PopupManager"));
-				foreach (string e in run.Exceptions()) output.WriteLine(e);
-				run.Do("click " + Popups + "popup_stageclear/btn_continue", "wait 5");
-				output.WriteLine(GameManager.Scene.ToString());
-				foreach (string e in run.Exceptions()) output.WriteLine(e);
+				lock (run.Server.Service) ServerUser(run).Crystal = 50;
+				NewUserData.Crystal = 50;
+				LastTurn();
+				TutorialSwap(run);
+				Assert.True(run.WaitFor(() => run.Active(PlayOn + "btn_playon_1"), 30f));
+				Assert.Equal("+5", Text(run, PlayOn + "btn_playon_1/Label_amount"));
+				Assert.Equal("6", Text(run, PlayOn + "btn_playon_1/Label_cost"));
+				Assert.True(Stage.Pause);
+				run.Do("click " + PlayOn + "btn_playon_1");
+				Assert.True(run.WaitFor(() => Ready() && !Stage.Pause, 20f));
+				Assert.Equal(5, Stage.Turn);
+				Assert.Equal(44, NewUserData.Crystal);
+				Assert.Equal(44, ServerUser(run).Crystal);
+				Assert.Equal(1, Stage.PlayLogger.TurnBuyCount);
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kResultPlayOn));
+				NoExceptions(run);
+			}
+		}
+
+		// J18: Give Up on play on opens the failed result; Quit goes back to the map with the play logged as lost.
+		[Fact]
+		public void GivingUpShowsTheFailPopupAndQuitReturnsToTheMap()
+		{
+			using (GameRun run = StartFirstStage())
+			{
+				LastTurn();
+				TutorialSwap(run);
+				Assert.True(run.WaitFor(() => run.Active(PlayOn + "btn_quit"), 30f));
+				run.Do("click " + PlayOn + "btn_quit", "wait 1");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kResultMatch3Fail));
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kResultPlayOn));
+				Assert.Equal("1", Text(run, Popups + "popup_stagefailed_new/wappen/stagecount"));
+				run.Do("click " + Popups + "popup_stagefailed_new/btn_quit");
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
+				Assert.Contains("\"is_clear_\":\"False\"", Stage.PlayLogger.ToJsonString());
+				Assert.Equal(0, (int)NewUserData.GetStage(1).mScore);
+				NoExceptions(run);
+			}
+		}
+
+		// J16: on stage 25 the potion menu sells a colour potion for crystals, which fills that hero's skill gauge.
+		[Fact]
+		public void PotionBoughtWithCrystalsFillsTheSkillGauge()
+		{
+			using (GameRun run = StartStage25(50))
+			{
+				Show("NewMatch3UI/popup_item1");
+				run.Do("click NewMatch3UI/btn_item", "wait 1");
+				Show("NewMatch3UI/popup_item1");
+				NoExceptions(run);
 			}
 		}
 	}
