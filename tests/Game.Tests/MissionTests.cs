@@ -79,7 +79,17 @@ namespace Game.Tests
 			return c >= 3 || d >= 3;
 		}
 
-		// The matching swap whose line lies lowest on the board, as x1, y1, x2, y2 (null if none).
+		static bool NearDark(int[,] g, int x, int y)
+		{
+			foreach (int[] d in new[] { new[] { 1, 0 }, new[] { -1, 0 }, new[] { 0, 1 }, new[] { 0, -1 } })
+			{
+				int a = x + d[0], b = y + d[1];
+				if (a >= 0 && b >= 0 && a < W && b < H && g[a, b] == (int)eTileType.kDarkJumping) return true;
+			}
+			return false;
+		}
+
+		// The matching swap next to a dark jumping tile, else the one lowest on the board, as x1, y1, x2, y2.
 		static int[] LowestSwap(int[,] g)
 		{
 			int[] best = null;
@@ -93,7 +103,8 @@ namespace Game.Tests
 						int[,] s = (int[,])g.Clone();
 						s[x, y] = g[x2, y2];
 						s[x2, y2] = g[x, y];
-						if ((LineAt(s, x, y) || LineAt(s, x2, y2)) && y < bestY) { bestY = y; best = new[] { x, y, x2, y2 }; }
+						int key = NearDark(s, x, y) || NearDark(s, x2, y2) ? y - 100 : y;
+						if ((LineAt(s, x, y) || LineAt(s, x2, y2)) && key < bestY) { bestY = key; best = new[] { x, y, x2, y2 }; }
 					}
 			return best;
 		}

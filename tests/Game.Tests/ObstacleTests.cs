@@ -21,17 +21,32 @@ namespace Game.Tests
 
 		static GameRun StartStage(int no)
 		{
-			GameData.Stages.Clear();
+			GameData.Stages.Clear(); Trace.Clear();
 			GameRun run = new GameRun();
 			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon")));
 			run.Do("click " + Title + "guide_balloon", "click " + Title + "btn_play");
 			Assert.True(run.WaitFor(() => Stage != null && Stage.Match3State == NewMatch3Global.MATCH3_STATE.READY, 30f));
 			StageModel m = GameData.GetStageModel(1, no, no);
 			NewNetManager.Self.StartMatch3(1, (short)no, m.GetPartyHeroes());
-			Assert.True(run.WaitFor(() => NewMatch3Manager.Self.StageIndex == no && Ready(), 30f));
+			string last = "";
+			Assert.True(run.WaitFor(() => {
+				if (NewMatch3Manager.Self.StageIndex == no && Stage.StageData != null && Stage.StageData.name_ == m.name_) {
+					string c = Stage.Match3State + " " + Count() + " " + (Stage.StageData == m);
+					if (c != last) { last = c; Trace.Add(c); }
+				}
+				return NewMatch3Manager.Self.StageIndex == no && Ready(); }, 30f));
 			return run;
 		}
 
+		public static System.Collections.Generic.List<string> Trace = new System.Collections.Generic.List<string>();
+		static int Count()
+		{
+			int n = 0;
+			try {
+			for (int x = 0; x < Stage.StageData.w_count_; x++) for (int y = 0; y < Stage.StageData.h_count_; y++) { NewTile t = Stage.GetSlot(x, y).LinkedTile; if (t != null && (t.IsAttr(MatchThree.eTileAttr.kRope) || t.IsAttr(MatchThree.eTileAttr.kBomb))) n++; }
+			} catch (Exception) { return -1; }
+			return n;
+		}
 		static string Addons(NewTile t)
 		{
 			string r = "";
@@ -52,7 +67,7 @@ namespace Game.Tests
 				var tiles = (System.Collections.Generic.List<NewTile>)typeof(NewMatch3Stage).GetField("mTiles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Stage);
 				s += "\nmTiles " + tiles.Count;
 				foreach (NewTile t in tiles) if (t.LinkedSlot == null || t.LinkedSlot.LinkedTile != t) s += "\nSTALE " + t.transform.localPosition + " " + Addons(t);
-				System.IO.File.WriteAllText("/tmp/obs/stage" + no + "_" + DateTime.Now.Ticks + ".txt", s + "\n---EXC\n" + string.Join("\n", run.Exceptions()) + "\n---LOG\n" + string.Join("\n", run.Log));
+				System.IO.File.WriteAllText("/tmp/obs/stage" + no + "_" + DateTime.Now.Ticks + ".txt", s + "\n---TRACE\n" + string.Join("\n", Trace) + "\n---EXC\n" + string.Join("\n", run.Exceptions()) + "\n---LOG\n" + string.Join("\n", run.Log));
 			}
 		}
 	}

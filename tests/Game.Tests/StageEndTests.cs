@@ -66,15 +66,20 @@ namespace Game.Tests
 			NewWorldManager.Self.Destroy();
 			PressPlay(run);
 			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
-			NewUserData.UpdateStage(1, 24, 5000, 2, 30f);
-			Assert.True(run.WaitFor(() => Idle()));
+			foreach (int stage in new[] { 1, 24 })
+			{
+				NewUserData.UpdateStage(1, stage, 5000, 2, 30f);
+				Assert.True(run.WaitFor(() => Idle()));
+			}
 			lock (run.Server.Service) ServerUser(run).Crystal = crystals;
 			run.Restart();
 			NewWorldManager.Self.Destroy();
 			PressPlay(run);
-			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
+			bool onMap = run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1"));
+			if (!onMap) { output.WriteLine(GameManager.Scene.ToString()); foreach (string l in run.Log) output.WriteLine(l); }
+			Assert.True(onMap);
 			run.Do("wait 1", "click " + Map + "Episode_1/Root/Stage/stage_25/obj_stage(Clone)", "wait 1");
-			Show(Popups);
+			Show(Map + "Episode_1/Root/Stage");
 			run.Do("click " + Popups + "popup_stagein/btn_play");
 			bool ok = run.WaitFor(Ready, 30f);
 			if (!ok) { Show("NewMatch3UI"); output.WriteLine(GameManager.Scene + " " + (Stage == null ? "" : Stage.Match3State.ToString()) + " " + NewTutorialManager.Self.IsBlock); foreach (string l in run.Log) output.WriteLine(l); }
