@@ -72,6 +72,9 @@ namespace Player
 			board.AddComponent<Match3Hierarchy>();
 			Root("NewMatch3Manager").AddComponent<NewMatch3Manager>();
 			GameObject match3UI = Root("NewMatch3UI");
+			// The potion and menu buttons sit at the bottom of the screen, off the board, so a touch on them picks no tile.
+			match3UI.transform.FindChild("btn_item").localPosition = new Vector3(-0.4f, -0.92f, 0f);
+			match3UI.transform.FindChild("btn_group_anchor").localPosition = new Vector3(0.4f, -0.92f, 0f);
 			match3UI.AddComponent<NewMatch3UI>();
 			Root("popup_loading");
 			Root("NewLeaderBoard").AddComponent<NewLeaderBoard>();

@@ -34,7 +34,8 @@ public class EventDelegate
 		MethodInfo mi = mTarget.GetType().GetMethod(mMethodName,
 			BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
 		if (mi == null) return false;
-		mi.Invoke(mTarget, null);
+		try { mi.Invoke(mTarget, null); }
+		catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException ?? e).Throw(); }
 		return true;
 	}
 

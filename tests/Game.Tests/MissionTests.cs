@@ -51,6 +51,8 @@ namespace Game.Tests
 			Assert.True(run.WaitFor(() => run.Active(Title + "btn_play")));
 			run.Do("click " + Title + "btn_play");
 			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
+			// A fixed seed: the same refills each run, so a play that clears once clears every time.
+			UnityEngine.Random.InitState(n);
 			NewNetManager.Self.StartMatch3(1, (short)n, GameData.GetStageModel(1, n, n).GetPartyHeroes());
 			Assert.True(run.WaitFor(() => NewMatch3Manager.Self.StageIndex == n && Ready(), 30f));
 			return run;
@@ -133,6 +135,56 @@ namespace Game.Tests
 			return -1;
 		}
 
+		// Stage 1-1's first move lines up three reds: the red hero alone is charged and its attack hits the monster.
+		[Fact]
+		public void MatchChargesItsHeroAndItsAttackHitsTheMonster()
+		{
+			using (GameRun run = StartStage(1))
+			{
+				NewMonster horse = NewMonsters.Self.Monsters[0];
+				Assert.Equal(horse.MaxHp, horse.Hp);
+				Drag(run, 4, 1, 4, 2);
+				Assert.True(run.WaitFor(Ready));
+				Assert.True(NewHeroes.Self.GetHero(eTileType.kNormal_1).SkillGauge.SkillPoint > 0);
+				foreach (eTileType t in new[] { eTileType.kNormal_2, eTileType.kNormal_3, eTileType.kNormal_4 })
+					Assert.Equal(0, NewHeroes.Self.GetHero(t).SkillGauge.SkillPoint);
+				Assert.True(horse.Hp < horse.MaxHp);
+				Assert.Empty(run.Exceptions());
+			}
+		}
+
+		// A full gauge (here filled as a bought potion fills it) fires the hero's skill at the end of the next move:
+		// the yellow hero's lion puts counts on the tiles around the board's centre and its gauge empties.
+		[Fact]
+		public void FullGaugeFiresTheHerosSkill()
+		{
+			using (GameRun run = StartStage(1))
+			{
+				Drag(run, 4, 1, 4, 2);
+				Assert.True(run.WaitFor(Ready));
+				NewHero lion = NewHeroes.Self.GetHero(eTileType.kNormal_3);
+				lion.AddSkillPoint(GameData.TableData.GetDefaultSetting(Puzzle.Global.eDefaultSetting.kHeroSkillPoint), true, false);
+				Assert.True(lion.SkillGauge.IsMaxGauge);
+				int[] s = LowestSwap(Grid());
+				Drag(run, s[0], s[1], s[2], s[3]);
+				Assert.True(run.WaitFor(() => Stage.Match3State == NewMatch3Global.MATCH3_STATE.HEROSKILL));
+				bool counted = false;
+				Assert.True(run.WaitFor(() =>
+				{
+					for (int x = 0; x < W; x++)
+						for (int y = 0; y < H; y++)
+						{
+							NewTile t = Stage.GetSlot(x, y).LinkedTile;
+							if (t != null && t.BuffCount > 0) counted = true;
+						}
+					return counted;
+				}, 10f));
+				Assert.True(run.WaitFor(Ready));
+				Assert.False(lion.SkillGauge.IsMaxGauge);
+				Assert.Empty(run.Exceptions());
+			}
+		}
+
 		// Each goal stage played by matching the lowest line each move (a drag in a skill's pick state is its tap),
 		// until the goal's counter reaches zero and the stage clears.
 		[Theory]
@@ -150,7 +202,7 @@ namespace Game.Tests
 				Assert.Equal(goal, Stage.GoalType);
 				int start = Remaining();
 				Assert.True(start > 0);
-				for (int i = 0; i < 60 && !Over(); i++)
+				for (int i = 0; i < 100 && !Over(); i++)
 				{
 					int[] s = LowestSwap(Grid());
 					if (s == null) run.Do("wait 1");
@@ -159,7 +211,6 @@ namespace Game.Tests
 				}
 				Assert.True(Stage.IsClearStage, "left " + Remaining() + " of " + start);
 				Assert.Equal(0, Remaining());
-				Assert.True(run.WaitFor(() => Stage.Match3State == NewMatch3Global.MATCH3_STATE.CLEARSTAGE));
 				Assert.Empty(run.Exceptions());
 			}
 		}

@@ -8,7 +8,6 @@ using Puzzle.Popup;
 using Puzzle.UI;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
@@ -22,8 +21,6 @@ namespace Game.Tests
 		const string Clear = Popups + "popup_stageclear/";
 		const string PlayOn = Popups + "popup_playon/";
 		const int W = 7;
-		readonly ITestOutputHelper output;
-		public StageEndTests(ITestOutputHelper o) { output = o; }
 
 		static NewMatch3Stage Stage { get { return NewMatch3Stage.Self; } }
 
@@ -50,6 +47,7 @@ namespace Game.Tests
 		// A new guest presses Play: stage 1-1 starts at once (its tutorial allows only slot 11 <-> 18 first).
 		static GameRun StartFirstStage()
 		{
+			EngineHost.LogStacks = true;
 			GameData.Stages.Clear();
 			GameRun run = new GameRun();
 			NewWorldManager.Self.Destroy();
@@ -59,8 +57,9 @@ namespace Game.Tests
 		}
 
 		// A returning player who has cleared episode 1 to stage 24 starts stage 25 (the first with potions) from the map.
-		GameRun StartStage25(int crystals)
+		static GameRun StartStage25(int crystals)
 		{
+			EngineHost.LogStacks = true;
 			GameData.Stages.Clear();
 			GameRun run = new GameRun();
 			NewWorldManager.Self.Destroy();
@@ -75,15 +74,13 @@ namespace Game.Tests
 			run.Restart();
 			NewWorldManager.Self.Destroy();
 			PressPlay(run);
-			bool onMap = run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1"));
-			if (!onMap) { output.WriteLine(GameManager.Scene.ToString()); foreach (string l in run.Log) output.WriteLine(l); }
-			Assert.True(onMap);
-			run.Do("wait 1", "click " + Map + "Episode_1/Root/Stage/stage_25/obj_stage(Clone)", "wait 1");
-			Show(Map + "Episode_1/Root/Stage");
-			run.Do("click " + Popups + "popup_stagein/btn_play");
-			bool ok = run.WaitFor(Ready, 30f);
-			if (!ok) { Show("NewMatch3UI"); output.WriteLine(GameManager.Scene + " " + (Stage == null ? "" : Stage.Match3State.ToString()) + " " + NewTutorialManager.Self.IsBlock); foreach (string l in run.Log) output.WriteLine(l); }
-			Assert.True(ok);
+			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
+			run.Do("wait 1");
+			// The map's pooled stage icons sit side by side under stage_1, in stage order.
+			NewStageIcon[] icons = run.Find(Map + "Episode_1/Root/Stage/stage_1").GetComponentsInChildren<NewStageIcon>();
+			Player.Commands.Click(icons[24].gameObject);
+			run.Do("wait 1", "click " + Popups + "popup_stagein/btn_play");
+			Assert.True(run.WaitFor(Ready, 30f));
 			Assert.Equal(25, NewMatch3Manager.Self.StageIndex);
 			return run;
 		}
@@ -116,14 +113,9 @@ namespace Game.Tests
 			return run.Find(path).GetComponent<UILabel>().text;
 		}
 
-		void NoExceptions(GameRun run)
+		static void NoExceptions(GameRun run)
 		{
 			Assert.True(run.Exceptions().Count == 0, string.Join("\n", run.Exceptions()));
-		}
-
-		void Show(string path)
-		{
-			output.WriteLine(Player.Commands.Show(path));
 		}
 
 		// J17: the last match beats the monster, the rainbow magic spends the turns left, the result shows the score
@@ -143,16 +135,24 @@ namespace Game.Tests
 				Assert.Equal(score, NewScoreManager.game_score_ + NewScoreManager.bonus_score_ + NewScoreManager.hero_score_);
 				Assert.Equal(NewScoreManager.GetStarCount(1, score), stars);
 				Assert.InRange(stars, 1, 3);
+				// The new stars level a hero up: the level bar offers it free, the heroes popup shows it and is closed.
+				Assert.True(run.WaitFor(() => Enabled(run, Clear + "btn_continue") || run.Active(Clear + "obj_lvgauge/btn_getfree"), 20f));
+				if (run.Active(Clear + "obj_lvgauge/btn_getfree"))
+				{
+					run.Do("click " + Clear + "obj_lvgauge/btn_getfree", "wait 2");
+					run.Do("click " + Popups + "popup_heroes_new/btn_quit", "wait 1");
+				}
+				Assert.True(run.WaitFor(() => Enabled(run, Clear + "btn_continue"), 20f));
+				Assert.Equal(ePopup.kResultMatch3Clear, UiManager.Inst.popup_.GetLastPopupType());
 				Assert.Equal(score, (int)NewUserData.GetStage(1).mScore);
 				Assert.Equal(stars, (int)NewUserData.GetStage(1).mStar);
-
-				Assert.True(run.WaitFor(() => Enabled(run, Clear + "btn_continue"), 20f));
 				Assert.Equal(score.ToString("N0"), Text(run, Clear + "4_content1_stroke/score/scorecount"));
 				run.Do("click " + Clear + "btn_continue");
 				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
 				run.Do("wait 2");
 				NewStageIcon icon = run.Find(Map + "Episode_1/Root/Stage/stage_1/obj_stage(Clone)").GetComponent<NewStageIcon>();
-				Assert.Equal("stage_ico_star" + stars + "_idle", icon.mStarAnimator.LastAnimationName);
+				// The map plays the new stars on the stage's icon.
+				Assert.True(run.WaitFor(() => icon.mStarAnimator.LastAnimationName == "stage_ico_star" + stars + "_idle", 15f), icon.mStarAnimator.LastAnimationName);
 				Assert.True(NewUserData.IsOpenStage(1, 2));
 				Assert.True(run.WaitFor(() => Idle() && ServerUser(run).Stages.ContainsKey(1) && ServerUser(run).Stages[1].Score == score));
 				Assert.Equal(stars, (int)ServerUser(run).Stages[1].Star);
@@ -206,15 +206,74 @@ namespace Game.Tests
 			}
 		}
 
+		const string Items = "NewMatch3UI/popup_item1/";
+		static readonly string[] kColours = { "red", "orange", "yellow", "green", "blue", "purple" };
+
+		// The potion menu opens from the item button; the first colour whose hero is in the party.
+		static int OpenPotions(GameRun run)
+		{
+			run.Do("wait 2");
+			Assert.True(run.WaitFor(Ready));
+			run.Do("click NewMatch3UI/btn_item", "wait 1");
+			Assert.True(run.Active(Items.TrimEnd('/')));
+			for (int i = 0; i < kColours.Length; i++)
+				if (run.Active(Items + kColours[i])) return i;
+			throw new InvalidOperationException("no potion shown");
+		}
+
 		// J16: on stage 25 the potion menu sells a colour potion for crystals, which fills that hero's skill gauge.
 		[Fact]
 		public void PotionBoughtWithCrystalsFillsTheSkillGauge()
 		{
 			using (GameRun run = StartStage25(50))
 			{
-				Show("NewMatch3UI/popup_item1");
-				run.Do("click NewMatch3UI/btn_item", "wait 1");
-				Show("NewMatch3UI/popup_item1");
+				int c = OpenPotions(run);
+				ModelProduct_Data.Data potion = GameData.TableData.GetProduct(GameData.TableKey.GetProduct(Puzzle.Global.eProductType.kPotionByColor, c + 1));
+				Assert.Equal("+" + potion.amount_, Text(run, Items + kColours[c] + "/label_value"));
+				Assert.Equal(potion.crystal_price_.ToString(), Text(run, Items + kColours[c] + "/label_cost"));
+				NewSkillGauge gauge = NewHeroes.Self.GetHero((Puzzle.Global.eHeroType)(c + 1)).SkillGauge;
+				int before = gauge.SkillPoint;
+				run.Do("click " + Items + kColours[c]);
+				Assert.True(run.WaitFor(() => Ready() && gauge.SkillPoint > before, 10f));
+				Assert.Equal(50 - potion.crystal_price_, NewUserData.Crystal);
+				Assert.Equal(50 - potion.crystal_price_, ServerUser(run).Crystal);
+				Assert.False(run.Active(Items.TrimEnd('/')));
+				NoExceptions(run);
+			}
+		}
+
+		// J16: with too few crystals for the potion the crystal shop opens instead, and nothing is bought.
+		[Fact]
+		public void PotionWithTooFewCrystalsOpensTheShop()
+		{
+			using (GameRun run = StartStage25(1))
+			{
+				int c = OpenPotions(run);
+				NewSkillGauge gauge = NewHeroes.Self.GetHero((Puzzle.Global.eHeroType)(c + 1)).SkillGauge;
+				int before = gauge.SkillPoint;
+				run.Do("click " + Items + kColours[c], "wait 2");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kBuyingCrystal));
+				Assert.Equal(1, NewUserData.Crystal);
+				Assert.Equal(1, ServerUser(run).Crystal);
+				Assert.Equal(before, gauge.SkillPoint);
+				NoExceptions(run);
+			}
+		}
+
+		// J18: the pause menu's quit leaves the stage for the map and logs the play as quit, not cleared.
+		[Fact]
+		public void PauseQuitReturnsToTheMapWithThePlayLogged()
+		{
+			using (GameRun run = StartStage25(0))
+			{
+				run.Do("click NewMatch3UI/btn_group_anchor/btn_group/btn_quit", "wait 1");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kPauseGame));
+				run.Do("click " + Popups + "popup_quit/btn_continue");
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
+				string log = Stage.PlayLogger.ToJsonString();
+				Assert.Contains("\"is_quit_\":\"True\"", log);
+				Assert.Contains("\"is_clear_\":\"False\"", log);
+				Assert.Equal(25, (int)Stage.PlayLogger.WorldStageNo);
 				NoExceptions(run);
 			}
 		}
