@@ -70,15 +70,16 @@ namespace Game.Tests
 			return g;
 		}
 
-		static bool LineAt(int[,] g, int x, int y)
+		// The tiles a line through (x, y) would clear: the row and column runs of three or more.
+		static int LineAt(int[,] g, int x, int y)
 		{
 			int v = g[x, y], c = 1, d = 1;
-			if (v < 1 || v > 6) return false;
+			if (v < 1 || v > 6) return 0;
 			for (int i = x - 1; i >= 0 && g[i, y] == v; i--) c++;
 			for (int i = x + 1; i < W && g[i, y] == v; i++) c++;
 			for (int i = y - 1; i >= 0 && g[x, i] == v; i--) d++;
 			for (int i = y + 1; i < H && g[x, i] == v; i++) d++;
-			return c >= 3 || d >= 3;
+			return (c >= 3 ? c : 0) + (d >= 3 ? d : 0);
 		}
 
 		static bool NearDark(int[,] g, int x, int y)
@@ -91,7 +92,8 @@ namespace Game.Tests
 			return false;
 		}
 
-		// The matching swap next to a dark jumping tile, else the one lowest on the board, as x1, y1, x2, y2.
+		// The matching swap next to a dark jumping tile, else the biggest match (four, five, L), else the lowest one,
+		// as x1, y1, x2, y2.
 		static int[] LowestSwap(int[,] g)
 		{
 			int[] best = null;
@@ -105,8 +107,9 @@ namespace Game.Tests
 						int[,] s = (int[,])g.Clone();
 						s[x, y] = g[x2, y2];
 						s[x2, y2] = g[x, y];
-						int key = NearDark(s, x, y) || NearDark(s, x2, y2) ? y - 100 : y;
-						if ((LineAt(s, x, y) || LineAt(s, x2, y2)) && key < bestY) { bestY = key; best = new[] { x, y, x2, y2 }; }
+						int size = Math.Max(LineAt(s, x, y), LineAt(s, x2, y2));
+						int key = (NearDark(s, x, y) || NearDark(s, x2, y2) ? y - 100 : y) - (size > 3 ? 20 : 0);
+						if (size > 0 && key < bestY) { bestY = key; best = new[] { x, y, x2, y2 }; }
 					}
 			return best;
 		}

@@ -1,14 +1,20 @@
+using System.Reflection;
 using MatchThree;
 using Puzzle.Global;
 using Puzzle.Model;
+using Puzzle;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-	// J13 board obstacles: each shipped stage that places slot add-ons builds them from its stage data.
+	// J13 board obstacles: shipped stages started from the world map as the game starts them build their add-ons from
+	// the stage data, and the add-ons react to matches and turns.
 	public class ObstacleTests
 	{
 		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
+		const string Slots = "Match3Hierarchy/puzzle/slots/";
+
 		static NewMatch3Stage Stage { get { return NewMatch3Stage.Self; } }
 
 		static bool Ready()
@@ -16,40 +22,210 @@ namespace Game.Tests
 			return Stage != null && Stage.Match3State == NewMatch3Global.MATCH3_STATE.READY && !NewTutorialManager.Self.IsBlock;
 		}
 
-		// A new guest's Play starts stage 1-1; the wanted stage is then started through the game's own start path.
-		static void StartStage(GameRun run, int no)
+		static bool Idle()
+		{
+			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
+		}
+
+		// A new guest plays (stage 1-1 starts at once) and is marked past 1-1; the app is reopened, Play goes to the
+		// world map and stage n starts from there.
+		static GameRun StartStage(int n)
 		{
 			GameData.Stages.Clear();
-			StageModel m = GameData.GetStageModel(1, no, no);
-			NewNetManager.Self.StartMatch3(1, (short)no, m.GetPartyHeroes());
-			Assert.True(run.WaitFor(() => NewMatch3Manager.Self.StageIndex == no && Ready(), 30f));
+			GameRun run = new GameRun();
+			NewWorldManager.Self.Destroy();
+			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon")));
+			run.Do("click " + Title + "guide_balloon", "click " + Title + "btn_play");
+			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && Puzzle.UI.UiManager.Inst.hud_ != null && Idle()));
+			NewUserData.UpdateStage(1, 1, 5000, 2, 30f);
+			Assert.True(run.WaitFor(Idle));
+			run.Restart();
+			NewWorldManager.Self.Destroy();
+			Assert.True(run.WaitFor(() => run.Active(Title + "btn_play")));
+			run.Do("click " + Title + "btn_play");
+			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
+			UnityEngine.Random.InitState(n);
+			NewNetManager.Self.StartMatch3(1, (short)n, GameData.GetStageModel(1, n, n).GetPartyHeroes());
+			Assert.True(run.WaitFor(() => NewMatch3Manager.Self.StageIndex == n && Ready(), 30f));
+			return run;
 		}
+
+		static int W { get { return Stage.StageData.w_count_; } }
+		static int H { get { return Stage.StageData.h_count_; } }
 
 		static int Count(eSlotAttr attr)
 		{
 			int n = 0;
-			for (int x = 0; x < Stage.StageData.w_count_; x++)
-				for (int y = 0; y < Stage.StageData.h_count_; y++)
-					if (Stage.GetSlot(x, y).IsAttr(attr)) n++;
+			for (int x = 0; x < W; x++)
+				for (int y = 0; y < H; y++)
+					if (Stage.GetSlot(x, y) != null && Stage.GetSlot(x, y).IsAttr(attr)) n++;
 			return n;
 		}
 
-		[Fact]
-		public void ShippedStagesBuildTheirSlotAddOns()
+		static int CountTiles<T>() where T : NewTileAddOn
 		{
-			GameData.Stages.Clear();
-			using (GameRun run = new GameRun())
+			int n = 0;
+			for (int x = 0; x < W; x++)
+				for (int y = 0; y < H; y++)
+				{
+					NewSlot s = Stage.GetSlot(x, y);
+					if (s != null && s.LinkedTile != null && s.LinkedTile.GetComponentInChildren<T>() != null) n++;
+				}
+			return n;
+		}
+
+		static NewTile Tile(int x, int y)
+		{
+			NewSlot s = Stage.GetSlot(x, y);
+			return s == null ? null : s.LinkedTile;
+		}
+
+		static int[,] Grid()
+		{
+			int[,] g = new int[W, H];
+			for (int x = 0; x < W; x++)
+				for (int y = 0; y < H; y++)
+					g[x, y] = Tile(x, y) == null ? -1 : (int)Tile(x, y).Type;
+			return g;
+		}
+
+		static bool HasLine(int[,] g)
+		{
+			for (int x = 0; x < W; x++)
+				for (int y = 0; y < H; y++)
+				{
+					int v = g[x, y];
+					if (v < 1 || v > 6) continue;
+					if (x + 2 < W && g[x + 1, y] == v && g[x + 2, y] == v) return true;
+					if (y + 2 < H && g[x, y + 1] == v && g[x, y + 2] == v) return true;
+				}
+			return false;
+		}
+
+		// Recolours the board (a pattern with no line and no move), then gives cells a and b and the partner p one
+		// colour and cell c another, so that swapping c with p makes the line a b c; then makes that swap.
+		static void MatchBySwap(GameRun run, int ax, int ay, int bx, int by, int cx, int cy, int px, int py)
+		{
+			for (int c = 1; c <= 4; c++)
+				for (int d = 1; d <= 4; d++)
+				{
+					int[,] g = Grid();
+					for (int x = 0; x < W; x++)
+						for (int y = 0; y < H; y++)
+							if (g[x, y] > 0) g[x, y] = (x + 2 * y) % 4 + 1;
+					g[ax, ay] = g[bx, by] = g[px, py] = c;
+					g[cx, cy] = d;
+					int[,] s = (int[,])g.Clone();
+					s[cx, cy] = c;
+					s[px, py] = d;
+					if (c == d || HasLine(g) || !HasLine(s)) continue;
+					for (int x = 0; x < W; x++)
+						for (int y = 0; y < H; y++)
+							if (g[x, y] > 0) Tile(x, y).ChangeType((eTileType)g[x, y]);
+					run.Do("drag " + Slots + (cy * W + cx) + " " + Slots + (py * W + px));
+					return;
+				}
+			Assert.Fail("no swap");
+		}
+
+		static int BombCount(int x, int y)
+		{
+			Bomb b = Tile(x, y).GetComponentInChildren<Bomb>();
+			return (int)typeof(Bomb).GetField("mCount", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b);
+		}
+
+		// Stage 1-6 places bombs counting from 10 at (1,3), 12 at (5,3) and 9 at (3,1). Each turn counts them down;
+		// one at zero blows up and the stage is lost (the play-on popup in its bomb form offers more bomb turns).
+		[Fact]
+		public void BombsCountDownEachTurnAndFailTheStageAtZero()
+		{
+			using (GameRun run = StartStage(6))
 			{
-				Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon")));
-				run.Do("click " + Title + "guide_balloon", "click " + Title + "btn_play");
-				Assert.True(run.WaitFor(() => Stage != null && Stage.Match3State == NewMatch3Global.MATCH3_STATE.READY, 30f));
-				StartStage(run, 4);
-				string board = Player.Commands.Show("Match3Hierarchy/puzzle/slots");
-				Assert.Equal(6, board.Split("slot_ice(Clone)").Length - 1);
-				Assert.Equal(3, board.Split("slot_rock(Clone)").Length - 1);
-				StartStage(run, 12);
-				Assert.Equal(1, Count(eSlotAttr.kPortalIn));
-				Assert.Equal(1, Count(eSlotAttr.kPortalOut));
+				Assert.Equal(3, Player.Commands.Show("Match3Hierarchy/puzzle/tiles").Split("tile_addon_bomb(Clone)").Length - 1);
+				Assert.Equal(new[] { 10, 12, 9 }, new[] { BombCount(1, 3), BombCount(5, 3), BombCount(3, 1) });
+				Tile(3, 1).GetComponentInChildren<Bomb>().AddBombCount(-8);
+				MatchBySwap(run, 0, 5, 1, 5, 2, 5, 2, 6);
+				Assert.True(run.WaitFor(() => Stage.Match3State == NewMatch3Global.MATCH3_STATE.EXPLODEBOMB, 20f));
+				Assert.Equal(new[] { 9, 11, 0 }, new[] { BombCount(1, 3), BombCount(5, 3), BombCount(3, 1) });
+				Assert.Equal("default-digit_9", Tile(1, 3).GetComponentInChildren<Bomb>().transform.FindChild("count/count0").GetComponent<SpriteRenderer>().sprite.name);
+				Assert.True(run.WaitFor(() => run.Active("UI_Root/PopupManager/popup_stopbomb(Clone)/btn_red")));
+				Assert.Empty(run.Exceptions());
+			}
+		}
+
+		static int RockStrength(int x, int y)
+		{
+			// Rock is internal to the game: its strength is read by name.
+			foreach (NewSlotAddOn a in Stage.GetSlot(x, y).GetComponentsInChildren<NewSlotAddOn>())
+				if (a.GetType().Name == "Rock" && !a.IsRemove)
+					return (int)a.GetType().GetField("mDamage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(a);
+			return 0;
+		}
+
+		// Stage 1-4: small ice at (1,2), big ice at (2,2), rocks of strength 1, 2, 3 at (2,1), (3,1), (4,1). A line
+		// through the iced tiles takes one layer off each ice and keeps the tiles; only its free tile at (3,2) chips
+		// the rock beside it (iced tiles don't). A line on row 0 under the rocks breaks the two weakest.
+		[Fact]
+		public void MatchesBreakIceOnTheirTilesAndRocksBesideThem()
+		{
+			using (GameRun run = StartStage(4))
+			{
+				Assert.True(Stage.GetSlot(1, 2).IsAttr(eSlotAttr.kIceSmall) && Stage.GetSlot(2, 2).IsAttr(eSlotAttr.kIceBig));
+				Assert.Equal(new[] { 1, 2, 3 }, new[] { RockStrength(2, 1), RockStrength(3, 1), RockStrength(4, 1) });
+				MatchBySwap(run, 1, 2, 2, 2, 3, 2, 3, 3);
+				Assert.True(run.WaitFor(Ready, 20f));
+				Assert.False(Stage.GetSlot(1, 2).IsIce);
+				Assert.True(Stage.GetSlot(2, 2).IsAttr(eSlotAttr.kIceBig));
+				Assert.Contains("slot_ice(Clone)", Player.Commands.Show(Slots + (2 * W + 2)));
+				Assert.Equal(new[] { 1, 1, 3 }, new[] { RockStrength(2, 1), RockStrength(3, 1), RockStrength(4, 1) });
+				MatchBySwap(run, 1, 0, 2, 0, 3, 0, 4, 0);
+				Assert.True(run.WaitFor(Ready, 20f));
+				Assert.Equal(new[] { 0, 0, 3 }, new[] { RockStrength(2, 1), RockStrength(3, 1), RockStrength(4, 1) });
+				Assert.False(Stage.GetSlot(2, 1).IsObject || Stage.GetSlot(3, 1).IsObject);
+				Assert.Equal(1, Player.Commands.Show("Match3Hierarchy/puzzle/slots").Split("slot_rock(Clone)").Length - 1);
+				Assert.Empty(run.Exceptions());
+			}
+		}
+
+		// Stage 1-11: breedable shadows at (1,1) and (6,1). A match beside one clears it and nothing spreads that
+		// turn; a turn that hits none lets the shadow spread to a neighbour.
+		[Fact]
+		public void BreedableShadowSpreadsOnlyOnTurnsWhenNoneIsHit()
+		{
+			using (GameRun run = StartStage(11))
+			{
+				Assert.Equal(2, Count(eSlotAttr.kDarkBreedable));
+				MatchBySwap(run, 0, 2, 1, 2, 2, 2, 2, 3);
+				Assert.True(run.WaitFor(Ready, 20f));
+				Assert.Equal(1, Count(eSlotAttr.kDarkBreedable));
+				Assert.False(Stage.GetSlot(1, 1).IsAttr(eSlotAttr.kDarkBreedable));
+				MatchBySwap(run, 0, 6, 1, 6, 2, 6, 2, 5);
+				Assert.True(run.WaitFor(Ready, 20f));
+				Assert.Equal(2, Count(eSlotAttr.kDarkBreedable));
+				Assert.Empty(run.Exceptions());
+			}
+		}
+
+		// Stage 1-12: column 0 above (0,4) drains through the portal at (0,4) into (7,4) and column 7 below it. A line
+		// in column 7 pulls the tile standing on the portal over to column 7.
+		[Fact]
+		public void PortalMovesFallingTilesToItsExit()
+		{
+			using (GameRun run = StartStage(12))
+			{
+				Assert.True(Stage.GetSlot(0, 4).IsAttr(eSlotAttr.kPortalIn) && Stage.GetSlot(7, 4).IsAttr(eSlotAttr.kPortalOut));
+				NewTile onPortal = Tile(0, 4);
+				MatchBySwap(run, 7, 0, 7, 1, 7, 2, 6, 2);
+				string dbg = Stage.Turn + " " + Stage.Match3State + "\n";
+				for (int y = H - 1; y >= 0; y--) { for (int x = 0; x < W; x++) dbg += Grid()[x, y] + " "; dbg += "\n"; }
+				Assert.True(run.WaitFor(Ready, 20f));
+				dbg += Stage.Turn + " " + onPortal.LinkedSlot?.GetPosition() + "\n";
+				for (int y = H - 1; y >= 0; y--) { for (int x = 0; x < W; x++) dbg += Grid()[x, y] + (Tile(x, y) == onPortal ? "*" : "") + " "; dbg += "\n"; }
+				Assert.Fail(dbg);
+				bool moved = false;
+				for (int y = 0; y < 5; y++)
+					moved |= Tile(7, y) == onPortal;
+				Assert.True(moved);
 				Assert.Empty(run.Exceptions());
 			}
 		}
