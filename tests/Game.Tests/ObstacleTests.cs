@@ -89,21 +89,26 @@ namespace Game.Tests
 			return g;
 		}
 
-		static bool HasLine(int[,] g)
+		// The number of cells standing in lines of three or more.
+		static int LineCells(int[,] g)
 		{
+			int n = 0;
 			for (int x = 0; x < W; x++)
 				for (int y = 0; y < H; y++)
 				{
-					int v = g[x, y];
+					int v = g[x, y], h = 1, u = 1;
 					if (v < 1 || v > 6) continue;
-					if (x + 2 < W && g[x + 1, y] == v && g[x + 2, y] == v) return true;
-					if (y + 2 < H && g[x, y + 1] == v && g[x, y + 2] == v) return true;
+					for (int i = x - 1; i >= 0 && g[i, y] == v; i--) h++;
+					for (int i = x + 1; i < W && g[i, y] == v; i++) h++;
+					for (int i = y - 1; i >= 0 && g[x, i] == v; i--) u++;
+					for (int i = y + 1; i < H && g[x, i] == v; i++) u++;
+					if (h >= 3 || u >= 3) n++;
 				}
-			return false;
+			return n;
 		}
 
 		// Recolours the board (a pattern with no line and no move), then gives cells a and b and the partner p one
-		// colour and cell c another, so that swapping c with p makes the line a b c; then makes that swap.
+		// colour and cell c another, so that swapping c with p makes the line a b c and no other; then makes that swap.
 		static void MatchBySwap(GameRun run, int ax, int ay, int bx, int by, int cx, int cy, int px, int py)
 		{
 			for (int c = 1; c <= 4; c++)
@@ -118,7 +123,7 @@ namespace Game.Tests
 					int[,] s = (int[,])g.Clone();
 					s[cx, cy] = c;
 					s[px, py] = d;
-					if (c == d || HasLine(g) || !HasLine(s)) continue;
+					if (c == d || LineCells(g) != 0 || LineCells(s) != 3) continue;
 					for (int x = 0; x < W; x++)
 						for (int y = 0; y < H; y++)
 							if (g[x, y] > 0) Tile(x, y).ChangeType((eTileType)g[x, y]);
@@ -207,25 +212,19 @@ namespace Game.Tests
 		}
 
 		// Stage 1-12: column 0 above (0,4) drains through the portal at (0,4) into (7,4) and column 7 below it. A line
-		// in column 7 pulls the tile standing on the portal over to column 7.
+		// at the foot of column 7 lets its two tiles fall, and the three lowest of column 0 come through the portal.
 		[Fact]
 		public void PortalMovesFallingTilesToItsExit()
 		{
 			using (GameRun run = StartStage(12))
 			{
 				Assert.True(Stage.GetSlot(0, 4).IsAttr(eSlotAttr.kPortalIn) && Stage.GetSlot(7, 4).IsAttr(eSlotAttr.kPortalOut));
-				NewTile onPortal = Tile(0, 4);
 				MatchBySwap(run, 7, 0, 7, 1, 7, 2, 6, 2);
-				string dbg = Stage.Turn + " " + Stage.Match3State + "\n";
-				for (int y = H - 1; y >= 0; y--) { for (int x = 0; x < W; x++) dbg += Grid()[x, y] + " "; dbg += "\n"; }
+				int[,] before = Grid();
 				Assert.True(run.WaitFor(Ready, 20f));
-				dbg += Stage.Turn + " " + onPortal.LinkedSlot?.GetPosition() + "\n";
-				for (int y = H - 1; y >= 0; y--) { for (int x = 0; x < W; x++) dbg += Grid()[x, y] + (Tile(x, y) == onPortal ? "*" : "") + " "; dbg += "\n"; }
-				Assert.Fail(dbg);
-				bool moved = false;
-				for (int y = 0; y < 5; y++)
-					moved |= Tile(7, y) == onPortal;
-				Assert.True(moved);
+				int[,] after = Grid();
+				Assert.Equal(new[] { before[7, 3], before[7, 4], before[0, 4], before[0, 5], before[0, 6] },
+					new[] { after[7, 0], after[7, 1], after[7, 2], after[7, 3], after[7, 4] });
 				Assert.Empty(run.Exceptions());
 			}
 		}
