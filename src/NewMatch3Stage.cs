@@ -278,7 +278,7 @@ public class NewMatch3Stage
             mPlayCount = 10;
         }
 
-        mMysteryCooltime = 0;
+        mMysteryCooltime = mStageData.GetParam("MysteryCooltime");
         mMinMystery = mStageData.GetParam("MinMystery");
         mMaxMystery = mStageData.GetParam("MaxMystery");
 

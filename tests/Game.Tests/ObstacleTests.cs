@@ -62,15 +62,12 @@ namespace Game.Tests
 			return n;
 		}
 
-		static int CountTiles<T>() where T : NewTileAddOn
+		static int Count(eSlotType type)
 		{
 			int n = 0;
 			for (int x = 0; x < W; x++)
 				for (int y = 0; y < H; y++)
-				{
-					NewSlot s = Stage.GetSlot(x, y);
-					if (s != null && s.LinkedTile != null && s.LinkedTile.GetComponentInChildren<T>() != null) n++;
-				}
+					if (Stage.GetSlot(x, y) != null && Stage.GetSlot(x, y).TileSlotType == type) n++;
 			return n;
 		}
 
@@ -108,8 +105,9 @@ namespace Game.Tests
 		}
 
 		// Recolours the board (a pattern with no line and no move), then gives cells a and b and the partner p one
-		// colour and cell c another, so that swapping c with p makes the line a b c and no other; then makes that swap.
-		static void MatchBySwap(GameRun run, int ax, int ay, int bx, int by, int cx, int cy, int px, int py)
+		// colour and cell c another (special tiles keep theirs), so that swapping c with p makes the line a b c and no other; then makes that swap.
+		// Returns the painted board.
+		static int[,] MatchBySwap(GameRun run, int ax, int ay, int bx, int by, int cx, int cy, int px, int py)
 		{
 			for (int c = 1; c <= 4; c++)
 				for (int d = 1; d <= 4; d++)
@@ -117,7 +115,7 @@ namespace Game.Tests
 					int[,] g = Grid();
 					for (int x = 0; x < W; x++)
 						for (int y = 0; y < H; y++)
-							if (g[x, y] > 0) g[x, y] = (x + 2 * y) % 4 + 1;
+							if (g[x, y] >= 1 && g[x, y] <= 6) g[x, y] = (x + 2 * y) % 4 + 1;
 					g[ax, ay] = g[bx, by] = g[px, py] = c;
 					g[cx, cy] = d;
 					int[,] s = (int[,])g.Clone();
@@ -126,11 +124,12 @@ namespace Game.Tests
 					if (c == d || LineCells(g) != 0 || LineCells(s) != 3) continue;
 					for (int x = 0; x < W; x++)
 						for (int y = 0; y < H; y++)
-							if (g[x, y] > 0) Tile(x, y).ChangeType((eTileType)g[x, y]);
+							if (g[x, y] >= 1 && g[x, y] <= 6) Tile(x, y).ChangeType((eTileType)g[x, y]);
 					run.Do("drag " + Slots + (cy * W + cx) + " " + Slots + (py * W + px));
-					return;
+					return g;
 				}
 			Assert.Fail("no swap");
+			return null;
 		}
 
 		static int BombCount(int x, int y)
@@ -219,12 +218,30 @@ namespace Game.Tests
 			using (GameRun run = StartStage(12))
 			{
 				Assert.True(Stage.GetSlot(0, 4).IsAttr(eSlotAttr.kPortalIn) && Stage.GetSlot(7, 4).IsAttr(eSlotAttr.kPortalOut));
-				MatchBySwap(run, 7, 0, 7, 1, 7, 2, 6, 2);
-				int[,] before = Grid();
+				int[,] before = MatchBySwap(run, 7, 0, 7, 1, 7, 2, 6, 2);
 				Assert.True(run.WaitFor(Ready, 20f));
 				int[,] after = Grid();
 				Assert.Equal(new[] { before[7, 3], before[7, 4], before[0, 4], before[0, 5], before[0, 6] },
 					new[] { after[7, 0], after[7, 1], after[7, 2], after[7, 3], after[7, 4] });
+				Assert.Empty(run.Exceptions());
+			}
+		}
+
+		// Stage 1-7: the one animal to rescue stands at (3,4) above a bottom row of rescue points. Lines under it let it
+		// fall; reaching the bottom row it leaves the board, is counted and the stage is cleared.
+		[Fact]
+		public void AnimalReachingARescuePointIsCounted()
+		{
+			using (GameRun run = StartStage(7))
+			{
+				Assert.Equal(eTileType.kRescue, Tile(3, 4).Type);
+				Assert.Equal(8, Count(eSlotType.kRescuePoint));
+				MatchBySwap(run, 3, 1, 3, 2, 3, 3, 2, 3);
+				Assert.True(run.WaitFor(Ready, 20f));
+				Assert.Equal(eTileType.kRescue, Tile(3, 1).Type);
+				MatchBySwap(run, 2, 0, 3, 0, 4, 0, 5, 0);
+				Assert.True(run.WaitFor(() => Stage.Match3State == NewMatch3Global.MATCH3_STATE.CLEARSTAGE, 20f));
+				Assert.DoesNotContain("tile_squirrel", Player.Commands.Show("Match3Hierarchy/puzzle/tiles"));
 				Assert.Empty(run.Exceptions());
 			}
 		}
