@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using GameServer;
 using Player;
 using UnityEngine;
@@ -37,6 +38,9 @@ namespace Game.Tests
 		void Start()
 		{
 			EngineHost.Reset();
+			ResetGameStatics();
+			// One seed a start, so that every run deals the same boards.
+			UnityEngine.Random.InitState(1);
 			GameScene.Register();
 			EngineHost.LoadScene(GameScene.Name);
 			EngineHost.Run(1f);
@@ -47,6 +51,29 @@ namespace Game.Tests
 		{
 			lock (Log) Log.Clear();
 			Start();
+		}
+
+		// Each start finds the game's static state as a fresh process has it (the real app starts one each time):
+		// every static field of the game's own classes goes back to its default and the field initializers run again
+		// (reflection won't run a type initializer twice, so its code is called directly). Compiler-made classes and
+		// classes with a hand-written static constructor (which may call the platform) are left as they are.
+		static void ResetGameStatics()
+		{
+			foreach (Type t in typeof(Puzzle.GameManager).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters || t.FullName.Contains('<')) continue;
+				if (t.TypeInitializer != null && (t.Attributes & TypeAttributes.BeforeFieldInit) == 0) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+				if (t.TypeInitializer == null) continue;
+				DynamicMethod rerun = new DynamicMethod("Init" + t.Name, null, Type.EmptyTypes, typeof(GameRun).Module, true);
+				ILGenerator il = rerun.GetILGenerator();
+				il.Emit(OpCodes.Ldc_I8, (long)t.TypeInitializer.MethodHandle.GetFunctionPointer());
+				il.Emit(OpCodes.Conv_I);
+				il.EmitCalli(OpCodes.Calli, CallingConventions.Standard, null, Type.EmptyTypes, null);
+				il.Emit(OpCodes.Ret);
+				((Action)rerun.CreateDelegate(typeof(Action)))();
+			}
 		}
 
 		static string FindRoot()

@@ -86,6 +86,61 @@ namespace Game.Tests
 			}
 		}
 
+		static void CollectNextDay(GameRun run)
+		{
+			run.Server.Service.ClockOffset += 86400;
+			Reopen(run);
+			Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kDailyReward));
+			run.Do("click " + Popups + "popup_daily/btn_collect");
+			Assert.True(run.WaitFor(() => !UiManager.Inst.popup_.IsOpen(ePopup.kDailyReward) && Idle()));
+			run.Do("wait 1");
+		}
+
+		// J26: on a play day listed in the popup conditions (day 3) the collected reward is followed by the like popup,
+		// whose button opens the fan page; day 2 is not listed.
+		[Fact]
+		public void LikePopupFollowsTheRewardOnAListedDay()
+		{
+			using (GameRun run = OnWorldMap())
+			{
+				CollectNextDay(run);
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kLikeUS));
+				CollectNextDay(run);
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kLikeUS));
+				run.Do("click " + Popups + "popup_like/btn_like", "wait 1");
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kLikeUS));
+				Assert.Contains("[Application.OpenURL] https://fans.example/gamefans", run.Log);
+				NoExceptions(run);
+			}
+		}
+
+		// J26/J32: connecting Facebook from the settings makes the account, reloads the game (fade, then scene rebuilt)
+		// and then shows the new-account reward popup, once.
+		[Fact]
+		public void NewAccountRewardFollowsTheFacebookConnect()
+		{
+			using (GameRun run = OnWorldMap())
+			{
+				Environment.SetEnvironmentVariable(FB.kUsersEnvVar, System.IO.Path.Combine(GameRun.Root, "stubs/Facebook/users.json"));
+				try
+				{
+					run.Do("click UI_Root/hud_ex/btn_setting", "wait 1", "click " + Popups + "popup_setting/btn_fb", "wait 3");
+					run.Do("click " + Popups + "popup_fbresult/btn_ok");
+					Assert.True(run.WaitFor(() => UiManager.Inst.popup_.IsOpen(ePopup.kNewAccountReward)));
+					Assert.Contains("ReloadGame", run.Log);
+					Assert.False(GameManager.Inst.ShowNewAccountRewardPopup);
+					run.Do("click " + Popups + "popup_fbresult/btn_mint", "wait 3");
+					Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kNewAccountReward));
+					NoExceptions(run);
+				}
+				finally
+				{
+					FB.Logout();
+					Environment.SetEnvironmentVariable(FB.kUsersEnvVar, null);
+				}
+			}
+		}
+
 		// J27: the HUD's settings button, the language list, German: the settings title is German, and stays so on the
 		// next start after the settings went to the server.
 		[Fact]
@@ -122,6 +177,29 @@ namespace Game.Tests
 				run.Do("key escape", "wait 1");
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kExitGame));
 				NoExceptions(run);
+			}
+		}
+
+		// J31: an error the game logs goes through ExceptionHandler to the error logger (code -10001), and a stage quit
+		// from the pause popup posts the play log (is_quit_) to the play logger, both on the server through GAME_HOSTS.
+		[Fact]
+		public void ErrorsAndPlayLogsReachTheLogger()
+		{
+			using (GameRun run = new GameRun())
+			{
+				System.Collections.Generic.List<string> logged = new System.Collections.Generic.List<string>();
+				run.Server.Log = s => { lock (logged) logged.Add(s); };
+				Func<string, bool> got = text => { lock (logged) return logged.Exists(l => l.StartsWith("[logger]") && l.Contains(text)); };
+				NewWorldManager.Self.Destroy();
+				PressPlay(run);
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kMatch3));
+				run.Do("wait 6");
+				Debug.LogError("test error to log");
+				Assert.True(run.WaitFor(() => got("test error to log")));
+				Assert.True(got("\"errorcode\":-10001"));
+				run.Do("key escape", "wait 1", "click " + Popups + "popup_quit/btn_continue");
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && got("is_quit_")));
+				Assert.True(got("\\\"is_quit_\\\":\\\"True\\\""));
 			}
 		}
 

@@ -58,7 +58,7 @@ namespace Game.Tests
 			return run;
 		}
 
-		static int[,] Grid()
+		internal static int[,] Grid()
 		{
 			int[,] g = new int[W, H];
 			for (int x = 0; x < W; x++)
@@ -94,7 +94,7 @@ namespace Game.Tests
 
 		// The matching swap next to a dark jumping tile, else the biggest match (four, five, L), else the lowest one,
 		// as x1, y1, x2, y2.
-		static int[] LowestSwap(int[,] g)
+		internal static int[] LowestSwap(int[,] g)
 		{
 			int[] best = null;
 			int bestY = int.MaxValue;
@@ -114,7 +114,7 @@ namespace Game.Tests
 			return best;
 		}
 
-		static void Drag(GameRun run, int x1, int y1, int x2, int y2)
+		internal static void Drag(GameRun run, int x1, int y1, int x2, int y2)
 		{
 			run.Do("drag " + Slots + (y1 * W + x1) + " " + Slots + (y2 * W + x2));
 		}
@@ -188,6 +188,55 @@ namespace Game.Tests
 			}
 		}
 
+		// Stage 1-4 has two monsters: tapping the second makes it the target, so the next match's attack hits it and not
+		// the first (on which the game's own pick may have put it); when its attack countdown runs out it hits back.
+		[Fact]
+		public void TappedMonsterIsTheTargetAndHitsBack()
+		{
+			using (GameRun run = StartStage(4))
+			{
+				run.Do("wait 5");
+				NewMonster first = NewMonsters.Self.Monsters[0], second = NewMonsters.Self.Monsters[1];
+				NewMonsters.Self.SetTarget(first);
+				Player.Commands.Click(second.transform.FindChild("img").gameObject);
+				second.mAttackCoolTime = 1;
+				first.mAttackCoolTime = 9;
+				NewHero[] heroes = Enumerable.Range(1, 5).Select(i => NewHeroes.Self.GetHero((Puzzle.Global.eHeroType)i)).ToArray();
+				int shields = heroes.Sum(h => h.ShieldCount);
+				// Iced tiles don't move: the swap is picked among the others.
+				int[,] g = Grid();
+				for (int x = 0; x < W; x++)
+					for (int y = 0; y < H; y++)
+						if (Stage.GetSlot(x, y) != null && Stage.GetSlot(x, y).IsFixed) g[x, y] = -1;
+				int[] s = LowestSwap(g);
+				Drag(run, s[0], s[1], s[2], s[3]);
+				Assert.True(run.WaitFor(() => Ready() || Over(), 15f));
+				Assert.True(second.Hp < second.MaxHp);
+				Assert.Equal(first.MaxHp, first.Hp);
+				// The hit takes a hero's shield, or stuns it when it has none.
+				Assert.True(heroes.Any(h => h.IsStun) || heroes.Sum(h => h.ShieldCount) < shields);
+				Assert.Empty(run.Exceptions());
+			}
+		}
+
+		// Time attack (stage 1-17): the clock runs down while the board waits; at zero the stage fails and play on
+		// offers more time.
+		[Fact]
+		public void TimeAttackRunsOutIntoPlayOnForTime()
+		{
+			using (GameRun run = StartStage(17))
+			{
+				Assert.Equal(eStageType.kTimeAttack, Stage.StageData.type_);
+				typeof(NewMatch3Stage).GetField("mTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(Stage, (AHFloat)2f);
+				Assert.True(run.WaitFor(() => run.Active("UI_Root/PopupManager/popup_playon/btn_playon_1"), 20f));
+				Assert.Equal(NewMatch3Global.MATCH3_STATE.FAILEDSTAGE, Stage.Match3State);
+				Assert.Equal(Puzzle.Popup.GamePopup.PlayOnPopup.Mode.TimeAttack, Puzzle.Popup.GamePopup.PlayOnPopup.mode_);
+				ModelProduct_Data.Data time = GameData.TableData.GetProduct(GameData.TableKey.GetProduct(Puzzle.Global.eProductType.kTimeAttackTime, Puzzle.Popup.GamePopup.PlayOnPopup.mReplayCount));
+				Assert.Equal("+" + time.amount_, run.Find("UI_Root/PopupManager/popup_playon/btn_playon_1/Label_amount").GetComponent<UILabel>().text);
+				Assert.Empty(run.Exceptions());
+			}
+		}
+
 		// Each goal stage played by matching the lowest line each move (a drag in a skill's pick state is its tap),
 		// until the goal's counter reaches zero and the stage clears.
 		[Theory]
@@ -198,6 +247,7 @@ namespace Game.Tests
 		[InlineData(8, eStageGoalType.kShapeMatch)]
 		[InlineData(9, eStageGoalType.kDefence)]
 		[InlineData(10, eStageGoalType.kBossBattle)]
+		[InlineData(17, eStageGoalType.kBattle)]
 		public void GoalStagePlaysToClear(int n, eStageGoalType goal)
 		{
 			using (GameRun run = StartStage(n))

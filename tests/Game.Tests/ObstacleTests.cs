@@ -245,5 +245,135 @@ namespace Game.Tests
 				Assert.Empty(run.Exceptions());
 			}
 		}
+
+		static Component AddOn(Component c, string name)
+		{
+			// Armadillo and Mystery are internal to the game: they are found by name.
+			foreach (MonoBehaviour m in c.GetComponentsInChildren<MonoBehaviour>())
+				if (m.GetType().Name == name) return m;
+			return null;
+		}
+
+		static object Field(object o, string name)
+		{
+			return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+		}
+
+		// Stage 1-11: the armadillo sleeps at (4,0). Four lines beside it wake it; the game then dims the board and
+		// waits for a slot to be picked, and the armadillo jumps there.
+		[Fact]
+		public void ArmadilloWakesAfterFourHitsAndJumpsToThePickedSlot()
+		{
+			using (GameRun run = StartStage(11))
+			{
+				Assert.Contains("slot_sleepy(Clone)", Player.Commands.Show(Slots + 4));
+				Component a = AddOn(Stage.GetSlot(4, 0), "Armadillo");
+				for (int i = 3; i >= 0; i--)
+				{
+					MatchBySwap(run, 4, 1, 4, 2, 4, 3, 4, 4);
+					Assert.True(run.WaitFor(() => (int)Field(a, "mDamage") == i && (i == 0 || Ready()), 20f));
+				}
+				Assert.True(run.WaitFor(() => Player.Commands.Show("Match3Hierarchy").Contains("obj_sleepyguide"), 20f));
+				run.Do("click " + Slots + (5 * W + 5), "wait 3");
+				Assert.True(Stage.GetSlot(5, 5).IsAttr(eSlotAttr.kArmadillo));
+				Assert.False(Stage.GetSlot(4, 0).IsAttr(eSlotAttr.kArmadillo));
+				Assert.Contains("slot_sleepy(Clone)", Player.Commands.Show(Slots + (5 * W + 5)));
+				Assert.Empty(run.Exceptions());
+			}
+		}
+
+		// Stage 1-12: elevators at (3,2) (up) and (4,2) (down). At each turn end both switch: the one going down
+		// closes its slot, the one coming up gives the slot back its type.
+		[Fact]
+		public void ElevatorsSwitchAtEachTurnEnd()
+		{
+			using (GameRun run = StartStage(12))
+			{
+				Assert.Contains("slot_elevator(Clone)", Player.Commands.Show(Slots + (2 * W + 3)));
+				Assert.Equal(new[] { eSlotType.kEmpty, eSlotType.kClose }, new[] { Stage.GetSlot(3, 2).SlotData.type_, Stage.GetSlot(4, 2).SlotData.type_ });
+				MatchBySwap(run, 1, 0, 2, 0, 3, 0, 3, 1);
+				Assert.True(run.WaitFor(Ready, 20f));
+				Assert.Equal(new[] { eSlotType.kClose, eSlotType.kEmpty }, new[] { Stage.GetSlot(3, 2).SlotData.type_, Stage.GetSlot(4, 2).SlotData.type_ });
+				MatchBySwap(run, 5, 0, 6, 0, 7, 0, 7, 1);
+				Assert.True(run.WaitFor(Ready, 20f));
+				Assert.Equal(new[] { eSlotType.kEmpty, eSlotType.kClose }, new[] { Stage.GetSlot(3, 2).SlotData.type_, Stage.GetSlot(4, 2).SlotData.type_ });
+				Assert.Empty(run.Exceptions());
+			}
+		}
+
+		static int Mysteries()
+		{
+			return Player.Commands.Show("Match3Hierarchy/puzzle/tiles").Split("tile_addon_colorchanger(Clone)").Length - 1;
+		}
+
+		// Stage 1-13 (MysteryCooltime=3): the colour changer at (2,3) paints its tile at each turn end with the colour
+		// it showed; the third turn drops mystery tiles, which change colour at each turn end and go with a line.
+		[Fact]
+		public void ColourChangersPaintTheirTileAndMysteryTilesComeEveryThirdTurn()
+		{
+			using (GameRun run = StartStage(13))
+			{
+				Change ch = Stage.GetSlot(2, 3).GetComponentInChildren<Change>();
+				for (int turn = 1; turn <= 3; turn++)
+				{
+					Assert.Equal(0, Mysteries());
+					object next = Field(ch, "mColor");
+					MatchBySwap(run, 1, 7, 2, 7, 3, 7, 3, 6);
+					Assert.True(run.WaitFor(Ready, 20f));
+					Assert.Equal(next, Tile(2, 3).Type);
+				}
+				Assert.NotEqual(0, Mysteries());
+				int mx = -1, my = -1;
+				for (int x = 0; x < W; x++)
+					for (int y = 0; y < H; y++)
+						if (mx < 0 && Tile(x, y) != null && AddOn(Tile(x, y), "Mystery") != null) { mx = x; my = y; }
+				Assert.True(mx >= 0 && mx <= 5 && my >= 1);
+				int n = Mysteries();
+				MatchBySwap(run, mx, my, mx + 1, my, mx + 2, my, mx + 2, my - 1);
+				Assert.True(run.WaitFor(Ready, 20f));
+				Assert.Equal(n - 1, Mysteries());
+				Assert.Empty(run.Exceptions());
+			}
+		}
+
+		// Stage 1-14: the rainbow tower at (7,2) shoots left every third turn, adding one to the count of each tile
+		// in its row.
+		[Fact]
+		public void RainbowTowerRaisesTheCountsOfItsRowEveryThirdTurn()
+		{
+			using (GameRun run = StartStage(14))
+			{
+				Assert.Contains("slot_tower_bonus(Clone)", Player.Commands.Show(Slots + (2 * W + 7)));
+				for (int turn = 1; turn <= 3; turn++)
+				{
+					for (int x = 1; x < 7; x++)
+						Assert.True(Tile(x, 2).BuffCount <= 1);
+					MatchBySwap(run, 1, 7, 2, 7, 3, 7, 3, 6);
+					Assert.True(run.WaitFor(Ready, 20f));
+				}
+				Assert.True(run.WaitFor(() => Tile(1, 2).BuffCount == 2));
+				for (int x = 1; x < 7; x++)
+					Assert.Equal(2, Tile(x, 2).BuffCount);
+				Assert.Empty(run.Exceptions());
+			}
+		}
+
+		// Stage 1-15: a line beside the rainbow mushroom at (3,1) makes it fire, adding three to the counts of the
+		// tiles around it.
+		[Fact]
+		public void RainbowMushroomRaisesTheCountsAroundItWhenALineTouchesIt()
+		{
+			using (GameRun run = StartStage(15))
+			{
+				Assert.Contains("slot_mushroom(Clone)", Player.Commands.Show(Slots + (1 * W + 3)));
+				MatchBySwap(run, 0, 1, 1, 1, 2, 1, 2, 2);
+				Assert.True(run.WaitFor(Ready, 20f));
+				Assert.True(run.WaitFor(() => Tile(4, 1).BuffCount >= 4));
+				foreach (int[] p in new[] { new[] { 3, 0 }, new[] { 4, 0 }, new[] { 4, 1 }, new[] { 3, 2 }, new[] { 4, 2 } })
+					Assert.True(Tile(p[0], p[1]).BuffCount >= 4);
+				Assert.Equal(1, Tile(6, 6).BuffCount);
+				Assert.Empty(run.Exceptions());
+			}
+		}
 	}
 }

@@ -196,6 +196,151 @@ namespace Game.Tests
 			}
 		}
 	
+		// J22: the settings popup's Facebook button logs out while signed in; the game reloads to the title as a guest.
+		[Fact]
+		public void SettingsLogoutReturnsToTheTitle()
+		{
+			using (GameRun run = OnMapSignedIn())
+			{
+				run.Do("click UI_Root/hud_ex/btn_setting", "wait 1");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kGameSetting));
+				run.Do("click " + Popups + "popup_setting/btn_fb", "wait 2");
+				Assert.False(FB.IsLoggedIn);
+				Assert.True(run.WaitFor(() => GameManager.Scene != GameManager.eScene.kWorldMap && run.Active(Title + "btn_connect")));
+				NoExceptions(run);
+			}
+		}
+
+		const string Ranking = "popup_ranking/4_content_stroke/3_content_bg/Scroll View/Table/";
+
+		// J23: the HUD's ranking button lists the player with the friends by stage reached.
+		[Fact]
+		public void RankingListsFriendsByStage()
+		{
+			using (GameRun run = OnMapSignedIn())
+			{
+				run.Do("click UI_Root/hud_ex/LT/left_ranking/button", "wait 2");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kRanking));
+				Assert.True(run.WaitFor(() => Idle() && run.Active(Popups + Ranking + "2")));
+				// Ann and Bob share first place at stage 3; the player, at stage 2, is third and has no send button.
+				Assert.Equal(new[] { "Ann 3", "Bob 3", "Me 2" }, Enumerable.Range(0, 3)
+					.Select(i => Text(run, Popups + Ranking + i + "/username") + " " + Text(run, Popups + Ranking + i + "/amount/stage/Label")).ToArray());
+				Assert.True(run.Active(Popups + Ranking + "1/rank/1st") && run.Active(Popups + Ranking + "2/rank/3rd"));
+				Assert.True(run.Active(Popups + Ranking + "0/rainbow_send"));
+				Assert.False(run.Active(Popups + Ranking + "2/rainbow_send"));
+				NoExceptions(run);
+			}
+		}
+
+		// J24: with episode 1 cleared, the gate key popup's ask button lists every friend checked; Ann is unchecked, the
+		// others are asked for a key through Facebook, and the server records the request to the friend who plays.
+		// Opening the gate then (J23) posts the Open Graph story.
+		[Fact]
+		public void GateKeyRequestIsSentAndRecorded()
+		{
+			using (GameRun run = OnMapSignedIn())
+			{
+				NewUserData.UpdateStage(1, 25, 5000, 2, 30f);
+				Assert.True(run.WaitFor(() => Idle()));
+				lock (run.Server.Service) run.Server.Service.FindUser(NewUserData.UserID).Crystal = 50;
+				run.Restart();
+				NewWorldManager.Self.Destroy();
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_2")));
+				run.Do("wait 2", "click " + Map + "Episode_2/Root/Gate/obj_gate", "wait 1");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kGateKey));
+				run.Do("click " + Popups + "popup_key/btn_ask_friends", "wait 2");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kRequestToFriend));
+				Assert.True(run.WaitFor(() => Idle()));
+				string table = Popups + "popup_selectfriend/scroll_view/Table/";
+				string ann = Enumerable.Range(0, 18).Select(i => table + i).First(x => run.Active(x) && Text(run, x + "/label_name") == "Ann");
+				run.Do("click " + ann, "click " + Popups + "popup_selectfriend/btn_mint", "wait 1");
+				Assert.Contains(FB.Sent, x => x.Kind == "apprequest" && x.To.SequenceEqual(new[] { Friend2, Invitable }) && x.Data == "kRequestGateKey");
+				Assert.True(run.WaitFor(() => Idle()));
+				Assert.Contains(run.Server.Service.Requests, r => r.SenderId == NewUserData.UserID && r.Code == 4002002 && r.To == Friend2);
+				Assert.DoesNotContain(run.Server.Service.Requests, r => r.Code == 4002002 && r.To == Friend1);
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kRequestToFriend));
+				// Back on the gate popup, the keys bought with crystals open episode 2: the Open Graph "open" story is posted.
+				run.Do("click " + Popups + "popup_key/btn_buy_crystal");
+				Assert.True(run.WaitFor(() => NewUserData.GetLastEpisodeIndex() == 2 && Idle()));
+				Assert.Contains(FB.Sent, x => x.Kind == "api" && x.Path.StartsWith("me/") && x.Path.EndsWith(":open") && x.Fields.ContainsKey("new_episode"));
+				NoExceptions(run);
+			}
+		}
+
+		// J24: Ann's request for a gate key shows in the message center; accepting it gives her the player's key on the
+		// server and deletes the Facebook request.
+		[Fact]
+		public void AcceptedGateKeyRequestGivesTheKey()
+		{
+			requests = ("{\"id\":\"20000002\",\"from\":\"" + Friend1 + "\",\"data\":\"kRequestGateKey\",\"message\":\"A key\"}");
+			using (GameRun run = OnMapSignedIn())
+			{
+				run.Do("click UI_Root/hud_ex/btn_msg_center", "wait 2");
+				// A request is answered with Send, not accepted like a gift.
+				Assert.Equal("Ann", Text(run, Popups + "popup_message/scroll_view/Table/0/username"));
+				Assert.False(run.Active(Popups + "popup_message/scroll_view/Table/0/btn_mint"));
+				run.Do("click " + Popups + "popup_message/scroll_view/Table/0/btn_blue", "wait 1");
+				Assert.True(run.WaitFor(() => Idle()));
+				User ann = run.Server.Service.FindUser(friend1Id);
+				Assert.Contains(NewUserData.UserID, ann.Keys[ann.EpisodeOpenStep + 1].FriendIds);
+				string error = null;
+				FB.API("20000002", Facebook.HttpMethod.GET, r => error = r.Error);
+				Assert.True(run.WaitFor(() => error != null));
+				Assert.False(run.Active(Popups + "popup_message/scroll_view/Table/0"));
+				NoExceptions(run);
+			}
+		}
+
+		// J23: back on the map after clearing stage 20, the player's marker passes Ann, who is at stage 20: the passing
+		// popup shows, and Share posts a feed story to her.
+		[Fact]
+		public void PassingAFriendOffersAFeedStory()
+		{
+			using (GameRun run = OnMapSignedIn())
+			{
+				NewUserData.UpdateStage(1, 19, 5000, 2, 30f);
+				Assert.True(run.WaitFor(() => Idle()));
+				lock (run.Server.Service) run.Server.Service.FindUser(friend1Id).StageStep = 20;
+				run.Restart();
+				NewWorldManager.Self.Destroy();
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
+				run.Do("wait 2");
+				// What the stage result's Continue does after a new clear of stage 20.
+				NewWorldManager.Self.IsClearNewStage = true;
+				NewUserData.UpdateStage(1, 20, 5000, 2, 30f);
+				GameManager.Inst.ClearStageAndReturnToWorldMap(20, 5000, 2);
+				Assert.True(run.WaitFor(() => UiManager.Inst.popup_.IsOpen(ePopup.kStagePassing), 15f));
+				// The popup loads its layout as a plain clone under the popup object.
+				Assert.True(run.Active(Popups + "kStagePassing/popup_stagepassing(Clone)/btn_mint"));
+				run.Do("click " + Popups + "kStagePassing/popup_stagepassing(Clone)/btn_mint", "wait 1");
+				Assert.Contains(FB.Sent, x => x.Kind == "feed" && x.To.SequenceEqual(new[] { Friend1 }));
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kStagePassing));
+				NoExceptions(run);
+			}
+		}
+
+		// J23: a hero level bought in the heroes popup while signed in posts the Open Graph "level_up" story.
+		[Fact]
+		public void HeroLevelUpPostsItsStory()
+		{
+			using (GameRun run = OnMapSignedIn())
+			{
+				for (int i = 2; i <= 16; i++)
+					NewUserData.UpdateStage(1, i, 5000, 2, 30f);
+				Assert.True(run.WaitFor(() => Idle() && run.Server.Service.FindUser(NewUserData.UserID).Stages.Count == 16));
+				lock (run.Server.Service) run.Server.Service.FindUser(NewUserData.UserID).Crystal = 1000;
+				run.Restart();
+				NewWorldManager.Self.Destroy();
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1") && Idle()));
+				const string Heroes = Popups + "popup_heroes_new/";
+				run.Do("wait 1", "click UI_Root/hud_ex/btn_hero", "wait 2", "click " + Heroes + "obj_lvgauge/btn_getnow", "wait 1",
+					"click " + Heroes + "popup_levelupconfirm/btn_buy");
+				Assert.True(run.WaitFor(() => FB.Sent.Any(x => x.Kind == "api" && x.Path.EndsWith(":level_up")), 10f));
+				Assert.Contains("og_hero_01_02.png", FB.Sent.First(x => x.Path.EndsWith(":level_up")).Fields["hero"]);
+				NoExceptions(run);
+			}
+		}
+
 		// Without a users file the player stays a guest: the ranking button offers the connect popup, and connecting
 		// there fails (cancelled sign-in) with the failure popup, leaving the player a guest.
 		[Fact]

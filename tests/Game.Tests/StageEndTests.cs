@@ -160,6 +160,73 @@ namespace Game.Tests
 			}
 		}
 
+		// Stage 25's boss is beaten by the next match; Continue on the result (after the level bar's free level, if any).
+		static void BeatBossAndContinue(GameRun run)
+		{
+			Assert.Equal(Puzzle.Model.eStageGoalType.kBossBattle, Stage.GoalType);
+			WeakenMonsters();
+			int[] s = MissionTests.LowestSwap(MissionTests.Grid());
+			MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+			Assert.True(run.WaitFor(() => run.Active(Clear + "btn_continue"), 30f));
+			Assert.True(run.WaitFor(() => Enabled(run, Clear + "btn_continue") || run.Active(Clear + "obj_lvgauge/btn_getfree"), 20f));
+			if (run.Active(Clear + "obj_lvgauge/btn_getfree"))
+			{
+				run.Do("click " + Clear + "obj_lvgauge/btn_getfree", "wait 2");
+				run.Do("click " + Popups + "popup_heroes_new/btn_quit", "wait 1");
+			}
+			Assert.True(run.WaitFor(() => Enabled(run, Clear + "btn_continue"), 20f));
+			Assert.True(NewWorldManager.Self.IsClearNewStage);
+			run.Do("click " + Clear + "btn_continue", "wait 0.5");
+			Assert.True(run.Active(Popups + "popup_episodeclear(Clone)"));
+			Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kResultMatch3Clear));
+		}
+
+		// J15/J17: beating the episode's boss on its last stage (25, just opened) as a guest: Continue on the result opens
+		// the episode clear, which without Facebook (no beat-boss share) clears the stage and goes back to the map.
+		[Fact]
+		public void BeatingTheEpisodeBossShowsTheEpisodeClearThenTheMap()
+		{
+			using (GameRun run = StartStage25(0))
+			{
+				BeatBossAndContinue(run);
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
+				Assert.False(run.Active(Popups + "popup_episodeclear(Clone)"));
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kBeatBoss));
+				Assert.True(NewUserData.GetStage(25).mScore > 0);
+				NoExceptions(run);
+			}
+		}
+
+		// J17: signed in to Facebook, the episode clear is followed by the beat-boss popup; Share posts the episode's
+		// feed story and goes back to the map.
+		[Fact]
+		public void SignedInBossClearSharesTheEpisodeOnFacebook()
+		{
+			Environment.SetEnvironmentVariable(FB.kUsersEnvVar, System.IO.Path.Combine(GameRun.Root, "stubs/Facebook/users.json"));
+			try
+			{
+				using (GameRun run = StartStage25(0))
+				{
+					FB.Login("public_profile");
+					Assert.True(run.WaitFor(() => FB.IsLoggedIn));
+					BeatBossAndContinue(run);
+					const string Beat = Popups + "kBeatBoss/popup_beatboss(Clone)/";
+					Assert.True(run.WaitFor(() => run.Active(Beat + "btn_mint"), 10f));
+					Assert.False(run.Active(Popups + "popup_episodeclear(Clone)"));
+					run.Do("click " + Beat + "btn_mint");
+					Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
+					Assert.Contains(FB.Sent, x => x.Kind == "feed" && x.To[0] == FB.UserId);
+					NoExceptions(run);
+				}
+			}
+			finally
+			{
+				FB.Logout();
+				FB.Sent.Clear();
+				Environment.SetEnvironmentVariable(FB.kUsersEnvVar, null);
+			}
+		}
+
 		// J18: out of turns, play on sells 5 more turns for crystals (first price tier) and the stage goes on.
 		[Fact]
 		public void BuyingTurnsSpendsCrystalsAndContinues()
