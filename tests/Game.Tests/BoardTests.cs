@@ -5,27 +5,20 @@ using Puzzle.Model;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.GameRun;
+
 namespace Game.Tests
 {
 	// J11 playing a stage (swap, match, drop, refill, turns, score, selection, shuffle) and J12 accelerators, on
 	// stage 1-1 as a new guest starts it from the title. Its tutorial allows only the move slot 11 <-> slot 18 first.
 	public class BoardTests
 	{
-		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
-		const string Slots = "Match3Hierarchy/puzzle/slots/";
 		const int W = 7, H = 7;
 
 		static NewMatch3Stage Stage { get { return NewMatch3Stage.Self; } }
 
-		static bool Ready()
-		{
-			return Stage != null && Stage.Match3State == NewMatch3Global.MATCH3_STATE.READY && !NewTutorialManager.Self.IsBlock;
-		}
-
 		static GameRun StartStage(bool tutorialMove = true)
 		{
-			// Stage models stay cached for the process and the board's tiles write back to them: a fresh start.
-			GameData.Stages.Clear();
 			GameRun run = new GameRun();
 			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon")));
 			run.Do("click " + Title + "guide_balloon", "click " + Title + "btn_play");

@@ -45,8 +45,6 @@ namespace Game.Tests
 			{
 				EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 				Directory.Delete(www, true);
-				// The downloaded stages stay cached for the process; a later start reads the shipped ones, as a new process would.
-				((System.Collections.IDictionary)typeof(StageDownloader).GetField("mStages", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
 			}
 		}
 

@@ -4,6 +4,11 @@ using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
 using GameServer;
+using MatchThree;
+using Puzzle;
+using Puzzle.Global;
+using Puzzle.Model;
+using Puzzle.UI;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -16,6 +21,11 @@ namespace Game.Tests
 	// loaded through the player's own code and driven with its commands.
 	public sealed class GameRun : IDisposable
 	{
+		public const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
+		public const string Map = "UI_Root/cam/WorldMap(Clone)/";
+		public const string Popups = "UI_Root/PopupManager/";
+		public const string Slots = "Match3Hierarchy/puzzle/slots/";
+
 		public static readonly string Root = FindRoot();
 		public readonly GameServerHost Server;
 		public readonly string DataDir;
@@ -105,6 +115,105 @@ namespace Game.Tests
 				EngineHost.Step();
 			}
 			return condition();
+		}
+
+		// The title's buttons once the version check is over: the guide balloon on a first visit shows Play.
+		public void TitleUp()
+		{
+			Assert.True(WaitFor(() => Active(Title + "guide_balloon") || Active(Title + "btn_play")));
+			if (Active(Title + "guide_balloon"))
+				Do("click " + Title + "guide_balloon");
+			Assert.True(Active(Title + "btn_play"));
+		}
+
+		public void PressPlay()
+		{
+			TitleUp();
+			Do("click " + Title + "btn_play");
+		}
+
+		// Nothing queued or in flight on the game's server connection.
+		public static bool Idle()
+		{
+			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
+		}
+
+		// The board waits for the player's move.
+		public static bool Ready()
+		{
+			NewMatch3Stage stage = NewMatch3Stage.Self;
+			return stage != null && stage.Match3State == NewMatch3Global.MATCH3_STATE.READY && !NewTutorialManager.Self.IsBlock;
+		}
+
+		public void NoExceptions()
+		{
+			Assert.True(Exceptions().Count == 0, string.Join("\n", Exceptions()));
+		}
+
+		public string Text(string path)
+		{
+			return Find(path).GetComponent<UILabel>().text;
+		}
+
+		// The app is reopened and Play goes to the world map (until: what else the map waits for).
+		public void Reopen(Func<bool> until = null)
+		{
+			Restart();
+			PressPlay();
+			Assert.True(WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && Active(Map + "Episode_1") && (until == null || until())));
+			Do("wait 1");
+		}
+
+		// A new guest plays (stage 1-1 starts at once), the given stages (episode, stage pairs) are cleared with 2 stars
+		// through the game's own update and synced, onServer sets the server's record as the test needs, then the app
+		// is reopened and Play goes to the world map.
+		public static GameRun OnWorldMap(Action<User> onServer, Func<bool> until, params int[] clearedEpStage)
+		{
+			EngineHost.LogStacks = true;
+			GameRun run = new GameRun();
+			run.PressPlay();
+			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
+			for (int i = 0; i < clearedEpStage.Length; i += 2)
+			{
+				NewUserData.UpdateStage(clearedEpStage[i], clearedEpStage[i + 1], 5000, 2, 30f);
+				Assert.True(run.WaitFor(() => Idle()));
+			}
+			if (onServer != null)
+				lock (run.Server.Service) onServer(run.Server.Service.Users[NewUserData.UserID]);
+			run.Reopen(until);
+			return run;
+		}
+
+		// A player who has cleared stage 1-1 on the world map.
+		public static GameRun OnWorldMap()
+		{
+			return OnWorldMap(null, null, 1, 1);
+		}
+
+		// A new guest plays (stage 1-1 starts at once) and is marked past 1-1; the app is reopened, Play goes to the
+		// world map and stage n starts from there with its party, as NewNetManager.StartMatch3 starts it.
+		public static GameRun StartStage(int n)
+		{
+			GameRun run = new GameRun();
+			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon")));
+			run.Do("click " + Title + "guide_balloon", "click " + Title + "btn_play");
+			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
+			if (n == 1)
+			{
+				Assert.True(run.WaitFor(Ready, 30f));
+				return run;
+			}
+			NewUserData.UpdateStage(1, 1, 5000, 2, 30f);
+			Assert.True(run.WaitFor(Idle));
+			run.Restart();
+			Assert.True(run.WaitFor(() => run.Active(Title + "btn_play")));
+			run.Do("click " + Title + "btn_play");
+			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
+			// A fixed seed: the same refills each run, so a play that clears once clears every time.
+			UnityEngine.Random.InitState(n);
+			NewNetManager.Self.StartMatch3(1, (short)n, GameData.GetStageModel(1, n, n).GetPartyHeroes());
+			Assert.True(run.WaitFor(() => NewMatch3Manager.Self.StageIndex == n && Ready(), 30f));
+			return run;
 		}
 
 		public List<string> Exceptions()

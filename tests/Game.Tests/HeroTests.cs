@@ -9,28 +9,15 @@ using Puzzle.UI;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.GameRun;
+
 namespace Game.Tests
 {
 	// J19 hero level-up and equipment class: the world map HUD's hero button, the level bar's buy-now and view-all,
 	// and the max-level reward of the stage clear.
 	public class HeroTests
 	{
-		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
-		const string Map = "UI_Root/cam/WorldMap(Clone)/";
 		const string Heroes = "UI_Root/PopupManager/popup_heroes_new/";
-
-		static void PressPlay(GameRun run)
-		{
-			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play")));
-			if (run.Active(Title + "guide_balloon"))
-				run.Do("click " + Title + "guide_balloon");
-			run.Do("click " + Title + "btn_play");
-		}
-
-		static bool Idle()
-		{
-			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
-		}
 
 		static User Me(GameRun run)
 		{
@@ -41,31 +28,9 @@ namespace Game.Tests
 		// synced, the server's record is set as the test needs, then the app is reopened and Play goes to the world map.
 		static GameRun OnWorldMap(int last, Action<User> onServer)
 		{
-			EngineHost.LogStacks = true;
-			GameRun run = new GameRun();
-			NewWorldManager.Self.Destroy();
-			PressPlay(run);
-			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
-			for (int i = 1; i <= last; i++)
-				NewUserData.UpdateStage(1, i, 5000, 2, 30f);
-			Assert.True(run.WaitFor(() => Idle() && run.Server.Service.Users[NewUserData.UserID].Stages.Count == last));
-			onServer(Me(run));
-			run.Restart();
-			NewWorldManager.Self.Destroy();
-			PressPlay(run);
-			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1") && Idle()));
-			run.Do("wait 1");
-			return run;
-		}
-
-		static void NoExceptions(GameRun run)
-		{
-			Assert.True(run.Exceptions().Count == 0, string.Join("\n", run.Exceptions()));
-		}
-
-		static string Text(GameRun run, string path)
-		{
-			return run.Find(path).GetComponent<UILabel>().text;
+			int[] cleared = new int[2 * last];
+			for (int i = 1; i <= last; i++) { cleared[2 * i - 2] = 1; cleared[2 * i - 1] = i; }
+			return GameRun.OnWorldMap(u => { Assert.Equal(last, u.Stages.Count); onServer(u); }, Idle, cleared);
 		}
 
 		// The hero's name in the current language (Puzzle.Language.HeroScript is internal to the game).
@@ -102,17 +67,17 @@ namespace Game.Tests
 				Assert.Equal("1", Level(run, Heroes + "btn_tab_group/btn_tab1/level"));
 				Assert.Equal("1", Level(run, Heroes + "btn_tab_group/btn_tab6/level"));
 				Assert.Equal("cha_purple_0", run.Find(Heroes + "btn_tab_group/btn_tab6/character").GetComponent<UISprite>().spriteName);
-				Assert.Equal("32", Text(run, Heroes + "obj_lvgauge/gauge/mystars/amount"));
-				Assert.Equal("40", Text(run, Heroes + "obj_lvgauge/stars_next/amount"));
+				Assert.Equal("32", run.Text(Heroes + "obj_lvgauge/gauge/mystars/amount"));
+				Assert.Equal("40", run.Text(Heroes + "obj_lvgauge/stars_next/amount"));
 				Assert.Equal("2", Level(run, Heroes + "obj_lvgauge/thumb_next/level"));
 
 				// Tabs, arrows and the profile pick the hero shown on the bar.
 				run.Do("click " + Heroes + "btn_tab_group/btn_tab2", "wait 1");
-				Assert.Equal(Name(eHeroType.kOrange), Text(run, Heroes + "bar/Label_name"));
+				Assert.Equal(Name(eHeroType.kOrange), run.Text(Heroes + "bar/Label_name"));
 				run.Do("click " + Heroes + "btn_right", "wait 1");
-				Assert.Equal(Name(eHeroType.kYellow), Text(run, Heroes + "bar/Label_name"));
+				Assert.Equal(Name(eHeroType.kYellow), run.Text(Heroes + "bar/Label_name"));
 				run.Do("click " + Heroes + "btn_left", "click " + Heroes + "btn_left", "wait 1");
-				Assert.Equal(Name(eHeroType.kRed), Text(run, Heroes + "bar/Label_name"));
+				Assert.Equal(Name(eHeroType.kRed), run.Text(Heroes + "bar/Label_name"));
 				Assert.False(run.Active(Heroes + "btn_left"));
 				run.Do("click " + Heroes + "bar/btn_profile", "wait 1");
 				Assert.True(run.Active(Heroes + "profile"));
@@ -123,8 +88,8 @@ namespace Game.Tests
 				run.Do("click " + Heroes + "obj_lvgauge/btn_viewall", "wait 2");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kRoadMap));
 				Assert.True(run.Active("UI_Root/PopupManager/popup_levelup/scroll_view/item6"));
-				Assert.Equal("40", Text(run, "UI_Root/PopupManager/popup_levelup/scroll_view/item6/stars/amount"));
-				NoExceptions(run);
+				Assert.Equal("40", run.Text("UI_Root/PopupManager/popup_levelup/scroll_view/item6/stars/amount"));
+				run.NoExceptions();
 			}
 		}
 
@@ -136,7 +101,7 @@ namespace Game.Tests
 				Assert.Equal(1000, NewUserData.Crystal);
 				run.Do("click UI_Root/hud_ex/btn_hero", "wait 2", "click " + Heroes + "obj_lvgauge/btn_getnow", "wait 1");
 				// 8 stars short of red's class 2, at 20 crystals each.
-				Assert.Equal("160", Text(run, Heroes + "popup_levelupconfirm/btn_buy/Label_cost"));
+				Assert.Equal("160", run.Text(Heroes + "popup_levelupconfirm/btn_buy/Label_cost"));
 				Assert.Equal("2", Level(run, Heroes + "popup_levelupconfirm/bar/level"));
 				run.Do("click " + Heroes + "popup_levelupconfirm/btn_buy");
 				Assert.True(run.WaitFor(() => NewUserData.GetStarCountForHeroLv() == 40 && Idle()));
@@ -144,10 +109,10 @@ namespace Game.Tests
 				Assert.Equal(840, NewUserData.Crystal);
 				Assert.Equal(40, Me(run).UpgradeStar);
 				run.Do("wait 6");
-				Assert.Equal(Name(eHeroType.kRed), Text(run, Heroes + "bar/Label_name"));
+				Assert.Equal(Name(eHeroType.kRed), run.Text(Heroes + "bar/Label_name"));
 				Assert.Equal("2", Level(run, Heroes + "bar/level"));
-				Assert.Equal("60", Text(run, Heroes + "obj_lvgauge/stars_next/amount"));
-				NoExceptions(run);
+				Assert.Equal("60", run.Text(Heroes + "obj_lvgauge/stars_next/amount"));
+				run.NoExceptions();
 			}
 		}
 
@@ -199,7 +164,7 @@ namespace Game.Tests
 				Assert.Null(answer);
 				Assert.Equal(granted, Me(run).Crystal);
 				Assert.Equal(granted, NewUserData.Crystal);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 	}

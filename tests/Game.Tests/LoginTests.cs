@@ -6,32 +6,17 @@ using Puzzle.UI;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.GameRun;
+
 namespace Game.Tests
 {
 	// J2 login and session, J7 user data and stage sync, through the title's Play and the game's own calls.
 	public class LoginTests
 	{
-		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
-
-		// The title's buttons once the version check is over: the guide balloon on a first visit shows Play.
-		static void TitleUp(GameRun run)
-		{
-			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play")));
-			if (run.Active(Title + "guide_balloon"))
-				run.Do("click " + Title + "guide_balloon");
-			Assert.True(run.Active(Title + "btn_play"));
-		}
-
-		static void PressPlay(GameRun run)
-		{
-			TitleUp(run);
-			run.Do("click " + Title + "btn_play");
-		}
-
 		// Play while the server answers the next call with an error code.
 		static void PressPlayFailing(GameRun run, int code, string msg = null)
 		{
-			TitleUp(run);
+			run.TitleUp();
 			run.Server.Service.FailNext(code, 1, msg);
 			run.Do("click " + Title + "btn_play");
 		}
@@ -42,15 +27,9 @@ namespace Game.Tests
 			return GameManager.Scene != GameManager.eScene.kLoading || UiManager.Inst.hud_ != null;
 		}
 
-		// Nothing queued or in flight on the game's server connection.
-		static bool Idle()
-		{
-			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
-		}
-
 		static User LoggedIn(GameRun run)
 		{
-			PressPlay(run);
+			run.PressPlay();
 			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && Started()));
 			return run.Server.Service.Users.Values.Single();
 		}
@@ -78,7 +57,7 @@ namespace Game.Tests
 				// The saved user data is back before any call to the server.
 				Assert.Equal(u.Id, NewUserData.UserID);
 				Assert.False(NewNetManager.Self.IsLogin);
-				PressPlay(run);
+				run.PressPlay();
 				Assert.True(run.WaitFor(() => u.SessionCount == 2 && NewNetManager.Self.IsLogin && Started()));
 				Assert.Single(run.Server.Service.Users);
 				Assert.Equal(u.Id, NewUserData.UserID);
@@ -117,7 +96,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				TitleUp(run);
+				run.TitleUp();
 				bool done = false;
 				NewNetManager.Self.LoginFromNewUser(() => done = true, "10000001");
 				Assert.True(run.WaitFor(() => done));
@@ -127,7 +106,7 @@ namespace Game.Tests
 
 				PlayerPrefs.DeleteAll();
 				run.Restart();
-				TitleUp(run);
+				run.TitleUp();
 				Assert.Equal(0, NewUserData.UserID);
 				done = false;
 				NewNetManager.Self.LoginFromNewUser(() => done = true, "10000001");

@@ -7,61 +7,13 @@ using UnityEngine;
 using static Puzzle.Model.GameData;
 using Xunit;
 
+using static Game.Tests.GameRun;
+
 namespace Game.Tests
 {
 	// J26 daily reward, J27 settings and language, J28 tutorials, J32 back key.
 	public class MiscTests
 	{
-		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
-		const string Map = "UI_Root/cam/WorldMap(Clone)/";
-		const string Popups = "UI_Root/PopupManager/";
-
-		static void PressPlay(GameRun run)
-		{
-			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play")));
-			if (run.Active(Title + "guide_balloon"))
-				run.Do("click " + Title + "guide_balloon");
-			run.Do("click " + Title + "btn_play");
-		}
-
-		static bool Idle()
-		{
-			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
-		}
-
-		// A new guest who has cleared stage 1-1, back on the world map after reopening the app.
-		static GameRun OnWorldMap()
-		{
-			EngineHost.LogStacks = true;
-			GameRun run = new GameRun();
-			NewWorldManager.Self.Destroy();
-			PressPlay(run);
-			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
-			NewUserData.UpdateStage(1, 1, 5000, 2, 30f);
-			Assert.True(run.WaitFor(() => Idle()));
-			Reopen(run);
-			return run;
-		}
-
-		static void Reopen(GameRun run)
-		{
-			run.Restart();
-			NewWorldManager.Self.Destroy();
-			PressPlay(run);
-			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
-			run.Do("wait 1");
-		}
-
-		static void NoExceptions(GameRun run)
-		{
-			Assert.True(run.Exceptions().Count == 0, string.Join("\n", run.Exceptions()));
-		}
-
-		static string Text(GameRun run, string path)
-		{
-			return run.Find(path).GetComponent<UILabel>().text;
-		}
-
 		// J26: the first visit of a new day shows that day's reward; Collect grants it once; the same day brings no popup.
 		[Fact]
 		public void DailyRewardIsGrantedOncePerDay()
@@ -70,9 +22,9 @@ namespace Game.Tests
 			{
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kDailyReward));
 				run.Server.Service.ClockOffset += 86400;
-				Reopen(run);
+				run.Reopen();
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kDailyReward));
-				Assert.Equal("2", Text(run, Popups + "popup_daily/label_day_count"));
+				Assert.Equal("2", run.Text(Popups + "popup_daily/label_day_count"));
 				int crystals = NewUserData.Crystal;
 				run.Do("click " + Popups + "popup_daily/btn_collect");
 				Assert.True(run.WaitFor(() => !UiManager.Inst.popup_.IsOpen(ePopup.kDailyReward) && Idle()));
@@ -80,16 +32,16 @@ namespace Game.Tests
 				Assert.True(reward > 0);
 				Assert.True(run.WaitFor(() => NewUserData.Crystal == crystals + reward));
 
-				Reopen(run);
+				run.Reopen();
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kDailyReward));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
 		static void CollectNextDay(GameRun run)
 		{
 			run.Server.Service.ClockOffset += 86400;
-			Reopen(run);
+			run.Reopen();
 			Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kDailyReward));
 			run.Do("click " + Popups + "popup_daily/btn_collect");
 			Assert.True(run.WaitFor(() => !UiManager.Inst.popup_.IsOpen(ePopup.kDailyReward) && Idle()));
@@ -110,7 +62,7 @@ namespace Game.Tests
 				run.Do("click " + Popups + "popup_like/btn_like", "wait 1");
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kLikeUS));
 				Assert.Contains("[Application.OpenURL] https://fans.example/gamefans", run.Log);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -131,7 +83,7 @@ namespace Game.Tests
 					Assert.False(GameManager.Inst.ShowNewAccountRewardPopup);
 					run.Do("click " + Popups + "popup_fbresult/btn_mint", "wait 3");
 					Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kNewAccountReward));
-					NoExceptions(run);
+					run.NoExceptions();
 				}
 				finally
 				{
@@ -150,18 +102,18 @@ namespace Game.Tests
 			{
 				run.Do("click UI_Root/hud_ex/btn_setting", "wait 1");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kGameSetting));
-				Assert.Equal("Settings Title", Text(run, Popups + "popup_setting/6_title"));
+				Assert.Equal("Settings Title", run.Text(Popups + "popup_setting/6_title"));
 				run.Do("click " + Popups + "popup_setting/btn_language", "wait 1");
 				run.Do("click " + Popups + "popup_languagelist/scroll_view/slot_de", "wait 1");
-				Assert.Equal("Einstellungen", Text(run, Popups + "popup_setting/6_title"));
+				Assert.Equal("Einstellungen", run.Text(Popups + "popup_setting/6_title"));
 				run.Do("click " + Popups + "popup_setting/btn_close", "wait 1");
 				Assert.True(run.WaitFor(() => Idle()));
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kGameSetting));
 
-				Reopen(run);
+				run.Reopen();
 				run.Do("click UI_Root/hud_ex/btn_setting", "wait 1");
-				Assert.Equal("Einstellungen", Text(run, Popups + "popup_setting/6_title"));
-				NoExceptions(run);
+				Assert.Equal("Einstellungen", run.Text(Popups + "popup_setting/6_title"));
+				run.NoExceptions();
 			}
 		}
 
@@ -173,10 +125,10 @@ namespace Game.Tests
 			{
 				run.Do("key escape", "wait 1");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kExitGame));
-				Assert.Equal("Exit Game", Text(run, Popups + "popup_exit/label1"));
+				Assert.Equal("Exit Game", run.Text(Popups + "popup_exit/label1"));
 				run.Do("key escape", "wait 1");
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kExitGame));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -190,8 +142,7 @@ namespace Game.Tests
 				System.Collections.Generic.List<string> logged = new System.Collections.Generic.List<string>();
 				run.Server.Log = s => { lock (logged) logged.Add(s); };
 				Func<string, bool> got = text => { lock (logged) return logged.Exists(l => l.StartsWith("[logger]") && l.Contains(text)); };
-				NewWorldManager.Self.Destroy();
-				PressPlay(run);
+				run.PressPlay();
 				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kMatch3));
 				run.Do("wait 6");
 				Debug.LogError("test error to log");
@@ -223,8 +174,7 @@ namespace Game.Tests
 			EngineHost.LogStacks = true;
 			using (GameRun run = new GameRun())
 			{
-				NewWorldManager.Self.Destroy();
-				PressPlay(run);
+				run.PressPlay();
 				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kMatch3));
 				run.Do("wait 6");
 				Assert.True(NewTutorialManager.Self.IsTutorialHintBlock);

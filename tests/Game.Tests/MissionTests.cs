@@ -6,57 +6,17 @@ using Puzzle.Model;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.GameRun;
+
 namespace Game.Tests
 {
 	// J14 heroes and skills, J15 mission types: stages started as the game starts them (NewNetManager.StartMatch3 from
 	// the world map of a returning player) and played by drags.
 	public class MissionTests
 	{
-		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
-		const string Slots = "Match3Hierarchy/puzzle/slots/";
-
 		static NewMatch3Stage Stage { get { return NewMatch3Stage.Self; } }
 		static int W { get { return Stage.StageData.w_count_; } }
 		static int H { get { return Stage.StageData.h_count_; } }
-
-		static bool Ready()
-		{
-			return Stage != null && Stage.Match3State == NewMatch3Global.MATCH3_STATE.READY && !NewTutorialManager.Self.IsBlock;
-		}
-
-		static bool Idle()
-		{
-			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
-		}
-
-		// A new guest plays (stage 1-1 starts at once) and is marked past 1-1; the app is reopened, Play goes to the
-		// world map and stage n starts from there with its party.
-		static GameRun StartStage(int n)
-		{
-			GameData.Stages.Clear();
-			GameRun run = new GameRun();
-			NewWorldManager.Self.Destroy();
-			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon")));
-			run.Do("click " + Title + "guide_balloon", "click " + Title + "btn_play");
-			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && Puzzle.UI.UiManager.Inst.hud_ != null && Idle()));
-			if (n == 1)
-			{
-				Assert.True(run.WaitFor(Ready, 30f));
-				return run;
-			}
-			NewUserData.UpdateStage(1, 1, 5000, 2, 30f);
-			Assert.True(run.WaitFor(Idle));
-			run.Restart();
-			NewWorldManager.Self.Destroy();
-			Assert.True(run.WaitFor(() => run.Active(Title + "btn_play")));
-			run.Do("click " + Title + "btn_play");
-			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
-			// A fixed seed: the same refills each run, so a play that clears once clears every time.
-			UnityEngine.Random.InitState(n);
-			NewNetManager.Self.StartMatch3(1, (short)n, GameData.GetStageModel(1, n, n).GetPartyHeroes());
-			Assert.True(run.WaitFor(() => NewMatch3Manager.Self.StageIndex == n && Ready(), 30f));
-			return run;
-		}
 
 		internal static int[,] Grid()
 		{

@@ -6,49 +6,15 @@ using Puzzle;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.GameRun;
+
 namespace Game.Tests
 {
 	// J13 board obstacles: shipped stages started from the world map as the game starts them build their add-ons from
 	// the stage data, and the add-ons react to matches and turns.
 	public class ObstacleTests
 	{
-		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
-		const string Slots = "Match3Hierarchy/puzzle/slots/";
-
 		static NewMatch3Stage Stage { get { return NewMatch3Stage.Self; } }
-
-		static bool Ready()
-		{
-			return Stage != null && Stage.Match3State == NewMatch3Global.MATCH3_STATE.READY && !NewTutorialManager.Self.IsBlock;
-		}
-
-		static bool Idle()
-		{
-			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
-		}
-
-		// A new guest plays (stage 1-1 starts at once) and is marked past 1-1; the app is reopened, Play goes to the
-		// world map and stage n starts from there.
-		static GameRun StartStage(int n)
-		{
-			GameData.Stages.Clear();
-			GameRun run = new GameRun();
-			NewWorldManager.Self.Destroy();
-			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon")));
-			run.Do("click " + Title + "guide_balloon", "click " + Title + "btn_play");
-			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && Puzzle.UI.UiManager.Inst.hud_ != null && Idle()));
-			NewUserData.UpdateStage(1, 1, 5000, 2, 30f);
-			Assert.True(run.WaitFor(Idle));
-			run.Restart();
-			NewWorldManager.Self.Destroy();
-			Assert.True(run.WaitFor(() => run.Active(Title + "btn_play")));
-			run.Do("click " + Title + "btn_play");
-			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
-			UnityEngine.Random.InitState(n);
-			NewNetManager.Self.StartMatch3(1, (short)n, GameData.GetStageModel(1, n, n).GetPartyHeroes());
-			Assert.True(run.WaitFor(() => NewMatch3Manager.Self.StageIndex == n && Ready(), 30f));
-			return run;
-		}
 
 		static int W { get { return Stage.StageData.w_count_; } }
 		static int H { get { return Stage.StageData.h_count_; } }

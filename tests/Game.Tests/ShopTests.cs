@@ -10,65 +10,28 @@ using Puzzle.UI;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.GameRun;
+
 namespace Game.Tests
 {
 	// J20 buying crystals (billing stand-in, unpaid unless the test pays), J21 rainbow recharge timer and refill:
 	// a player who has cleared stage 1 on the world map, driven by clicks on the HUD and the popups.
 	public class ShopTests
 	{
-		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
-		const string Map = "UI_Root/cam/WorldMap(Clone)/";
 		const string Hud = "UI_Root/hud_ex/RainbowCrystal/";
 		const string Shop = "UI_Root/PopupManager/popup_getcrystal/";
 		const string Recharge = "UI_Root/PopupManager/popup_rainbow/";
 
-		static void PressPlay(GameRun run)
-		{
-			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play")));
-			if (run.Active(Title + "guide_balloon"))
-				run.Do("click " + Title + "guide_balloon");
-			run.Do("click " + Title + "btn_play");
-		}
-
-		static bool Idle()
-		{
-			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
-		}
-
-		// As in WorldMapTests: a new guest clears stage 1, the app is reopened and Play goes to the world map.
-		// The recharge popup's static button list, left over when an earlier run ended with that popup open, is
-		// emptied as a fresh process would have it.
+		// As in WorldMapTests: a new guest clears stage 1, the app is reopened and Play goes to the world map, once its
+		// billing is set up and the server calls are done.
 		static GameRun OnWorldMap()
 		{
-			EngineHost.LogStacks = true;
-			((System.Collections.IList)typeof(RechargeRainbowPopup).GetField("btn_recharge_", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-			GameRun run = new GameRun();
-			NewWorldManager.Self.Destroy();
-			PressPlay(run);
-			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
-			NewUserData.UpdateStage(1, 1, 5000, 2, 30f);
-			Assert.True(run.WaitFor(() => Idle()));
-			run.Restart();
-			NewWorldManager.Self.Destroy();
-			PressPlay(run);
-			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1") && IABUIManager.IsInit && Idle()));
-			run.Do("wait 1");
-			return run;
+			return GameRun.OnWorldMap(null, () => IABUIManager.IsInit && Idle(), 1, 1);
 		}
 
 		static User ServerUser(GameRun run)
 		{
 			return run.Server.Service.FindUser(NewUserData.UserID);
-		}
-
-		static string Text(GameRun run, string path)
-		{
-			return run.Find(path).GetComponent<UILabel>().text;
-		}
-
-		static void NoExceptions(GameRun run)
-		{
-			Assert.True(run.Exceptions().Count == 0, string.Join("\n", run.Exceptions()));
 		}
 
 		// Opens the shop from the HUD and buys the first pack (20 crystals, "com...item.20").
@@ -77,9 +40,9 @@ namespace Game.Tests
 			run.Do("click " + Hud + "top_crystal(Clone)/Button");
 			Assert.True(run.WaitFor(() => run.Active(Shop + "view_scroll/Grid/CrystalBuySlot")));
 			run.Do("wait 0.5");
-			Assert.Equal("20", Text(run, Shop + "view_scroll/Grid/CrystalBuySlot/Label_amount"));
+			Assert.Equal("20", run.Text(Shop + "view_scroll/Grid/CrystalBuySlot/Label_amount"));
 			// The price comes from the store's SKU details.
-			Assert.Equal("$ 0.99", Text(run, Shop + "view_scroll/Grid/CrystalBuySlot/Label_price"));
+			Assert.Equal("$ 0.99", run.Text(Shop + "view_scroll/Grid/CrystalBuySlot/Label_price"));
 			run.Do("click " + Shop + "view_scroll/Grid/CrystalBuySlot");
 			Assert.True(run.WaitFor(() => !UiManager.Inst.popup_.IsOpen(ePopup.kBuyingCrystal) && Idle()));
 			run.Do("wait 1");
@@ -99,7 +62,7 @@ namespace Game.Tests
 				Assert.Equal(crystals, NewUserData.Crystal);
 				Assert.Equal(crystals, ServerUser(run).Crystal);
 				Assert.Equal(-1, PlayerPrefs.GetInt("SaveGiftFriendID", 0));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -117,8 +80,8 @@ namespace Game.Tests
 				Assert.Contains(run.Log, l => l.StartsWith("consumePurchaseSucceededEvent"));
 				run.Do("click UI_Root/PopupManager/popup_purchasecrystal/btn_ok", "wait 1");
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kBuyingCompletedForCrystal));
-				Assert.Equal(string.Format("{0:N0}", crystals + 20), Text(run, Hud + "top_crystal(Clone)/Label"));
-				NoExceptions(run);
+				Assert.Equal(string.Format("{0:N0}", crystals + 20), run.Text(Hud + "top_crystal(Clone)/Label"));
+				run.NoExceptions();
 			}
 		}
 
@@ -134,20 +97,20 @@ namespace Game.Tests
 				NewUserData.RainbowCoolTime = DateTime.Now.AddSeconds(-(cool - 5));
 				run.Do("wait 1.5");
 				Assert.Equal(max - 2, NewUserData.Rainbow);
-				Assert.StartsWith("00:0", Text(run, Hud + "top_rainbow(Clone)/Label_time"));
+				Assert.StartsWith("00:0", run.Text(Hud + "top_rainbow(Clone)/Label_time"));
 				// A cool time has passed: one more, and the clock starts again.
 				NewUserData.RainbowCoolTime = DateTime.Now.AddSeconds(-(cool + 1));
 				run.Do("wait 1.5");
 				Assert.Equal(max - 1, NewUserData.Rainbow);
-				Assert.Equal((max - 1).ToString(), Text(run, Hud + "top_rainbow(Clone)/Label"));
-				Assert.StartsWith(string.Format("{0:D2}:", (cool - 10) / 60), Text(run, Hud + "top_rainbow(Clone)/Label_time"));
+				Assert.Equal((max - 1).ToString(), run.Text(Hud + "top_rainbow(Clone)/Label"));
+				Assert.StartsWith(string.Format("{0:D2}:", (cool - 10) / 60), run.Text(Hud + "top_rainbow(Clone)/Label_time"));
 
 				// Ten cool times away: it stops at the maximum.
 				NewUserData.RainbowCoolTime = DateTime.Now.AddSeconds(-10 * cool);
 				run.Do("wait 2");
 				Assert.Equal(max, NewUserData.Rainbow);
-				Assert.Equal("max", Text(run, Hud + "top_rainbow(Clone)/Label_time"));
-				NoExceptions(run);
+				Assert.Equal("max", run.Text(Hud + "top_rainbow(Clone)/Label_time"));
+				run.NoExceptions();
 			}
 		}
 
@@ -161,15 +124,15 @@ namespace Game.Tests
 				int serverRainbow = ServerUser(run).Rainbow;
 				run.Do("click " + Hud + "top_rainbow(Clone)/Button", "wait 1");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kRechargeRainbow));
-				Assert.Equal("1", Text(run, Recharge + "label_amount1"));
-				Assert.Equal("3", Text(run, Recharge + "label_cost1"));
+				Assert.Equal("1", run.Text(Recharge + "label_amount1"));
+				Assert.Equal("3", run.Text(Recharge + "label_cost1"));
 				run.Do("click " + Recharge + "btn_recharge1", "wait 2");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kBuyingCompletedForRainbow));
 				Assert.Equal(2, NewUserData.Rainbow);
 				Assert.Equal(crystals - 3, NewUserData.Crystal);
 				Assert.Equal(crystals - 3, ServerUser(run).Crystal);
 				Assert.Equal(serverRainbow + 1, ServerUser(run).Rainbow);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -184,7 +147,7 @@ namespace Game.Tests
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kFullRainbow));
 				Assert.Equal(crystals, NewUserData.Crystal);
 				Assert.Equal(crystals, ServerUser(run).Crystal);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -197,7 +160,7 @@ namespace Game.Tests
 				NewUserData.Rainbow = 1;
 				run.Do("click " + Hud + "top_rainbow(Clone)/Button", "wait 1", "click " + Recharge + "btn_ask", "wait 1");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kConnectFB));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -215,7 +178,7 @@ namespace Game.Tests
 				Assert.Equal(1, NewUserData.Rainbow);
 				Assert.Equal(2, NewUserData.Crystal);
 				Assert.DoesNotContain(run.Log, l => l.Contains("BuyItem"));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 	}

@@ -10,14 +10,13 @@ using Puzzle.UI;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.GameRun;
+
 namespace Game.Tests
 {
 	// J22-J25: a Facebook user (the stand-in's users file) with two playing friends and one to invite.
 	public class SocialTests : IDisposable
 	{
-		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
-		const string Map = "UI_Root/cam/WorldMap(Clone)/";
-		const string Popups = "UI_Root/PopupManager/";
 		const string MeId = "10000001", Friend1 = "10000002", Friend2 = "10000003", Invitable = "10000004";
 
 		readonly string usersFile = Path.Combine(Path.GetTempPath(), "fb-users-" + Guid.NewGuid().ToString("N") + ".json");
@@ -62,11 +61,6 @@ namespace Game.Tests
 				+ "\"apprequests\":[" + requests + "]}");
 		}
 
-		static bool Idle()
-		{
-			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
-		}
-
 		// A friend who plays: an account made and linked through the server's own calls, with a score on stage 1.
 		static int MakeFriend(GameRun run, string fbId, int score)
 		{
@@ -90,27 +84,15 @@ namespace Game.Tests
 			WriteUsers(run.Server.BaseUrl);
 			friend1Id = MakeFriend(run, Friend1, friendScore);
 			MakeFriend(run, Friend2, 100);
-			NewWorldManager.Self.Destroy();
 			Assert.True(run.WaitFor(() => run.Active(Title + "btn_connect")));
 			run.Do("click " + Title + "btn_connect", "wait 1", "click " + Popups + "popup_fbresult/btn_ok");
 			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
 			NewUserData.UpdateStage(1, 1, 5000, 2, 30f);
 			Assert.True(run.WaitFor(() => Idle()));
 			run.Restart();
-			NewWorldManager.Self.Destroy();
 			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
 			run.Do("wait 2");
 			return run;
-		}
-
-		static string Text(GameRun run, string path)
-		{
-			return run.Find(path).GetComponent<UILabel>().text;
-		}
-
-		static void NoExceptions(GameRun run)
-		{
-			Assert.True(run.Exceptions().Count == 0, string.Join("\n", run.Exceptions()));
 		}
 
 		[Fact]
@@ -123,7 +105,7 @@ namespace Game.Tests
 				// Each friend's profile stands on the map at the friend's stage.
 				Assert.True(run.WaitFor(() => run.Find(Map + friend1Id + " Profile") != null));
 				Assert.Equal(Friend1, NewFriends.GetFriend(friend1Id).FbId);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 	
@@ -138,10 +120,10 @@ namespace Game.Tests
 			{
 				run.Do("click " + Map + "Episode_1/Root/Stage/stage_1/obj_stage(Clone)", "wait 2");
 				// Invite slot first, then by score: Ann 9000, the player 5000, Bob 100.
-				Assert.Equal("Ann", Text(run, Board + "1/3_username"));
-				Assert.Equal("9,000", Text(run, Board + "1/3_score"));
-				Assert.Equal("5,000", Text(run, Board + "2/3_score"));
-				Assert.Equal("Bob", Text(run, Board + "3/3_username"));
+				Assert.Equal("Ann", run.Text(Board + "1/3_username"));
+				Assert.Equal("9,000", run.Text(Board + "1/3_score"));
+				Assert.Equal("5,000", run.Text(Board + "2/3_score"));
+				Assert.Equal("Bob", run.Text(Board + "3/3_username"));
 				Assert.True(run.Active(Board + "1/3_icon"));
 
 				run.Do("click " + Board + "1", "wait 1");
@@ -149,7 +131,7 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(() => Idle()));
 				Assert.Contains(run.Server.Service.Requests, r => r.SenderId == NewUserData.UserID && r.Code == 4001001 && r.To == Friend1);
 				Assert.False(run.Active(Board + "1/3_icon"));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 	
@@ -165,7 +147,7 @@ namespace Game.Tests
 				int serverRainbow = run.Server.Service.FindUser(NewUserData.UserID).Rainbow;
 				run.Do("click UI_Root/hud_ex/btn_msg_center", "wait 2");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kMessageCenter));
-				Assert.Equal("Ann", Text(run, Popups + "popup_message/scroll_view/Table/0/username"));
+				Assert.Equal("Ann", run.Text(Popups + "popup_message/scroll_view/Table/0/username"));
 				run.Do("click " + Popups + "popup_message/scroll_view/Table/0/btn_mint", "wait 1");
 				Assert.True(run.WaitFor(() => Idle()));
 				Assert.Equal(3, NewUserData.Rainbow);
@@ -173,7 +155,7 @@ namespace Game.Tests
 				// The list is empty now: the popup offers to send rainbows instead.
 				Assert.False(run.Active(Popups + "popup_message/scroll_view/Table/0"));
 				Assert.True(run.Active(Popups + "popup_message/btn_ok"));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 	
@@ -192,7 +174,7 @@ namespace Game.Tests
 				Assert.Contains(FB.Sent, x => x.Kind == "apprequest" && x.To.SequenceEqual(new[] { Invitable }) && x.Data == "kInvite");
 				Assert.Equal(new[] { Invitable }, run.Server.Service.FindUser(NewUserData.UserID).Invited.ToArray());
 				Assert.True(run.Server.Service.FindUser(NewUserData.UserID).Crystal > crystal);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 	
@@ -207,7 +189,7 @@ namespace Game.Tests
 				run.Do("click " + Popups + "popup_setting/btn_fb", "wait 2");
 				Assert.False(FB.IsLoggedIn);
 				Assert.True(run.WaitFor(() => GameManager.Scene != GameManager.eScene.kWorldMap && run.Active(Title + "btn_connect")));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -224,11 +206,11 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(() => Idle() && run.Active(Popups + Ranking + "2")));
 				// Ann and Bob share first place at stage 3; the player, at stage 2, is third and has no send button.
 				Assert.Equal(new[] { "Ann 3", "Bob 3", "Me 2" }, Enumerable.Range(0, 3)
-					.Select(i => Text(run, Popups + Ranking + i + "/username") + " " + Text(run, Popups + Ranking + i + "/amount/stage/Label")).ToArray());
+					.Select(i => run.Text(Popups + Ranking + i + "/username") + " " + run.Text(Popups + Ranking + i + "/amount/stage/Label")).ToArray());
 				Assert.True(run.Active(Popups + Ranking + "1/rank/1st") && run.Active(Popups + Ranking + "2/rank/3rd"));
 				Assert.True(run.Active(Popups + Ranking + "0/rainbow_send"));
 				Assert.False(run.Active(Popups + Ranking + "2/rainbow_send"));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -244,7 +226,6 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(() => Idle()));
 				lock (run.Server.Service) run.Server.Service.FindUser(NewUserData.UserID).Crystal = 50;
 				run.Restart();
-				NewWorldManager.Self.Destroy();
 				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_2")));
 				run.Do("wait 2", "click " + Map + "Episode_2/Root/Gate/obj_gate", "wait 1");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kGateKey));
@@ -252,7 +233,7 @@ namespace Game.Tests
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kRequestToFriend));
 				Assert.True(run.WaitFor(() => Idle()));
 				string table = Popups + "popup_selectfriend/scroll_view/Table/";
-				string ann = Enumerable.Range(0, 18).Select(i => table + i).First(x => run.Active(x) && Text(run, x + "/label_name") == "Ann");
+				string ann = Enumerable.Range(0, 18).Select(i => table + i).First(x => run.Active(x) && run.Text(x + "/label_name") == "Ann");
 				run.Do("click " + ann, "click " + Popups + "popup_selectfriend/btn_mint", "wait 1");
 				Assert.Contains(FB.Sent, x => x.Kind == "apprequest" && x.To.SequenceEqual(new[] { Friend2, Invitable }) && x.Data == "kRequestGateKey");
 				Assert.True(run.WaitFor(() => Idle()));
@@ -263,7 +244,7 @@ namespace Game.Tests
 				run.Do("click " + Popups + "popup_key/btn_buy_crystal");
 				Assert.True(run.WaitFor(() => NewUserData.GetLastEpisodeIndex() == 2 && Idle()));
 				Assert.Contains(FB.Sent, x => x.Kind == "api" && x.Path.StartsWith("me/") && x.Path.EndsWith(":open") && x.Fields.ContainsKey("new_episode"));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -277,7 +258,7 @@ namespace Game.Tests
 			{
 				run.Do("click UI_Root/hud_ex/btn_msg_center", "wait 2");
 				// A request is answered with Send, not accepted like a gift.
-				Assert.Equal("Ann", Text(run, Popups + "popup_message/scroll_view/Table/0/username"));
+				Assert.Equal("Ann", run.Text(Popups + "popup_message/scroll_view/Table/0/username"));
 				Assert.False(run.Active(Popups + "popup_message/scroll_view/Table/0/btn_mint"));
 				run.Do("click " + Popups + "popup_message/scroll_view/Table/0/btn_blue", "wait 1");
 				Assert.True(run.WaitFor(() => Idle()));
@@ -287,7 +268,7 @@ namespace Game.Tests
 				FB.API("20000002", Facebook.HttpMethod.GET, r => error = r.Error);
 				Assert.True(run.WaitFor(() => error != null));
 				Assert.False(run.Active(Popups + "popup_message/scroll_view/Table/0"));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -302,7 +283,6 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(() => Idle()));
 				lock (run.Server.Service) run.Server.Service.FindUser(friend1Id).StageStep = 20;
 				run.Restart();
-				NewWorldManager.Self.Destroy();
 				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
 				run.Do("wait 2");
 				// What the stage result's Continue does after a new clear of stage 20.
@@ -315,7 +295,7 @@ namespace Game.Tests
 				run.Do("click " + Popups + "kStagePassing/popup_stagepassing(Clone)/btn_mint", "wait 1");
 				Assert.Contains(FB.Sent, x => x.Kind == "feed" && x.To.SequenceEqual(new[] { Friend1 }));
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kStagePassing));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -330,14 +310,13 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(() => Idle() && run.Server.Service.FindUser(NewUserData.UserID).Stages.Count == 16));
 				lock (run.Server.Service) run.Server.Service.FindUser(NewUserData.UserID).Crystal = 1000;
 				run.Restart();
-				NewWorldManager.Self.Destroy();
 				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1") && Idle()));
 				const string Heroes = Popups + "popup_heroes_new/";
 				run.Do("wait 1", "click UI_Root/hud_ex/btn_hero", "wait 2", "click " + Heroes + "obj_lvgauge/btn_getnow", "wait 1",
 					"click " + Heroes + "popup_levelupconfirm/btn_buy");
 				Assert.True(run.WaitFor(() => FB.Sent.Any(x => x.Kind == "api" && x.Path.EndsWith(":level_up")), 10f));
 				Assert.Contains("og_hero_01_02.png", FB.Sent.First(x => x.Path.EndsWith(":level_up")).Fields["hero"]);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -350,16 +329,11 @@ namespace Game.Tests
 			EngineHost.LogStacks = true;
 			using (GameRun run = new GameRun(null, wwwDir))
 			{
-				NewWorldManager.Self.Destroy();
-				Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play")));
-				if (run.Active(Title + "guide_balloon"))
-					run.Do("click " + Title + "guide_balloon");
-				run.Do("click " + Title + "btn_play");
+				run.PressPlay();
 				Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
 				NewUserData.UpdateStage(1, 1, 5000, 2, 30f);
 				Assert.True(run.WaitFor(() => Idle()));
 				run.Restart();
-				NewWorldManager.Self.Destroy();
 				Assert.True(run.WaitFor(() => run.Active(Title + "btn_play")));
 				run.Do("click " + Title + "btn_play");
 				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
@@ -369,7 +343,7 @@ namespace Game.Tests
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kFBConnectResult));
 				Assert.False(FB.IsLoggedIn);
 				Assert.Equal("0", run.Server.Service.FindUser(NewUserData.UserID).SocialId);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 	}

@@ -9,49 +9,27 @@ using Puzzle.UI;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.GameRun;
+
 namespace Game.Tests
 {
 	// J17 stage clear (score, stars, result, back on the map), J18 fail / play on / give up / pause-quit, J16 potions.
 	public class StageEndTests
 	{
-		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
-		const string Map = "UI_Root/cam/WorldMap(Clone)/";
-		const string Slots = "Match3Hierarchy/puzzle/slots/";
-		const string Popups = "UI_Root/PopupManager/";
 		const string Clear = Popups + "popup_stageclear/";
 		const string PlayOn = Popups + "popup_playon/";
 		const int W = 7;
 
 		static NewMatch3Stage Stage { get { return NewMatch3Stage.Self; } }
 
-		static bool Ready()
-		{
-			return Stage != null && Stage.Match3State == NewMatch3Global.MATCH3_STATE.READY && !NewTutorialManager.Self.IsBlock;
-		}
-
-		static bool Idle()
-		{
-			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
-		}
-
 		static User ServerUser(GameRun run) { return run.Server.Service.Users[NewUserData.UserID]; }
-
-		static void PressPlay(GameRun run)
-		{
-			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play")));
-			if (run.Active(Title + "guide_balloon"))
-				run.Do("click " + Title + "guide_balloon");
-			run.Do("click " + Title + "btn_play");
-		}
 
 		// A new guest presses Play: stage 1-1 starts at once (its tutorial allows only slot 11 <-> 18 first).
 		static GameRun StartFirstStage()
 		{
 			EngineHost.LogStacks = true;
-			GameData.Stages.Clear();
 			GameRun run = new GameRun();
-			NewWorldManager.Self.Destroy();
-			PressPlay(run);
+			run.PressPlay();
 			Assert.True(run.WaitFor(Ready, 30f));
 			return run;
 		}
@@ -59,23 +37,7 @@ namespace Game.Tests
 		// A returning player who has cleared episode 1 to stage 24 starts stage 25 (the first with potions) from the map.
 		static GameRun StartStage25(int crystals)
 		{
-			EngineHost.LogStacks = true;
-			GameData.Stages.Clear();
-			GameRun run = new GameRun();
-			NewWorldManager.Self.Destroy();
-			PressPlay(run);
-			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
-			foreach (int stage in new[] { 1, 24 })
-			{
-				NewUserData.UpdateStage(1, stage, 5000, 2, 30f);
-				Assert.True(run.WaitFor(() => Idle()));
-			}
-			lock (run.Server.Service) ServerUser(run).Crystal = crystals;
-			run.Restart();
-			NewWorldManager.Self.Destroy();
-			PressPlay(run);
-			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
-			run.Do("wait 1");
+			GameRun run = GameRun.OnWorldMap(u => u.Crystal = crystals, null, 1, 1, 1, 24);
 			// The map's pooled stage icons sit side by side under stage_1, in stage order.
 			NewStageIcon[] icons = run.Find(Map + "Episode_1/Root/Stage/stage_1").GetComponentsInChildren<NewStageIcon>();
 			Player.Commands.Click(icons[24].gameObject);
@@ -108,16 +70,6 @@ namespace Game.Tests
 			return run.Active(path) && b.isEnabled;
 		}
 
-		static string Text(GameRun run, string path)
-		{
-			return run.Find(path).GetComponent<UILabel>().text;
-		}
-
-		static void NoExceptions(GameRun run)
-		{
-			Assert.True(run.Exceptions().Count == 0, string.Join("\n", run.Exceptions()));
-		}
-
 		// J17: the last match beats the monster, the rainbow magic spends the turns left, the result shows the score
 		// and stars; Continue goes back to the map where stage 1 shows them and stage 2 is open; the server has them.
 		[Fact]
@@ -146,7 +98,7 @@ namespace Game.Tests
 				Assert.Equal(ePopup.kResultMatch3Clear, UiManager.Inst.popup_.GetLastPopupType());
 				Assert.Equal(score, (int)NewUserData.GetStage(1).mScore);
 				Assert.Equal(stars, (int)NewUserData.GetStage(1).mStar);
-				Assert.Equal(score.ToString("N0"), Text(run, Clear + "4_content1_stroke/score/scorecount"));
+				Assert.Equal(score.ToString("N0"), run.Text(Clear + "4_content1_stroke/score/scorecount"));
 				run.Do("click " + Clear + "btn_continue");
 				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
 				run.Do("wait 2");
@@ -156,7 +108,7 @@ namespace Game.Tests
 				Assert.True(NewUserData.IsOpenStage(1, 2));
 				Assert.True(run.WaitFor(() => Idle() && ServerUser(run).Stages.ContainsKey(1) && ServerUser(run).Stages[1].Score == score));
 				Assert.Equal(stars, (int)ServerUser(run).Stages[1].Star);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -193,7 +145,7 @@ namespace Game.Tests
 				Assert.False(run.Active(Popups + "popup_episodeclear(Clone)"));
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kBeatBoss));
 				Assert.True(NewUserData.GetStage(25).mScore > 0);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -216,7 +168,7 @@ namespace Game.Tests
 					run.Do("click " + Beat + "btn_mint");
 					Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
 					Assert.Contains(FB.Sent, x => x.Kind == "feed" && x.To[0] == FB.UserId);
-					NoExceptions(run);
+					run.NoExceptions();
 				}
 			}
 			finally
@@ -238,8 +190,8 @@ namespace Game.Tests
 				LastTurn();
 				TutorialSwap(run);
 				Assert.True(run.WaitFor(() => run.Active(PlayOn + "btn_playon_1"), 30f));
-				Assert.Equal("+5", Text(run, PlayOn + "btn_playon_1/Label_amount"));
-				Assert.Equal("6", Text(run, PlayOn + "btn_playon_1/Label_cost"));
+				Assert.Equal("+5", run.Text(PlayOn + "btn_playon_1/Label_amount"));
+				Assert.Equal("6", run.Text(PlayOn + "btn_playon_1/Label_cost"));
 				Assert.True(Stage.Pause);
 				run.Do("click " + PlayOn + "btn_playon_1");
 				Assert.True(run.WaitFor(() => Ready() && !Stage.Pause, 20f));
@@ -248,7 +200,7 @@ namespace Game.Tests
 				Assert.Equal(44, ServerUser(run).Crystal);
 				Assert.Equal(1, Stage.PlayLogger.TurnBuyCount);
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kResultPlayOn));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -264,12 +216,12 @@ namespace Game.Tests
 				run.Do("click " + PlayOn + "btn_quit", "wait 1");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kResultMatch3Fail));
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kResultPlayOn));
-				Assert.Equal("1", Text(run, Popups + "popup_stagefailed_new/wappen/stagecount"));
+				Assert.Equal("1", run.Text(Popups + "popup_stagefailed_new/wappen/stagecount"));
 				run.Do("click " + Popups + "popup_stagefailed_new/btn_quit");
 				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
 				Assert.Contains("\"is_clear_\":\"False\"", Stage.PlayLogger.ToJsonString());
 				Assert.Equal(0, (int)NewUserData.GetStage(1).mScore);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -296,8 +248,8 @@ namespace Game.Tests
 			{
 				int c = OpenPotions(run);
 				ModelProduct_Data.Data potion = GameData.TableData.GetProduct(GameData.TableKey.GetProduct(Puzzle.Global.eProductType.kPotionByColor, c + 1));
-				Assert.Equal("+" + potion.amount_, Text(run, Items + kColours[c] + "/label_value"));
-				Assert.Equal(potion.crystal_price_.ToString(), Text(run, Items + kColours[c] + "/label_cost"));
+				Assert.Equal("+" + potion.amount_, run.Text(Items + kColours[c] + "/label_value"));
+				Assert.Equal(potion.crystal_price_.ToString(), run.Text(Items + kColours[c] + "/label_cost"));
 				NewSkillGauge gauge = NewHeroes.Self.GetHero((Puzzle.Global.eHeroType)(c + 1)).SkillGauge;
 				int before = gauge.SkillPoint;
 				run.Do("click " + Items + kColours[c]);
@@ -305,7 +257,7 @@ namespace Game.Tests
 				Assert.Equal(50 - potion.crystal_price_, NewUserData.Crystal);
 				Assert.Equal(50 - potion.crystal_price_, ServerUser(run).Crystal);
 				Assert.False(run.Active(Items.TrimEnd('/')));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -323,7 +275,7 @@ namespace Game.Tests
 				Assert.Equal(1, NewUserData.Crystal);
 				Assert.Equal(1, ServerUser(run).Crystal);
 				Assert.Equal(before, gauge.SkillPoint);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -341,7 +293,7 @@ namespace Game.Tests
 				Assert.Contains("\"is_quit_\":\"True\"", log);
 				Assert.Contains("\"is_clear_\":\"False\"", log);
 				Assert.Equal(25, (int)Stage.PlayLogger.WorldStageNo);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 	}

@@ -1,11 +1,11 @@
 using Xunit;
 
+using static Game.Tests.GameRun;
+
 namespace Game.Tests
 {
 	public class TitleTests
 	{
-		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
-
 		[Fact]
 		public void TitleComesUpAndPlayStartsAGuest()
 		{

@@ -7,59 +7,20 @@ using Puzzle.UI;
 using UnityEngine;
 using Xunit;
 
+using static Game.Tests.GameRun;
+
 namespace Game.Tests
 {
 	// J8 world map, J9 episode gate, J10 stage info and start: a returning player on the world map, driven by clicks.
 	public class WorldMapTests
 	{
-		const string Title = "UI_Root/cam/obj_title(Clone)/bottom/";
-		const string Map = "UI_Root/cam/WorldMap(Clone)/";
 		const string StageIn = "UI_Root/PopupManager/popup_stagein/";
 
-		static void PressPlay(GameRun run)
-		{
-			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon") || run.Active(Title + "btn_play")));
-			if (run.Active(Title + "guide_balloon"))
-				run.Do("click " + Title + "guide_balloon");
-			run.Do("click " + Title + "btn_play");
-		}
-
-		static bool Idle()
-		{
-			return GameObject.Find("GameServer").GetComponent<NewServer>().IsNotWork;
-		}
-
-		// A new guest plays (stage 1-1 starts at once), the given stages are cleared through the game's own update
-		// and synced, then the app is reopened and Play goes to the world map. The world map's singleton is let go
-		// on each start, as a fresh process would.
+		// A new guest with 50 crystals on the server who has cleared the given stages (episode, stage pairs) reopens
+		// the app and Play goes to the world map.
 		static GameRun OnWorldMap(params int[] clearedEpStage)
 		{
-			GameRun run = new GameRun();
-			NewWorldManager.Self.Destroy();
-			PressPlay(run);
-			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
-			lock (run.Server.Service) run.Server.Service.Users[NewUserData.UserID].Crystal = 50;
-			for (int i = 0; i < clearedEpStage.Length; i += 2)
-			{
-				NewUserData.UpdateStage(clearedEpStage[i], clearedEpStage[i + 1], 5000, 2, 30f);
-				Assert.True(run.WaitFor(() => Idle()));
-			}
-			run.Restart();
-			NewWorldManager.Self.Destroy();
-			PressPlay(run);
-			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
-			run.Do("wait 1");
-			return run;
-		}
-
-		static void NoExceptions(GameRun run)
-		{
-			Assert.True(run.Exceptions().Count == 0, string.Join("\n", run.Exceptions()));
-		}
-
-		static string Text(GameRun run, string path)
-		{
-			return run.Find(path).GetComponent<UILabel>().text;
+			return GameRun.OnWorldMap(u => u.Crystal = 50, null, clearedEpStage);
 		}
 
 		[Fact]
@@ -75,9 +36,9 @@ namespace Game.Tests
 
 				run.Do("click " + Map + "Episode_1/Root/Stage/stage_1/obj_stage(Clone)", "wait 1");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kStageInfo));
-				Assert.Equal("1", Text(run, StageIn + "wappen/stagecount"));
-				Assert.False(string.IsNullOrEmpty(Text(run, StageIn + "4_content1_stroke/label_mission")));
-				NoExceptions(run);
+				Assert.Equal("1", run.Text(StageIn + "wappen/stagecount"));
+				Assert.False(string.IsNullOrEmpty(run.Text(StageIn + "4_content1_stroke/label_mission")));
+				run.NoExceptions();
 			}
 		}
 
@@ -108,7 +69,7 @@ namespace Game.Tests
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kRechargeRainbow));
 				Assert.Equal(GameManager.eScene.kWorldMap, GameManager.Scene);
 				Assert.Equal(0, NewUserData.Rainbow);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -120,7 +81,7 @@ namespace Game.Tests
 			{
 				run.Do("click " + Map + "Episode_10/Root/Gate/obj_gate", "wait 1");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kUnderConstruction));
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 
@@ -133,7 +94,7 @@ namespace Game.Tests
 			{
 				run.Do("click " + Map + "Episode_2/Root/Gate/obj_gate", "wait 1");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kGateKey));
-				Assert.Equal("12", Text(run, "UI_Root/PopupManager/popup_key/label_crystal_count"));
+				Assert.Equal("12", run.Text("UI_Root/PopupManager/popup_key/label_crystal_count"));
 				run.Do("click UI_Root/PopupManager/popup_key/btn_buy_crystal");
 				Assert.True(run.WaitFor(() => NewUserData.GetLastEpisodeIndex() == 2));
 				Assert.Equal(2, NewUserData.GetLastEpisodeIndex());
@@ -141,7 +102,7 @@ namespace Game.Tests
 				User u = run.Server.Service.Users[NewUserData.UserID];
 				Assert.True(run.WaitFor(() => Idle() && u.EpisodeOpenStep == 2));
 				Assert.Equal(38, u.Crystal);
-				NoExceptions(run);
+				run.NoExceptions();
 			}
 		}
 	}
