@@ -1,6 +1,6 @@
 // Stand-in for the Google Play Games plug-in (GooglePlayGames.PlayGamesPlatform): the social platform that
-// Social.Active is set to. It accepts and logs every call; no Google account is reachable, so sign-in answers
-// false and the user stays unauthenticated.
+// Social.Active is set to. It accepts and logs every call: sign-in makes a local player, and achievements and
+// scores are accepted.
 using System;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -31,9 +31,10 @@ namespace GooglePlayGames
 
 		public void Authenticate(Action<bool> callback, bool silent)
 		{
-			Debug.Log("PlayGamesPlatform.Authenticate silent=" + silent + ": no Play Games account, not signed in");
+			Debug.Log("PlayGamesPlatform.Authenticate silent=" + silent);
+			local_user_.mAuthenticated = true;
 			if (callback != null)
-				callback(false);
+				callback(true);
 		}
 
 		public void Authenticate(ILocalUser user, Action<bool> callback)
@@ -48,23 +49,23 @@ namespace GooglePlayGames
 
 		public void LoadFriends(ILocalUser user, Action<bool> callback)
 		{
-			Debug.Log("PlayGamesPlatform.LoadFriends: not signed in");
+			Debug.Log("PlayGamesPlatform.LoadFriends");
 			if (callback != null)
-				callback(false);
+				callback(true);
 		}
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
-			Debug.Log("PlayGamesPlatform.ReportProgress " + achievementID + " " + progress + ": not signed in");
+			Debug.Log("PlayGamesPlatform.ReportProgress " + achievementID + " " + progress);
 			if (callback != null)
-				callback(false);
+				callback(true);
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
-			Debug.Log("PlayGamesPlatform.ReportScore " + board + " " + score + ": not signed in");
+			Debug.Log("PlayGamesPlatform.ReportScore " + board + " " + score);
 			if (callback != null)
-				callback(false);
+				callback(true);
 		}
 
 		public void ShowAchievementsUI()
@@ -80,9 +81,11 @@ namespace GooglePlayGames
 
 	public class PlayGamesLocalUser : ILocalUser
 	{
+		internal bool mAuthenticated;
+
 		public bool authenticated
 		{
-			get { return false; }
+			get { return mAuthenticated; }
 		}
 
 		public IUserProfile[] friends
