@@ -2,7 +2,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using System.Text.Json;
 using UnityEngine;
 
 namespace Prime31
@@ -22,49 +21,10 @@ namespace Prime31
 			return value is T ? (T)value : default(T);
 		}
 
+		// The same conversion as the Facebook SDK's MiniJSON (one converter in this stand-in assembly).
 		public static object decode(string json)
 		{
-			if (json == null)
-				return null;
-			try
-			{
-				using (var doc = JsonDocument.Parse(json))
-					return ToObject(doc.RootElement);
-			}
-			catch (JsonException)
-			{
-				return null;
-			}
-		}
-
-		static object ToObject(JsonElement e)
-		{
-			switch (e.ValueKind)
-			{
-				case JsonValueKind.Object:
-					var dict = new Dictionary<string, object>();
-					foreach (var p in e.EnumerateObject())
-						dict[p.Name] = ToObject(p.Value);
-					return dict;
-				case JsonValueKind.Array:
-					var list = new List<object>();
-					foreach (var item in e.EnumerateArray())
-						list.Add(ToObject(item));
-					return list;
-				case JsonValueKind.String:
-					return e.GetString();
-				case JsonValueKind.Number:
-					long l;
-					if (e.TryGetInt64(out l))
-						return l;
-					return e.GetDouble();
-				case JsonValueKind.True:
-					return true;
-				case JsonValueKind.False:
-					return false;
-				default:
-					return null;
-			}
+			return Facebook.MiniJSON.Json.Deserialize(json);
 		}
 	}
 
