@@ -17,12 +17,13 @@ namespace Game.Tests
 	// J22-J25: a Facebook user (the stand-in's users file) with two playing friends and one to invite.
 	public class SocialTests : IDisposable
 	{
-		const string MeId = "10000001", Friend1 = "10000002", Friend2 = "10000003", Invitable = "10000004";
+		const string MeId = "10000001", Friend1 = "10000002", Friend2 = "10000003", Invitable = "10000004", Friend3 = "10000005";
 
 		readonly string usersFile = Path.Combine(Path.GetTempPath(), "fb-users-" + Guid.NewGuid().ToString("N") + ".json");
 		readonly string wwwDir = Path.Combine(Path.GetTempPath(), "fb-www-" + Guid.NewGuid().ToString("N"));
 		string requests = string.Empty;
 		int friend1Id;		// received app requests in the users file (JSON objects, comma-separated)
+		bool thirdFriend;	// a third friend who plays (Dan) in the users file
 
 		public SocialTests()
 		{
@@ -35,7 +36,7 @@ namespace Game.Tests
 			}
 			Directory.CreateDirectory(Path.Combine(wwwDir, "pictures"));
 			byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
-			foreach (string id in new[] { MeId, Friend1, Friend2, Invitable })
+			foreach (string id in new[] { MeId, Friend1, Friend2, Invitable, Friend3 })
 				File.WriteAllBytes(Path.Combine(wwwDir, "pictures", id + ".png"), png);
 			Environment.SetEnvironmentVariable(FB.kUsersEnvVar, usersFile);
 			FB.Logout();
@@ -57,7 +58,8 @@ namespace Game.Tests
 			Func<string, string, bool, string> user = (id, name, installed) => "{\"id\":\"" + id + "\",\"name\":\"" + name + "\",\"installed\":"
 				+ (installed ? "true" : "false") + ",\"picture\":\"" + baseUrl + "pictures/" + id + ".png\"}";
 			File.WriteAllText(usersFile, "{\"app_ids\":[\"100000000000001\"],\"me\":" + user(MeId, "Me", true)
-				+ ",\"friends\":[" + user(Friend1, "Ann", true) + "," + user(Friend2, "Bob", true) + "," + user(Invitable, "Cid", false) + "],"
+				+ ",\"friends\":[" + user(Friend1, "Ann", true) + "," + user(Friend2, "Bob", true) + "," + user(Invitable, "Cid", false)
+				+ (thirdFriend ? "," + user(Friend3, "Dan", true) : "") + "],"
 				+ "\"apprequests\":[" + requests + "]}");
 		}
 
@@ -316,6 +318,56 @@ namespace Game.Tests
 					"click " + Heroes + "popup_levelupconfirm/btn_buy");
 				Assert.True(run.WaitFor(() => FB.Sent.Any(x => x.Kind == "api" && x.Path.EndsWith(":level_up")), 10f));
 				Assert.Contains("og_hero_01_02.png", FB.Sent.First(x => x.Path.EndsWith(":level_up")).Fields["hero"]);
+				run.NoExceptions();
+			}
+		}
+
+		// J17/J23: with three friends ahead of the player on stage 20 (loaded by its stage popup), clearing it takes first
+		// place: the Open Graph "become" story is posted, Continue opens the achieve popup, and Share posts a feed story.
+		[Fact]
+		public void FirstPlaceOnAStagePostsItsStoryAndOffersToShare()
+		{
+			thirdFriend = true;
+			using (GameRun run = OnMapSignedIn())
+			{
+				for (int i = 2; i <= 19; i++)
+					NewUserData.UpdateStage(1, i, 5000, 2, 30f);
+				Assert.True(run.WaitFor(() => Idle() && run.Server.Service.FindUser(NewUserData.UserID).Stages.Count == 19));
+				MakeFriend(run, Friend3, 100);
+				lock (run.Server.Service)
+					foreach (User u in run.Server.Service.Users.Values.Where(u => u.Id != NewUserData.UserID))
+						u.Stages[20] = new StageRecord { Id = u.Id, StageNo = 20, Score = 100 + u.Id % 100, Star = 1, PlayCount = 1, ClearCount = 1 };
+				run.Restart();
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1") && Idle()));
+				run.Do("wait 2");
+				NewStageIcon[] icons = run.Find(Map + "Episode_1/Root/Stage/stage_1").GetComponentsInChildren<NewStageIcon>();
+				Player.Commands.Click(icons[19].gameObject);
+				Assert.True(run.WaitFor(() => Idle() && NewLeaderBoard.Self.GetCount(20) == 3));
+				run.Do("click " + Popups + "popup_stagein/btn_play");
+				Assert.True(run.WaitFor(() => Ready(), 30f));
+				Assert.Equal(20, NewMatch3Manager.Self.StageIndex);
+				foreach (NewMonster m in NewMonsters.Self.Monsters)
+					typeof(NewMonster).GetField("mHp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(m, (AHFloat)1f);
+				// Each match hits one monster: the lowest match is played until both are beaten.
+				for (int i = 0; i < 10 && !NewMatch3Stage.Self.IsClearStage; i++)
+				{
+					int[] s = MissionTests.LowestSwap(MissionTests.Grid());
+					MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+					run.WaitFor(() => Ready() || NewMatch3Stage.Self.IsClearStage, 8f);
+				}
+				const string Clear = Popups + "popup_stageclear/";
+				Assert.True(run.WaitFor(() => run.Active(Clear + "btn_continue") && run.Find(Clear + "btn_continue").GetComponent<UIButton>().isEnabled
+					|| run.Active(Clear + "obj_lvgauge/btn_getfree"), 30f));
+				if (run.Active(Clear + "obj_lvgauge/btn_getfree"))
+					run.Do("click " + Clear + "obj_lvgauge/btn_getfree", "wait 2", "click " + Popups + "popup_heroes_new/btn_quit", "wait 1");
+				Assert.True(run.WaitFor(() => run.Find(Clear + "btn_continue").GetComponent<UIButton>().isEnabled, 20f));
+				Assert.Equal(0, NewLeaderBoard.Self.GetRank(20));
+				Assert.Contains(FB.Sent, x => x.Kind == "api" && x.Path.Contains("me/") && x.Path.EndsWith(":become") && x.Fields.ContainsKey("first_place"));
+				run.Do("click " + Clear + "btn_continue", "wait 1");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kAchieve));
+				run.Do("click " + Popups + "kAchieve/popup_achieve(Clone)/btn_mint", "wait 1");
+				Assert.Contains(FB.Sent, x => x.Kind == "feed" && x.To.SequenceEqual(new[] { MeId }));
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap && run.Active(Map + "Episode_1")));
 				run.NoExceptions();
 			}
 		}
