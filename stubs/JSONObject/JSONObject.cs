@@ -72,28 +72,9 @@ public class JSONObject
 		}
 	}
 
+	// The same escaping as the System.Net.Json builder (one writer in this stand-in assembly).
 	static void WriteString(StringBuilder sb, string s)
 	{
-		sb.Append('"');
-		foreach (var c in s ?? string.Empty)
-		{
-			switch (c)
-			{
-				case '"': sb.Append("\\\""); break;
-				case '\\': sb.Append("\\\\"); break;
-				case '\n': sb.Append("\\n"); break;
-				case '\r': sb.Append("\\r"); break;
-				case '\t': sb.Append("\\t"); break;
-				case '\b': sb.Append("\\b"); break;
-				case '\f': sb.Append("\\f"); break;
-				default:
-					if (c < 32)
-						sb.Append("\\u").Append(((int)c).ToString("x4"));
-					else
-						sb.Append(c);
-					break;
-			}
-		}
-		sb.Append('"');
+		System.Net.Json.JsonObject.WriteString(sb, s);
 	}
 }
