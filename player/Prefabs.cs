@@ -8,6 +8,7 @@ namespace Player
 			RegisterWorldMap();
 			RegisterBoard();
 			RegisterStageEnd();
+			RegisterPopups();
 		}
 	}
 }

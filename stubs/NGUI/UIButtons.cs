@@ -99,7 +99,8 @@ public class UIButton : MonoBehaviour
 	public Color disabledColor = Color.grey;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
-	// A button with a collider is switched by its collider, one without by the component itself.
+	// A button with a collider is switched by its collider, one without by the component itself. A blank prefab's
+	// button gets the collider its prefab has, so that switched off it takes no clicks.
 	public bool isEnabled
 	{
 		get
@@ -112,6 +113,7 @@ public class UIButton : MonoBehaviour
 		{
 			if (isEnabled == value) return;
 			Collider col = NGUIFind.Get<Collider>(this);
+			if (col == null && EngineHost.Placeholder(gameObject)) col = gameObject.AddComponent<BoxCollider>();
 			if (col != null) col.enabled = value;
 			else enabled = value;
 			UpdateColor(value);

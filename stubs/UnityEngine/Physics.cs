@@ -213,6 +213,7 @@ namespace UnityEngine
 					res.Add(new RaycastHit { mCollider = own, distance = t, point = origin + dir * t, normal = -dir });
 					return res;
 				}
+				if (own != null && !own.enabled) return res; // switched off: the object aimed at takes no click
 				if (own == null) cands = cands.Where(c => c.transform.IsChildOf(target.transform));
 			}
 			foreach (var c in cands.ToArray())

@@ -157,7 +157,7 @@ namespace Game.Tests
 		static void ClearStage(GameRun run)
 		{
 			typeof(NewMatch3Stage).GetMethod("OnBtMsgClear", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(NewMatch3Stage.Self, null);
-			run.Do("wait 3");
+			Assert.True(run.WaitFor(() => run.Find(Popups + "popup_stageclear/btn_continue")?.GetComponent<UIButton>().isEnabled == true, 20f));
 			run.Do("click " + Popups + "popup_stageclear/btn_continue");
 		}
 
