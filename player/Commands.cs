@@ -1,4 +1,4 @@
-// The host's typed commands: click, drag, key, wait, show, quit. No game logic.
+// The host's typed commands: click, drag, key, wait, pause, show, quit. No game logic.
 using System;
 using System.Globalization;
 using System.Text;
@@ -18,7 +18,8 @@ namespace Player
 			switch (parts[0])
 			{
 				case "click": Click(Find(new[] { parts[0], line.Trim().Substring(parts[0].Length).Trim() }, 1)); break;
-				case "drag": Drag(Find(parts, 1), Find(parts, 2)); break;
+				case "drag": Drag(parts); break;
+				case "pause": EngineHost.Pause(parts.Length > 1 && parts[1] == "on"); Frames(2); break;
 				case "key": EngineHost.KeyPress((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true)); Frames(2); break;
 				case "wait": EngineHost.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); break;
 				case "show": Out(Show(parts.Length > 1 ? line.Trim().Substring(parts[0].Length).Trim() : null)); break;
@@ -52,10 +53,12 @@ namespace Player
 			EngineHost.ClickTarget = null;
 		}
 
-		public static void Drag(GameObject from, GameObject to)
+		// drag FROM TO: each a path (aimed at that object) or a screen point "x,y" in pixels (aimed at no object).
+		static void Drag(string[] parts)
 		{
-			if (from == null || to == null) return;
-			Vector3 a = EngineHost.ScreenPointOf(from), b = EngineHost.ScreenPointOf(to);
+			Vector3 a, b;
+			GameObject from, to;
+			if (!Point(parts, 1, out from, out a) || !Point(parts, 2, out to, out b)) return;
 			EngineHost.ClickTarget = from;
 			EngineHost.MouseMove(a);
 			EngineHost.MouseDown();
@@ -69,6 +72,24 @@ namespace Player
 			EngineHost.MouseUp();
 			Frames(2);
 			EngineHost.ClickTarget = null;
+		}
+
+		// The screen point "x,y" (no object), or the object at a path and its screen point; false when neither.
+		static bool Point(string[] parts, int i, out GameObject go, out Vector3 point)
+		{
+			string[] xy = parts.Length > i ? parts[i].Split(',') : new string[0];
+			float x, y;
+			go = null;
+			point = Vector3.zero;
+			if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+				&& float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+			{
+				point = new Vector3(x, y, 0);
+				return true;
+			}
+			go = Find(parts, i);
+			if (go != null) point = EngineHost.ScreenPointOf(go);
+			return go != null;
 		}
 
 		// The active hierarchy under path (all roots when none), with each label's text and sprite's name.
@@ -108,6 +129,9 @@ namespace Player
 			// Sprites of the 2D world (board, heroes, monsters) are placed by position: it is given in the units of the
 			// object's parent root (pixels on the board).
 			if (renderer != null) sb.Append(" @").Append(RootPosition(go));
+			// A camera by its place in its parent (the world map's camera scrolls up from 0,515).
+			if (go.GetComponents<Camera>().Length > 0)
+				sb.Append(" [camera @").Append(Mathf.RoundToInt(go.transform.localPosition.x)).Append(",").Append(Mathf.RoundToInt(go.transform.localPosition.y)).Append("]");
 			sb.AppendLine();
 			for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, indent + "  ", sb);
 		}

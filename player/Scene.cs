@@ -40,7 +40,11 @@ namespace Player
 		{
 			GameObject uiRoot = Root(UiManager.kUIRootName);
 			GameObject cam = uiRoot.transform.FindChild("cam").gameObject;
-			AddCamera(cam, 5, 1f).gameObject.AddComponent<UICamera>();
+			// NGUI's 2D camera clips from -10 to 10 about the UI's plane (the world map's scrolling meets its rays there).
+			Camera uiCam = AddCamera(cam, 5, 1f);
+			uiCam.nearClipPlane = -10f;
+			uiCam.farClipPlane = 10f;
+			cam.AddComponent<UICamera>();
 			cam.tag = "MainCamera";
 			// The popup root is a real scene object (not a placeholder, which would answer GetComponent<PopupManager>
 			// with a new one): PopupManager.Create adds its component and finds the dimmed background itself.

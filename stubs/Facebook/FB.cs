@@ -12,6 +12,8 @@
 //   }
 // Init always succeeds. Login reads the file: with a "me" entry the user is signed in (all asked scopes
 // granted); without the variable or file the user stays signed out and Login answers as a cancel.
+// As the SDK keeps its sign-in on the device, a sign-in is kept in facebook.json under GAME_DATA_DIR (the user's
+// id and scopes): Init signs that user in again while the settings file still has them as "me"; Logout drops it.
 // Graph paths answered: me (fields name, picture, installed, apprequests), me/friends (installed friends),
 // me/invitable_friends (the others), me/permissions, GET/DELETE of a received request id, POST anything
 // (Open Graph actions: recorded, answered with a new id). AppRequest, Feed and POSTs are recorded in FB.Sent.
@@ -178,6 +180,7 @@ public static class FB
 		{
 			if (settings_ == null)
 				settings_ = ReadSettings();
+			Restore();
 			is_initialized_ = true;
 			if (onInitComplete != null)
 				onInitComplete();
@@ -198,19 +201,11 @@ public static class FB
 				return;
 			}
 
-			settings_ = settings;
-			me_ = me;
-			friends_ = Dicts(settings.ContainsKey("friends") ? settings["friends"] : null);
-			requests_ = Dicts(settings.ContainsKey("apprequests") ? settings["apprequests"] : null);
-			string now = DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'+0000'", CultureInfo.InvariantCulture);
-			foreach (var r in requests_)
-			{
-				if (!r.ContainsKey("created_time"))
-					r["created_time"] = now;
-			}
-			permissions_ = (scope ?? string.Empty).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToList();
-			if (!permissions_.Contains("public_profile"))
-				permissions_.Insert(0, "public_profile");
+			SignIn(settings, me, scope);
+			var kept = new Dictionary<string, object>();
+			kept["id"] = UserId;
+			kept["scope"] = string.Join(",", permissions_);
+			File.WriteAllText(KeptFile(Application.persistentDataPath), Json.Serialize(kept));
 
 			Debug.Log("FB.Login: signed in as " + Str(me_, "name") + " (" + UserId + ")");
 			var text = new Dictionary<string, object>();
@@ -221,9 +216,49 @@ public static class FB
 		});
 	}
 
+	static void SignIn(Dictionary<string, object> settings, Dictionary<string, object> me, string scope)
+	{
+		settings_ = settings;
+		me_ = me;
+		friends_ = Dicts(settings.ContainsKey("friends") ? settings["friends"] : null);
+		requests_ = Dicts(settings.ContainsKey("apprequests") ? settings["apprequests"] : null);
+		string now = DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'+0000'", CultureInfo.InvariantCulture);
+		foreach (var r in requests_)
+		{
+			if (!r.ContainsKey("created_time"))
+				r["created_time"] = now;
+		}
+		permissions_ = (scope ?? string.Empty).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToList();
+		if (!permissions_.Contains("public_profile"))
+			permissions_.Insert(0, "public_profile");
+	}
+
+	static string KeptFile(string dataFolder)
+	{
+		return Path.Combine(dataFolder, "facebook.json");
+	}
+
+	// The sign-in kept by an earlier start, while its user is still "me" in the settings file.
+	static void Restore()
+	{
+		string file = KeptFile(Application.DataFolder);
+		if (me_ != null || !File.Exists(file))
+			return;
+		var kept = Json.Deserialize(File.ReadAllText(file)) as Dictionary<string, object>;
+		var settings = ReadSettings();
+		var me = settings != null ? settings["me"] as Dictionary<string, object> : null;
+		if (kept == null || me == null || Str(me, "id") != Str(kept, "id"))
+			return;
+		SignIn(settings, me, Str(kept, "scope"));
+		Debug.Log("FB.Init: still signed in as " + Str(me_, "name") + " (" + UserId + ")");
+	}
+
 	public static void Logout()
 	{
 		Debug.Log("FB.Logout");
+		string kept = KeptFile(Application.DataFolder);
+		if (File.Exists(kept))
+			File.Delete(kept);
 		me_ = null;
 		friends_ = new List<Dictionary<string, object>>();
 		requests_ = new List<Dictionary<string, object>>();

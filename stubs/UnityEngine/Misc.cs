@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): plain implementation for running the game's scripts under .NET.
-// Input, screen, device, application and Android bridge (the Android calls do nothing).
+// Input, screen, device, application and Android bridge (the Android calls are logged; the device answers its state).
 using System;
 using System.Collections.Generic;
 
@@ -28,8 +28,9 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		internal static Vector3 sMouse;
+		internal static Vector3 sMouse, sLastMouse;
 		internal static bool sPendDown, sPendUp, sHeld, sDown, sUp;
+		static Touch[] sTouches = new Touch[0];
 		internal static readonly HashSet<KeyCode> sPendKeys = new HashSet<KeyCode>();
 		static HashSet<KeyCode> sKeyDown = new HashSet<KeyCode>(), sKeyUp = new HashSet<KeyCode>(), sKeyUpNext = new HashSet<KeyCode>();
 		internal static void BeginFrame()
@@ -37,6 +38,12 @@ namespace UnityEngine
 			sDown = sPendDown; sUp = sPendUp; sPendDown = sPendUp = false;
 			if (sDown) sHeld = true;
 			if (sUp) sHeld = false;
+			// On this mobile platform the pointer is also the one finger: its press is a touch that begins, moves or
+			// stays while held, and ends on release.
+			Vector2 pos = sMouse, delta = sMouse - sLastMouse;
+			sLastMouse = sMouse;
+			TouchPhase phase = sDown ? TouchPhase.Began : sUp ? TouchPhase.Ended : delta != Vector2.zero ? TouchPhase.Moved : TouchPhase.Stationary;
+			sTouches = sDown || sUp || sHeld ? new[] { new Touch { position = pos, deltaPosition = delta, deltaTime = Time.deltaTime, tapCount = 1, phase = phase } } : new Touch[0];
 			sKeyUp = sKeyUpNext;
 			sKeyDown = new HashSet<KeyCode>(sPendKeys);
 			sKeyUpNext = new HashSet<KeyCode>(sPendKeys);
@@ -61,12 +68,12 @@ namespace UnityEngine
 		public static bool GetButton(string buttonName) { return false; }
 		public static bool GetButtonDown(string buttonName) { return false; }
 		public static bool GetButtonUp(string buttonName) { return false; }
-		public static Touch[] touches { get { return new Touch[0]; } }
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+		public static Touch[] touches { get { return (Touch[])sTouches.Clone(); } }
+		public static int touchCount { get { return sTouches.Length; } }
+		public static Touch GetTouch(int index) { if (index < 0 || index >= sTouches.Length) throw new ArgumentException("Index out of bounds."); return sTouches[index]; }
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static bool simulateMouseWithTouches { get; set; } = true;
-		public static bool touchSupported { get { return false; } }
+		public static bool touchSupported { get { return true; } }
 		public static bool mousePresent { get { return true; } }
 		public static Vector3 acceleration { get { return new Vector3(0, 0, -1); } }
 	}
@@ -150,16 +157,16 @@ namespace UnityEngine
 		public static string bundleIdentifier { get { return "com.example.game"; } }
 		public static string identifier { get { return bundleIdentifier; } }
 		public static string unityVersion { get { return "4.6.0f3"; } }
-		public static string persistentDataPath
+		// The data folder, not made (the Facebook stand-in looks for its kept sign-in there).
+		internal static string DataFolder
 		{
 			get
 			{
 				string p = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-				if (string.IsNullOrEmpty(p)) p = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game-data");
-				System.IO.Directory.CreateDirectory(p);
-				return p;
+				return string.IsNullOrEmpty(p) ? System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game-data") : p;
 			}
 		}
+		public static string persistentDataPath { get { string p = DataFolder; System.IO.Directory.CreateDirectory(p); return p; } }
 		public static string temporaryCachePath { get { var p = System.IO.Path.Combine(persistentDataPath, "cache"); System.IO.Directory.CreateDirectory(p); return p; } }
 		public static string dataPath { get { return EngineHost.ResourcesPath; } }
 		public static string streamingAssetsPath { get { return System.IO.Path.Combine(EngineHost.ResourcesPath, "StreamingAssets"); } }
@@ -183,13 +190,23 @@ namespace UnityEngine
 
 	public delegate void AndroidJavaRunnable();
 
+	// A Java class or object of the device: each call without a result is logged ("[Android] class.method(args)").
+	// Results are what the device holds: nothing but the game plays audio, so the game has audio focus
+	// (AudioManager.AUDIOFOCUS_GAIN, 1); others are the type's default.
 	public class AndroidJavaObject : IDisposable
 	{
-		public AndroidJavaObject(string className, params object[] args) { }
-		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
-		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+		readonly string mClass;
+		public AndroidJavaObject(string className, params object[] args) { mClass = className; }
+		void Log(string method, object[] args) { Debug.Log("[Android] " + mClass + "." + method + "(" + string.Join(", ", args ?? new object[0]) + ")"); }
+		static T Answer<T>(string method)
+		{
+			if (method == "GetAudioFocusState" && typeof(T) == typeof(int)) return (T)(object)1;
+			return default(T);
+		}
+		public void Call(string methodName, params object[] args) { Log(methodName, args); }
+		public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName); }
+		public void CallStatic(string methodName, params object[] args) { Log(methodName, args); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(methodName); }
 		public T Get<T>(string fieldName) { return default(T); }
 		public void Set<T>(string fieldName, T val) { }
 		public T GetStatic<T>(string fieldName) { return default(T); }

@@ -120,7 +120,24 @@ namespace UnityEngine
 		// The host's sprite sheets (path in lower case): the sprites an atlas texture is cut into, for Resources.LoadAll.
 		public static readonly Dictionary<string, Sprite[]> SpriteSheets = new Dictionary<string, Sprite[]>();
 		public static void RegisterScene(string name, Action build) { sScenes[name] = build; }
-		public static void LoadScene(string name) { Engine.LoadScene(name); }
+		// The host's start: the device's settings of this start (GAME_NETWORK: a NetworkReachability name, GAME_LANGUAGE:
+		// a SystemLanguage name; unset leaves them as they are), then the scene.
+		public static void LoadScene(string name)
+		{
+			NetworkReachability network;
+			SystemLanguage language;
+			if (Enum.TryParse(Environment.GetEnvironmentVariable("GAME_NETWORK"), true, out network)) Application.internetReachability = network;
+			if (Enum.TryParse(Environment.GetEnvironmentVariable("GAME_LANGUAGE"), true, out language)) Application.systemLanguage = language;
+			Engine.LoadScene(name);
+		}
+		// The app goes to the background (true) or comes back (false): the engine tells every script, focus first on
+		// the way out and last on the way back.
+		public static void Pause(bool paused)
+		{
+			if (paused) Engine.SendAll("OnApplicationFocus", false);
+			Engine.SendAll("OnApplicationPause", paused);
+			if (!paused) Engine.SendAll("OnApplicationFocus", true);
+		}
 		public static void Step() { Engine.Step(); }
 		public static void Run(float seconds)
 		{
@@ -138,8 +155,13 @@ namespace UnityEngine
 				Transform cur = r.transform;
 				for (int i = 1; i < parts.Length && cur != null; i++)
 				{
+					// A step "name[n]" is the n-th child of that name (from 1); "name" is the first.
+					string step = parts[i];
+					int n = 1, open = step.LastIndexOf('[');
+					if (open > 0 && step.EndsWith("]") && int.TryParse(step.Substring(open + 1, step.Length - open - 2), out n)) step = step.Substring(0, open);
+					else n = 1;
 					Transform next = null;
-					foreach (var c in cur.mChildren) if (!c.mDestroyed && c.mGameObject.name == parts[i]) { next = c; break; }
+					foreach (var c in cur.mChildren) if (!c.mDestroyed && c.mGameObject.name == step && --n == 0) { next = c; break; }
 					cur = next;
 				}
 				if (cur != null) return cur.mGameObject;
@@ -677,6 +699,15 @@ namespace UnityEngine
 			RunPhase(i => i.LateUpdate);
 			FlushDestroy();
 			if (sPendingLevel != null) { var l = sPendingLevel; sPendingLevel = null; LoadScene(l); }
+		}
+		internal static void SendAll(string message, bool value)
+		{
+			foreach (var mb in sBehaviours.ToArray())
+			{
+				if (mb.mDestroyed || !mb.mAwoken) continue;
+				var m = FindMethod(mb.GetType(), message, 1) ?? FindMethod(mb.GetType(), message, 0);
+				if (m != null) Call(mb, m, m.GetParameters().Length == 1 ? new object[] { value } : null);
+			}
 		}
 		internal static void Quit()
 		{
