@@ -14,6 +14,14 @@ namespace Player
 		{
 			EngineHost.RegisterScene(Name, Build);
 			Prefabs.RegisterAll();
+			// The title atlas's subtitles that the title shows on a Japanese or a Chinese device (art stays blank).
+			Sprite[] subtitles = new Sprite[2];
+			for (int i = 0; i < subtitles.Length; i++)
+			{
+				subtitles[i] = Sprite.Create(new Texture2D(480, 80), new Rect(0, 0, 480, 80), new Vector2(0.5f, 0.5f));
+				subtitles[i].name = i == 0 ? "obj_subtitle_jp" : "obj_subtitle_tc";
+			}
+			EngineHost.SpriteSheets["ui/atlas/title"] = subtitles;
 		}
 
 		static GameObject Root(string name)
@@ -39,6 +47,8 @@ namespace Player
 		static void Build()
 		{
 			GameObject uiRoot = Root(UiManager.kUIRootName);
+			// NGUI's root scales the UI's pixels to the cameras' height of 2 world units, as the board is scaled.
+			uiRoot.transform.localScale = Vector3.one * (2f / Screen.height);
 			GameObject cam = uiRoot.transform.FindChild("cam").gameObject;
 			// NGUI's 2D camera clips from -10 to 10 about the UI's plane (the world map's scrolling meets its rays there).
 			Camera uiCam = AddCamera(cam, 5, 1f);

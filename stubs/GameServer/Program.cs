@@ -94,7 +94,10 @@ namespace GameServer
 				else if (req.HttpMethod == "GET" || req.HttpMethod == "HEAD")
 				{
 					string file = Path.GetFullPath(Path.Combine(WwwDir, Uri.UnescapeDataString(path).TrimStart('/')));
-					if (file.StartsWith(WwwDir + Path.DirectorySeparatorChar) && File.Exists(file))
+					bool found = file.StartsWith(WwwDir + Path.DirectorySeparatorChar) && File.Exists(file);
+					if (Service.Verbose)
+						Log("[files] " + req.HttpMethod + " " + path + (found ? " 200" : " 404"));
+					if (found)
 						Reply(res, 200, file.EndsWith(".xml") ? "text/xml" : file.EndsWith(".txt", StringComparison.OrdinalIgnoreCase) ? "text/plain" : "application/octet-stream",
 							req.HttpMethod == "HEAD" ? new byte[0] : File.ReadAllBytes(file));
 					else

@@ -1,6 +1,6 @@
 using System;
 using Puzzle;
-using Puzzle.Popup;
+using Puzzle.Global;
 using Puzzle.UI;
 using UnityEngine;
 using Xunit;
@@ -9,9 +9,35 @@ using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
-	// What the device and the host give the game: the app to the background and back, the map's scrolling by touch.
+	// What the device gives the game: the app to the background and back (J30), the map scrolled by a finger (J8), the
+	// device's language (J27).
 	public class HostTests
 	{
+		const string Alarm = "[Android] com.eldaza.puzzleheroes.AlarmReceiver.";
+
+		static bool Armed(GameRun run)
+		{
+			lock (run.Log) return run.Log.Exists(l => l.StartsWith(Alarm + "startAlarm("));
+		}
+
+		// J30: the app to the background arms the reminders and back clears them. The music plays on meanwhile (no other
+		// app plays: the game has audio focus).
+		[Fact]
+		public void PauseArmsRemindersAndResumeClearsThem()
+		{
+			using (GameRun run = OnWorldMap())
+			{
+				run.Do("pause on");
+				Assert.True(Armed(run));
+				run.Log.Clear();
+				run.Do("pause off", "wait 3");
+				Assert.Contains(Alarm + "releaseAlarm()", run.Log);
+				Assert.False(Armed(run));
+				Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.loop && a.volume == 1f);
+				run.NoExceptions();
+			}
+		}
+
 		// J8: a finger drawn down the map (at no object) scrolls it up.
 		[Fact]
 		public void MapScrollsByADrag()
@@ -22,6 +48,27 @@ namespace Game.Tests
 				float y = cam.localPosition.y;
 				run.Do("drag 360,900 360,300", "wait 1");
 				Assert.True(cam.localPosition.y > y + 100f);
+			}
+		}
+
+		// J27: a new player on a Japanese device gets the Japanese subtitle on the title and Japanese as the language.
+		[Fact]
+		public void JapaneseDeviceOpensInJapanese()
+		{
+			Environment.SetEnvironmentVariable("GAME_LANGUAGE", "Japanese");
+			try
+			{
+				using (GameRun run = new GameRun())
+				{
+					run.TitleUp();
+					Assert.Equal("obj_subtitle_jp", run.Find(Title.Replace("bottom/", "title/obj_subtitle")).GetComponent<SpriteRenderer>().sprite.name);
+					Assert.Equal(eLanguageType.ja, Puzzle.Language.Language.Inst.Type);
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_LANGUAGE", null);
+				Application.systemLanguage = SystemLanguage.English;
 			}
 		}
 	}
