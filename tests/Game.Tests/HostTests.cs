@@ -20,7 +20,7 @@ namespace Game.Tests
 			lock (run.Log) return run.Log.Exists(l => l.StartsWith(Alarm + "startAlarm("));
 		}
 
-		// J30: the app to the background arms the reminders and back clears them. The music plays on meanwhile (no other
+		// J30: the app to the background arms the reminders and back clears them; none with notifications off. The music plays on meanwhile (no other
 		// app plays: the game has audio focus).
 		[Fact]
 		public void PauseArmsRemindersAndResumeClearsThem()
@@ -34,6 +34,9 @@ namespace Game.Tests
 				Assert.Contains(Alarm + "releaseAlarm()", run.Log);
 				Assert.False(Armed(run));
 				Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.loop && a.volume == 1f);
+				// With notifications switched off in the settings nothing is armed.
+				run.Do("click UI_Root/hud_ex/btn_setting", "wait 1", "click " + Popups + "popup_setting/column_setting_noti", "pause on");
+				Assert.False(Armed(run));
 				run.NoExceptions();
 			}
 		}
