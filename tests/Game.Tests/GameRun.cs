@@ -190,28 +190,26 @@ namespace Game.Tests
 			return OnWorldMap(null, null, 1, 1);
 		}
 
-		// A new guest plays (stage 1-1 starts at once) and is marked past 1-1; the app is reopened, Play goes to the
-		// world map and stage n starts from there with its party, as NewNetManager.StartMatch3 starts it.
+		// A new guest plays (stage 1-1 starts at once) and is marked past the stages before n; the app is reopened, Play
+		// goes to the world map, and stage n is picked there and started with its stage-in popup's Play.
 		public static GameRun StartStage(int n)
 		{
-			GameRun run = new GameRun();
-			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon")));
-			run.Do("click " + Title + "guide_balloon", "click " + Title + "btn_play");
-			Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
 			if (n == 1)
 			{
-				Assert.True(run.WaitFor(Ready, 30f));
-				return run;
+				GameRun first = new GameRun();
+				first.PressPlay();
+				Assert.True(first.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
+				Assert.True(first.WaitFor(Ready, 30f));
+				return first;
 			}
-			NewUserData.UpdateStage(1, 1, 5000, 2, 30f);
-			Assert.True(run.WaitFor(Idle));
-			run.Restart();
-			Assert.True(run.WaitFor(() => run.Active(Title + "btn_play")));
-			run.Do("click " + Title + "btn_play");
-			Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kWorldMap));
-			// A fixed seed: the same refills each run, so a play that clears once clears every time.
+			GameRun run = OnWorldMap(null, null, 1, 1, 1, n - 1);
+			// The map's pooled stage icons sit side by side under stage_1, in stage order.
+			Player.Commands.Click(run.Find(Map + "Episode_1/Root/Stage/stage_1").GetComponentsInChildren<NewStageIcon>()[n - 1].gameObject);
+			run.Do("wait 1", "click " + Popups + "popup_stagein/btn_play");
+			// A fixed seed from the frame the popup starts the stage: the same refills each run, so a play that clears
+			// once clears every time.
+			Assert.True(run.WaitFor(() => { lock (run.Log) return run.Log.Exists(l => l.StartsWith("OnWaitingToMatch3Start")); }));
 			UnityEngine.Random.InitState(n);
-			NewNetManager.Self.StartMatch3(1, (short)n, GameData.GetStageModel(1, n, n).GetPartyHeroes());
 			Assert.True(run.WaitFor(() => NewMatch3Manager.Self.StageIndex == n && Ready(), 30f));
 			return run;
 		}
