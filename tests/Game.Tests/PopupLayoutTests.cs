@@ -1,0 +1,108 @@
+using System.Reflection;
+using MatchThree;
+using Puzzle;
+using Puzzle.Popup;
+using Puzzle.UI;
+using Xunit;
+
+using static Game.Tests.GameRun;
+
+namespace Game.Tests
+{
+	// Popups whose scripts search their layout for children by name, run as the player reaches them.
+	public class PopupLayoutTests
+	{
+		static void PressPlayFailing(GameRun run, int code, string msg = null)
+		{
+			run.TitleUp();
+			run.Server.Service.FailNext(code, 1, msg);
+			run.Do("click " + Title + "btn_play", "wait 2");
+		}
+
+		// Any other server error shows its text; Refresh reloads the game to the title, whose Play then gets in.
+		[Fact]
+		public void ServerErrorShowsItsTextAndRefreshReloadsTheGame()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PressPlayFailing(run, -5);
+				Assert.Equal("error -5", run.Text(Popups + "popup_servererror/label_msg_error_code"));
+				run.Do("click " + Popups + "popup_servererror/btn_refresh");
+				run.PressPlay();
+				Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin));
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kNetError));
+				run.NoExceptions();
+			}
+		}
+
+		// Maintenance shows the minutes left; its button closes it and the title's Play is back.
+		[Fact]
+		public void MaintenanceShowsTimeLeftAndItsButtonClosesIt()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PressPlayFailing(run, -10900, "maintenance-900");
+				Assert.Equal("15 min. left", run.Text(Popups + "popup_maintanance/time"));
+				run.Do("click " + Popups + "popup_maintanance/btn_mint", "wait 2");
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kInspect));
+				Assert.True(run.Active(Title + "btn_play"));
+				run.NoExceptions();
+			}
+		}
+
+		// With the server gone, Play opens the weak network popup; its close button closes it.
+		[Fact]
+		public void WeakNetworkPopupCloses()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.TitleUp();
+				run.Server.Stop();
+				run.Do("click " + Title + "btn_play", "wait 2");
+				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kInternetBadConnection));
+				run.Do("click " + Popups + "popup_weaknetwork/btn_quit", "wait 1");
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kInternetBadConnection));
+				run.NoExceptions();
+			}
+		}
+
+		// Settings on the map: how-to pages forward, back (wrapping) and closes; support sends its mail.
+		[Fact]
+		public void SettingsHowToPagesAndSupportSendsMail()
+		{
+			using (GameRun run = OnWorldMap())
+			{
+				const string HowTo = Popups + "popup_howto/", Setting = Popups + "popup_setting/";
+				run.Do("click UI_Root/hud_ex/btn_setting", "wait 1", "click " + Setting + "btn_howtoplay", "wait 1");
+				Assert.Equal("01/05", run.Text(HowTo + "label_pagenum"));
+				run.Do("click " + HowTo + "btn_next");
+				Assert.Equal("02/05", run.Text(HowTo + "label_pagenum"));
+				run.Do("click " + HowTo + "btn_prev", "click " + HowTo + "btn_prev");
+				Assert.Equal("05/05", run.Text(HowTo + "label_pagenum"));
+				run.Do("click " + HowTo + "btn_quit", "wait 1");
+				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kHowTo));
+				run.Do("click " + Setting + "btn_support", "wait 1", "click " + Popups + "popup_support/btn_mint2");
+				Assert.True(run.WaitFor(() => !UiManager.Inst.popup_.IsOpen(ePopup.kSupport)));
+				lock (run.Log) Assert.Contains("MailManager.SendMail Game Play", run.Log);
+				run.NoExceptions();
+			}
+		}
+
+		// Stage 1-3 out of turns: the play on shows the clouds left under the cloud icon.
+		[Fact]
+		public void TurnsPlayOnOnACloudStageShowsTheCloudsLeft()
+		{
+			using (GameRun run = StartStage(3))
+			{
+				typeof(NewMatch3Stage).GetField("mTurn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(NewMatch3Stage.Self, (AHInt)1);
+				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
+				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				const string Column = Popups + "popup_playon/4_content_stroke/3_content_bg/play_on_defence/AchieveConditionLeft/";
+				Assert.True(run.WaitFor(() => run.Active(Column + "window/item/cloud"), 30f));
+				Assert.False(run.Active(Column + "window/item/signpost"));
+				Assert.Equal(NewCloud.Self.Count.ToString(), run.Text(Column + "balloon/Label1"));
+				run.NoExceptions();
+			}
+		}
+	}
+}
