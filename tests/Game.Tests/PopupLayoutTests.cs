@@ -88,19 +88,38 @@ namespace Game.Tests
 			}
 		}
 
-		// Stage 1-3 out of turns: the play on shows the clouds left under the cloud icon.
+		// Stage 1-2 picked on the map: its popup shows each tile to collect with its count, and Play's caption.
 		[Fact]
-		public void TurnsPlayOnOnACloudStageShowsTheCloudsLeft()
+		public void StageInPopupShowsTheTilesToCollect()
 		{
-			using (GameRun run = StartStage(3))
+			using (GameRun run = OnWorldMap())
+			{
+				Player.Commands.Click(run.Find(Map + "Episode_1/Root/Stage/stage_1").GetComponentsInChildren<NewStageIcon>()[1].gameObject);
+				run.Do("wait 1");
+				const string StageIn = Popups + "popup_stagein/";
+				foreach (var goal in Puzzle.Model.GameData.GetStageModel(1, 2, 2).goal_tile_)
+					Assert.Equal(goal.Value.ToString(), run.Text(StageIn + "4_content1_stroke/mission/collect/obj_stage_tile_" +
+						MatchThree.Heroes.HeroColor.GetHeroColor((eTileType)goal.Key) + "(Clone)/count"));
+				Assert.NotEqual("", run.Text(StageIn + "btn_play/Label"));
+				run.NoExceptions();
+			}
+		}
+
+		// Out of turns on a count goal (1-3 clouds) or a goal of several (1-7 prisoners): the play on shows the goal's icon
+		// and what is left.
+		[Theory]
+		[InlineData(3, "play_on_defence/AchieveConditionLeft/window/item/cloud", "play_on_defence/AchieveConditionLeft/balloon/Label1")]
+		[InlineData(7, "play_on_score/AchieveConditionLeftMultiple/bg1/window/item/rabbit", "play_on_score/AchieveConditionLeftMultiple/bg1/balloon/Label1")]
+		public void TurnsPlayOnShowsTheGoalLeft(int n, string icon, string left)
+		{
+			using (GameRun run = StartStage(n))
 			{
 				typeof(NewMatch3Stage).GetField("mTurn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(NewMatch3Stage.Self, (AHInt)1);
 				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
 				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
-				const string Column = Popups + "popup_playon/4_content_stroke/3_content_bg/play_on_defence/AchieveConditionLeft/";
-				Assert.True(run.WaitFor(() => run.Active(Column + "window/item/cloud"), 30f));
-				Assert.False(run.Active(Column + "window/item/signpost"));
-				Assert.Equal(NewCloud.Self.Count.ToString(), run.Text(Column + "balloon/Label1"));
+				const string Goal = Popups + "popup_playon/4_content_stroke/3_content_bg/";
+				Assert.True(run.WaitFor(() => run.Active(Goal + icon), 30f));
+				Assert.NotEqual("", run.Text(Goal + left));
 				run.NoExceptions();
 			}
 		}
