@@ -14,7 +14,7 @@ namespace Game.Tests
 	public class LoginTests
 	{
 		// Play while the server answers the next call with an error code.
-		static void PressPlayFailing(GameRun run, int code, string msg = null)
+		internal static void PressPlayFailing(GameRun run, int code, string msg = null)
 		{
 			run.TitleUp();
 			run.Server.Service.FailNext(code, 1, msg);
@@ -118,19 +118,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MaintenanceShowsInspectPopupAndGivesBackPlay()
-		{
-			using (GameRun run = new GameRun())
-			{
-				PressPlayFailing(run, -10900, "maintenance-120");
-				Assert.True(run.WaitFor(() => UiManager.Inst.popup_.IsOpen(ePopup.kInspect)));
-				Assert.InRange(NewNetManager.Self.InspectTime, 100, 120);
-				Assert.True(run.WaitFor(() => run.Active(Title + "btn_play")));
-				Assert.Empty(run.Server.Service.Users);
-			}
-		}
-
-		[Fact]
 		public void ForcedUpdateCodeOpensUpdatePopup()
 		{
 			using (GameRun run = new GameRun())
@@ -152,17 +139,6 @@ namespace Game.Tests
 				NewUserData.UpdateStage(1, 1, 5000, 3, 30f);
 				Assert.True(run.WaitFor(() => !NewNetManager.Self.IsLogin));
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kNetError));
-			}
-		}
-
-		[Fact]
-		public void OtherServerErrorBeforeAccountShowsNetError()
-		{
-			using (GameRun run = new GameRun())
-			{
-				PressPlayFailing(run, -5);
-				Assert.True(run.WaitFor(() => UiManager.Inst.popup_.IsOpen(ePopup.kNetError)));
-				Assert.Equal(0, NewUserData.UserID);
 			}
 		}
 	}

@@ -14,9 +14,8 @@ namespace Game.Tests
 	{
 		static void PressPlayFailing(GameRun run, int code, string msg = null)
 		{
-			run.TitleUp();
-			run.Server.Service.FailNext(code, 1, msg);
-			run.Do("click " + Title + "btn_play", "wait 2");
+			LoginTests.PressPlayFailing(run, code, msg);
+			run.Do("wait 2");
 		}
 
 		// Any other server error shows its text; Refresh reloads the game to the title, whose Play then gets in.
@@ -27,6 +26,7 @@ namespace Game.Tests
 			{
 				PressPlayFailing(run, -5);
 				Assert.Equal("error -5", run.Text(Popups + "popup_servererror/label_msg_error_code"));
+				Assert.Equal(0, NewUserData.UserID);
 				run.Do("click " + Popups + "popup_servererror/btn_refresh");
 				run.PressPlay();
 				Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin));
@@ -43,6 +43,7 @@ namespace Game.Tests
 			{
 				PressPlayFailing(run, -10900, "maintenance-900");
 				Assert.Equal("15 min. left", run.Text(Popups + "popup_maintanance/time"));
+				Assert.Empty(run.Server.Service.Users);
 				run.Do("click " + Popups + "popup_maintanance/btn_mint", "wait 2");
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kInspect));
 				Assert.True(run.Active(Title + "btn_play"));
