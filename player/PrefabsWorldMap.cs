@@ -6,7 +6,8 @@ namespace Player
 {
 	static partial class Prefabs
 	{
-		const int kEpisodes = 10;
+		// The episodes with stage data (1 and 2) and the last one, which the game keeps as the one still to come.
+		const int kEpisodes = 3;
 		const int kStages = 25;
 		const int kBgWidth = 720, kBgHeight = 1024;
 
@@ -47,7 +48,7 @@ namespace Player
 			foreach (string path in paths) go.transform.FindChild(path);
 		}
 
-		// Episode_1..Episode_10 stacked upwards (each its background, stage buttons and, from episode 2, the gate),
+		// Episode_1..Episode_3 stacked upwards (each its background, stage buttons and, from episode 2, the gate),
 		// the scroller with its event camera, and the background renderer.
 		static void WorldMap(GameObject map)
 		{

@@ -44,6 +44,8 @@ namespace Game.Tests
 			run.Do("wait 1", "click " + Popups + "popup_stagein/btn_play");
 			Assert.True(run.WaitFor(Ready, 30f));
 			Assert.Equal(25, NewMatch3Manager.Self.StageIndex);
+			// Its first-potion tutorial comes first: the potion button, then the free orange potion.
+			run.Do("click NewMatch3UI/btn_item", "wait 3", "click " + Items + "orange", "wait 1");
 			return run;
 		}
 

@@ -73,13 +73,13 @@ namespace Game.Tests
 			}
 		}
 
-		// The last gate with episode 9 cleared but few stars: the under-construction popup with the star counts.
+		// The last gate with episode 2 cleared but few stars: the under-construction popup with the star counts.
 		[Fact]
 		public void LastGateWithTooFewStarsShowsUnderConstruction()
 		{
-			using (GameRun run = OnWorldMap(1, 1, 9, 25))
+			using (GameRun run = OnWorldMap(1, 1, 2, 25))
 			{
-				run.Do("click " + Map + "Episode_10/Root/Gate/obj_gate", "wait 1");
+				run.Do("click " + Map + "Episode_3/Root/Gate/obj_gate", "wait 1");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kUnderConstruction));
 				run.NoExceptions();
 			}
