@@ -11,8 +11,8 @@ using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
-	// The shipped stage data and star table as play meets them: J13 the sieg tile of 1-19 and the fossils of 1-20, J17
-	// stars of a late clear, J9 the last gate once every star of the episodes before it is won.
+	// The shipped stage data and star table as play meets them: J12/J13 the magic bomb of 1-18, the sieg tile of 1-19 and
+	// the fossils of 1-20, J17 the stars of a late clear, J9 the last gate once every star before it is won.
 	public class StageDataTests
 	{
 		static NewMatch3Stage Stage { get { return NewMatch3Stage.Self; } }
@@ -54,6 +54,61 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(Ready, 15f));
 			}
 			Assert.NotNull(Find(type));
+		}
+
+		// A swap (x1, y1, x2, y2) that lines up three or more in a cell next to (px, py), or null.
+		static int[] SwapBeside(int[,] g, int px, int py)
+		{
+			for (int x = 0; x < W; x++)
+				for (int y = 0; y < H; y++)
+					foreach (int[] d in new[] { new[] { 1, 0 }, new[] { 0, 1 } })
+					{
+						int x2 = x + d[0], y2 = y + d[1];
+						if (x2 >= W || y2 >= H || g[x, y] < 1 || g[x, y] > 6 || g[x2, y2] < 1 || g[x2, y2] > 6 || g[x, y] == g[x2, y2]) continue;
+						int[,] t = (int[,])g.Clone();
+						t[x, y] = g[x2, y2];
+						t[x2, y2] = g[x, y];
+						foreach (int[] c in new[] { new[] { x, y }, new[] { x2, y2 } })
+						{
+							if (System.Math.Abs(c[0] - px) + System.Math.Abs(c[1] - py) != 1) continue;
+							int v = t[c[0], c[1]], h = 1, u = 1;
+							for (int k = c[0] - 1; k >= 0 && t[k, c[1]] == v; k--) h++;
+							for (int k = c[0] + 1; k < W && t[k, c[1]] == v; k++) h++;
+							for (int k = c[1] - 1; k >= 0 && t[c[0], k] == v; k--) u++;
+							for (int k = c[1] + 1; k < H && t[c[0], k] == v; k++) u++;
+							if (h >= 3 || u >= 3) return new[] { x, y, x2, y2 };
+						}
+					}
+			return null;
+		}
+
+		// J12: magical powder drops in on 1-18; matched beside (twice before it fades), it blows up as a magic bomb. Each
+		// move is a match beside the powder when there is one, else the lowest match; a skill waiting for its target takes
+		// the next lowest match as its tap.
+		[Fact]
+		public void MagicalPowderMatchedBesideBlowsUpAsAMagicBomb()
+		{
+			using (GameRun run = StartStage(18))
+			{
+				bool bomb = false, powder = false;
+				for (int i = 0; i < 25 && !bomb && !Stage.IsClearStage && !Stage.IsFailedStage; i++)
+				{
+					int[] p = Find(eTileType.kMagicalPowder);
+					powder |= p != null;
+					int[] s = (p == null ? null : SwapBeside(MissionTests.Grid(), p[0], p[1])) ?? MissionTests.LowestSwap(MissionTests.Grid());
+					MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+					for (int k = 0; k < 8; k++)
+					{
+						run.WaitFor(() => { bomb |= Stage.IsMagicBomb; return Ready() || Stage.Match3State == NewMatch3Global.MATCH3_STATE.HEROSKILL || Stage.IsClearStage; }, 10f);
+						if (Stage.Match3State != NewMatch3Global.MATCH3_STATE.HEROSKILL) break;
+						s = MissionTests.LowestSwap(MissionTests.Grid());
+						MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+					}
+				}
+				Assert.True(powder);
+				Assert.True(bomb);
+				run.NoExceptions();
+			}
 		}
 
 		// Recolours the normal tiles in a pattern with no line, gives a and b colour 5 and the partner of c (above it, or
