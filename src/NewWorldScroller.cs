@@ -142,12 +142,12 @@ public class NewWorldScroller : MonoBehaviour
 			return;
 		}
 
-		// Sums the background heights once, after all 10 episodes exist. If any episode is
+		// Sums the background heights once, after the map's episodes exist. If any episode is
 		// missing, the total resets to 0 and is tried again next frame.
 		if ( mTotalStageOffset == 0.0f && NewWorldManager.Self != null )
 		{
 			float scale = 0.0f;
-			for ( int i = 0; i < 10; i++ )
+			for ( int i = 0; i < NewWorldManager.Self.EpisodeCount; i++ )
 			{
 				NewEpisode ep = NewWorldManager.Self.GetEpisode( i + 1 );
 				if ( ep == null )
