@@ -362,16 +362,14 @@ namespace Puzzle.Popup.GamePopup
 			          case eHeroType.kBlue:
 			          {
 			            ScriptManager.Inst.WriteTextNumber(go.transform.FindChild("value").gameObject, HeroLevelDataManager.Get(selectHero, ii).skill_effect_.ToString());
-			            // int.Parse throws if skill_effect_ is not a plain integer, for example a
-			            // "`"-separated list.
-			            ScriptManager.Inst.WriteText(go.transform.FindChild("label").gameObject, GetStringSkillContents(selectHero, int.Parse(HeroLevelDataManager.Get(selectHero, ii).skill_effect_)));
+			            ScriptManager.Inst.WriteText(go.transform.FindChild("label").gameObject, GetStringSkillContents(selectHero, HeroLevelDataManager.GetSkillEff(selectHero, ii)[0]));
 			            break;
 			          }
 			          case eHeroType.kViolet:
 			          case eHeroType.kYellow:
 			          {
 			            ScriptManager.Inst.WriteTextNumber(go.transform.FindChild("value").gameObject, "+" + HeroLevelDataManager.Get(selectHero, ii).skill_effect_.ToString());
-			            ScriptManager.Inst.WriteText(go.transform.FindChild("label").gameObject, GetStringSkillContents(selectHero, int.Parse(HeroLevelDataManager.Get(selectHero, ii).skill_effect_)));
+			            ScriptManager.Inst.WriteText(go.transform.FindChild("label").gameObject, GetStringSkillContents(selectHero, HeroLevelDataManager.GetSkillEff(selectHero, ii)[0]));
 			          }
 				      		break;
 			          }
