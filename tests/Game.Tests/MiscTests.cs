@@ -102,7 +102,7 @@ namespace Game.Tests
 			{
 				run.Do("click UI_Root/hud_ex/btn_setting", "wait 1");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kGameSetting));
-				Assert.Equal("Settings Title", run.Text(Popups + "popup_setting/6_title"));
+				Assert.Equal("Settings", run.Text(Popups + "popup_setting/6_title"));
 				run.Do("click " + Popups + "popup_setting/btn_language", "wait 1");
 				run.Do("click " + Popups + "popup_languagelist/scroll_view/slot_de", "wait 1");
 				Assert.Equal("Einstellungen", run.Text(Popups + "popup_setting/6_title"));
@@ -125,7 +125,7 @@ namespace Game.Tests
 			{
 				run.Do("key escape", "wait 1");
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kExitGame));
-				Assert.Equal("Exit Game", run.Text(Popups + "popup_exit/label1"));
+				Assert.Equal("Are you sure you want to exit the game?", run.Text(Popups + "popup_exit/label1"));
 				run.Do("key escape", "wait 1");
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kExitGame));
 				run.NoExceptions();
