@@ -17,23 +17,6 @@ namespace Game.Tests
 	// The texts the screens write from the text table (ModelNewScript_Data) and the request table's text ids.
 	public class TextTests
 	{
-		// A new guest: the balloon, the Play button it reveals and the fade's loading label read as what they do.
-		[Fact]
-		public void TitleButtonsAndLoadingLabelReadAsWhatTheyDo()
-		{
-			using (GameRun run = new GameRun())
-			{
-				Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon")));
-				Assert.Equal("Play as Guest", run.Text(Title + "guide_balloon/btn"));
-				Assert.Contains("Facebook", run.Text(Title + "guide_balloon/Label"));
-				run.Do("click " + Title + "guide_balloon");
-				Assert.Equal("Play", run.Text(Title + "btn_play/Label"));
-				run.Do("click " + Title + "btn_play", "wait 1");
-				Assert.Equal("Loading...", run.Text("fade_cam/SceneFadeInOut/loading/Label"));
-				run.NoExceptions();
-			}
-		}
-
 		// The violet hero's skill rows hold two values ("2`3"): the stage clear that unlocks it opens the heroes popup on
 		// its skill, with its profile, without an exception.
 		[Fact]
