@@ -81,6 +81,20 @@ namespace Game.Tests
 
 		static bool Over() { return Stage.IsClearStage || Stage.IsFailedStage; }
 
+		// The slot a tutorial's skill move marks for the orange hero's aim, if one is shown.
+		internal static NewSlot TutorialAim()
+		{
+			GameObject mark = GameObject.Find("obj_tut_target_2(Clone)");
+			if (mark == null) return null;
+			for (int x = 0; x < W; x++)
+				for (int y = 0; y < H; y++)
+				{
+					NewSlot s = Stage.GetSlot(x, y);
+					if (s != null && s.transform.localPosition.x == mark.transform.localPosition.x && s.transform.localPosition.y == mark.transform.localPosition.y) return s;
+				}
+			return null;
+		}
+
 		// What the goal's counter shows (the remaining amount).
 		static int Remaining()
 		{
@@ -197,8 +211,8 @@ namespace Game.Tests
 			}
 		}
 
-		// Each goal stage played by matching the lowest line each move (a drag in a skill's pick state is its tap),
-		// until the goal's counter reaches zero and the stage clears.
+		// Each goal stage played by matching the lowest line each move (a drag in a skill's pick state is its tap, onto
+		// the slot a tutorial marks when it marks one), until the goal's counter reaches zero and the stage clears.
 		[Theory]
 		[InlineData(2, eStageGoalType.kCollectTile)]
 		[InlineData(3, eStageGoalType.kRemoveCloud)]
@@ -218,7 +232,9 @@ namespace Game.Tests
 				for (int i = 0; i < 100 && !Over(); i++)
 				{
 					int[] s = LowestSwap(Grid());
-					if (s == null) run.Do("wait 1");
+					NewSlot aim = TutorialAim();
+					if (aim != null) run.Do("drag " + Slots + aim.Index + " " + Slots + aim.Index);
+					else if (s == null) run.Do("wait 1");
 					else Drag(run, s[0], s[1], s[2], s[3]);
 					run.WaitFor(() => Ready() || Over(), 8f);
 				}

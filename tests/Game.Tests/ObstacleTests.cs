@@ -140,6 +140,8 @@ namespace Game.Tests
 		{
 			using (GameRun run = StartStage(4))
 			{
+				// Moves wait while the tutorial's opening balloon shows.
+				run.Do("wait 2");
 				Assert.True(Stage.GetSlot(1, 2).IsAttr(eSlotAttr.kIceSmall) && Stage.GetSlot(2, 2).IsAttr(eSlotAttr.kIceBig));
 				Assert.Equal(new[] { 1, 2, 3 }, new[] { RockStrength(2, 1), RockStrength(3, 1), RockStrength(4, 1) });
 				MatchBySwap(run, 1, 2, 2, 2, 3, 2, 3, 3);

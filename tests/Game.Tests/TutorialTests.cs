@@ -1,12 +1,13 @@
 using Puzzle;
 using Puzzle.Global;
+using Puzzle.Model;
 using Xunit;
 
 using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
-	// J28 tutorials from the shipped Tutorial.bytes: stage 1-25's first potion.
+	// J28 tutorials from the shipped Tutorial.bytes: stage 1-25's first potion, stage 1-4's skill move.
 	public class TutorialTests
 	{
 		const string Items = "NewMatch3UI/popup_item1/";
@@ -31,6 +32,37 @@ namespace Game.Tests
 				Assert.Equal(crystals, NewUserData.Crystal);
 				Assert.False(NewTutorialManager.Self.IsCustom(NewTutorialManager.FlickCustomType.kFirstItemOpen));
 				Assert.True(NewTutorialManager.Self.IsMovingStartSlot(0));
+				run.NoExceptions();
+			}
+		}
+
+		// 1-4: once the opening balloon is gone the tutorial waits for the orange skill; when it fires, the hand marks
+		// column 3, a release in another column is not taken, one in column 3 fires the beam, and the tutorial then
+		// waits for the next firing.
+		[Fact]
+		public void SkillMoveTutorialTakesTheAimOnlyInItsColumn()
+		{
+			using (GameRun run = StartStage(4))
+			{
+				run.Do("wait 2");
+				Assert.True(NewTutorialManager.Self.IsWaitSkill);
+				NewSkillGauge gauge = NewHeroes.Self.GetHero(eHeroType.kOrange).SkillGauge;
+				NewHeroes.Self.GetHero(eHeroType.kOrange).AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroSkillPoint), true, false);
+				int[,] g = MissionTests.Grid();
+				for (int x = 0; x < 8; x++)
+					for (int y = 0; y < 8; y++)
+						if (NewMatch3Stage.Self.GetSlot(x, y).IsFixed) g[x, y] = -1;
+				int[] s = MissionTests.LowestSwap(g);
+				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				Assert.True(run.WaitFor(() => MissionTests.TutorialAim() != null, 15f));
+				Assert.Equal(3, MissionTests.TutorialAim().Index);
+				run.Do("drag " + Slots + "0 " + Slots + "40", "wait 1");
+				Assert.True(gauge.IsMaxGauge);
+				Assert.NotNull(MissionTests.TutorialAim());
+				run.Do("drag " + Slots + "3 " + Slots + "43");
+				Assert.True(run.WaitFor(Ready, 20f));
+				Assert.False(gauge.IsMaxGauge);
+				Assert.True(run.WaitFor(() => NewTutorialManager.Self.IsWaitSkill, 5f));
 				run.NoExceptions();
 			}
 		}
