@@ -81,10 +81,10 @@ namespace Game.Tests
 
 		static bool Over() { return Stage.IsClearStage || Stage.IsFailedStage; }
 
-		// The slot a tutorial's skill move marks for the orange hero's aim, if one is shown.
+		// The slot a tutorial's skill move marks for the red or the orange hero's aim, if one is shown.
 		internal static NewSlot TutorialAim()
 		{
-			GameObject mark = GameObject.Find("obj_tut_target_2(Clone)");
+			GameObject mark = GameObject.Find("obj_tut_target_1(Clone)") ?? GameObject.Find("obj_tut_target_2(Clone)");
 			if (mark == null) return null;
 			for (int x = 0; x < W; x++)
 				for (int y = 0; y < H; y++)
@@ -212,7 +212,8 @@ namespace Game.Tests
 		}
 
 		// Each goal stage played by matching the lowest line each move (a drag in a skill's pick state is its tap, onto
-		// the slot a tutorial marks when it marks one), until the goal's counter reaches zero and the stage clears.
+		// the slot a tutorial marks when it marks one; a tutorial's continue is pressed), until the goal's counter
+		// reaches zero and the stage clears.
 		[Theory]
 		[InlineData(2, eStageGoalType.kCollectTile)]
 		[InlineData(3, eStageGoalType.kRemoveCloud)]
@@ -233,7 +234,9 @@ namespace Game.Tests
 				{
 					int[] s = LowestSwap(Grid());
 					NewSlot aim = TutorialAim();
-					if (aim != null) run.Do("drag " + Slots + aim.Index + " " + Slots + aim.Index);
+					GameObject next = GameObject.Find("obj_tut_continue");
+					if (next != null) Player.Commands.Click(next.transform.FindChild("btn").gameObject);
+					else if (aim != null) run.Do("drag " + Slots + aim.Index + " " + Slots + aim.Index);
 					else if (s == null) run.Do("wait 1");
 					else Drag(run, s[0], s[1], s[2], s[3]);
 					run.WaitFor(() => Ready() || Over(), 8f);

@@ -1,13 +1,14 @@
 using Puzzle;
 using Puzzle.Global;
 using Puzzle.Model;
+using UnityEngine;
 using Xunit;
 
 using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
-	// J28 tutorials from the shipped Tutorial.bytes: stage 1-25's first potion, stage 1-4's skill move.
+	// J28 tutorials from the shipped Tutorial.bytes: stage 1-25's first potion, stage 1-2's red strike and 1-4's skill move.
 	public class TutorialTests
 	{
 		const string Items = "NewMatch3UI/popup_item1/";
@@ -63,6 +64,38 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(Ready, 20f));
 				Assert.False(gauge.IsMaxGauge);
 				Assert.True(run.WaitFor(() => NewTutorialManager.Self.IsWaitSkill, 5f));
+				run.NoExceptions();
+			}
+		}
+
+		// 1-2: past the opening balloons the tutorial waits for the red skill; when it is due, the skill waits while a
+		// dialog explains it, and after its continue the hand marks slot 24: a tap elsewhere is not taken, one there
+		// strikes, and the tutorial then waits for the next firing.
+		[Fact]
+		public void RedStrikeWaitsForTheTutorialAndTakesItsSpot()
+		{
+			using (GameRun run = StartStage(2))
+			{
+				run.Do("wait 4");
+				Assert.True(NewTutorialManager.Self.IsWaitSkill);
+				NewHero bear = NewHeroes.Self.GetHero(eHeroType.kRed);
+				bear.AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroSkillPoint), true, false);
+				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
+				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_continue") != null, 15f));
+				run.Do("wait 3");
+				Assert.True(NewTutorialManager.Self.IsBlock);
+				Assert.Null(MissionTests.TutorialAim());
+				Player.Commands.Click(GameObject.Find("obj_tut_continue").transform.FindChild("btn").gameObject);
+				Assert.True(run.WaitFor(() => MissionTests.TutorialAim() != null, 10f));
+				Assert.Equal(24, MissionTests.TutorialAim().Index);
+				run.Do("drag " + Slots + "0 " + Slots + "0", "wait 1");
+				Assert.True(bear.SkillGauge.IsMaxGauge);
+				Assert.NotNull(MissionTests.TutorialAim());
+				run.Do("drag " + Slots + "24 " + Slots + "24");
+				Assert.True(run.WaitFor(Ready, 20f));
+				Assert.False(bear.SkillGauge.IsMaxGauge);
+				Assert.True(NewTutorialManager.Self.IsWaitSkill);
 				run.NoExceptions();
 			}
 		}
