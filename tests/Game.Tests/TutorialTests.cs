@@ -96,6 +96,7 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(Ready, 20f));
 				Assert.False(bear.SkillGauge.IsMaxGauge);
 				Assert.True(NewTutorialManager.Self.IsWaitSkill);
+				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_balloon_1(Clone)") != null, 5f));
 				run.NoExceptions();
 			}
 		}
