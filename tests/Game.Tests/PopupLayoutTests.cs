@@ -115,7 +115,8 @@ namespace Game.Tests
 		{
 			using (GameRun run = StartStage(n))
 			{
-				run.Do("wait 4"); // past 1-3's opening tutorial balloon
+				// 1-3's tutorial: moves wait until its opening balloons are over and it waits for the red skill.
+				if (n == 3) Assert.True(run.WaitFor(() => NewTutorialManager.Self.IsWaitSkill));
 				typeof(NewMatch3Stage).GetField("mTurn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(NewMatch3Stage.Self, (AHInt)1);
 				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
 				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
