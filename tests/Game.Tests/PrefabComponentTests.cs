@@ -105,8 +105,7 @@ namespace Game.Tests
 			{
 				run.PressPlay();
 				Assert.True(run.WaitFor(Ready, 30f));
-				foreach (NewMonster m in NewMonsters.Self.Monsters)
-					typeof(NewMonster).GetField("mHp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(m, (AHFloat)1f);
+				StageEndTests.WeakenMonsters();
 				run.Do("drag " + Slots + "11 " + Slots + "18");
 				const string Continue = Popups + "popup_stageclear/btn_continue";
 				Assert.True(run.WaitFor(() => run.Active(Continue), 30f));

@@ -346,8 +346,7 @@ namespace Game.Tests
 				run.Do("click " + Popups + "popup_stagein/btn_play");
 				Assert.True(run.WaitFor(() => Ready(), 30f));
 				Assert.Equal(20, NewMatch3Manager.Self.StageIndex);
-				foreach (NewMonster m in NewMonsters.Self.Monsters)
-					typeof(NewMonster).GetField("mHp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(m, (AHFloat)1f);
+				StageEndTests.WeakenMonsters();
 				// Each match hits one monster: the lowest match is played until both are beaten.
 				for (int i = 0; i < 10 && !NewMatch3Stage.Self.IsClearStage; i++)
 				{

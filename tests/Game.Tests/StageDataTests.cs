@@ -191,8 +191,7 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(Ready, 30f));
 				NewMatch3Stage stage = NewMatch3Stage.Self;
 				typeof(NewMatch3Stage).GetField("mTurn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(stage, (AHInt)5);
-				foreach (NewMonster m in NewMonsters.Self.Monsters)
-					typeof(NewMonster).GetField("mHp", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(m, (AHFloat)1f);
+				StageEndTests.WeakenMonsters();
 				run.Do("drag " + Slots + "11 " + Slots + "18");
 				Assert.True(run.WaitFor(() => run.Active(Popups + "popup_stageclear/btn_continue"), 30f));
 				Assert.InRange(NewScoreManager.star_count_, 1, 2);

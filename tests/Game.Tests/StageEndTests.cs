@@ -50,7 +50,7 @@ namespace Game.Tests
 		}
 
 		// The stage's monsters are left with 1 HP, so the next match beats them and clears the stage.
-		static void WeakenMonsters()
+		internal static void WeakenMonsters()
 		{
 			foreach (NewMonster m in NewMonsters.Self.Monsters)
 				typeof(NewMonster).GetField("mHp", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(m, (AHFloat)1f);

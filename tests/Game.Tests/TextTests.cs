@@ -30,8 +30,7 @@ namespace Game.Tests
 				// Stages 1-2 .. 1-7 are marked cleared, one star short of the violet hero (18): the clear of 1-1 unlocks it.
 				for (int i = 2; i <= 7; i++)
 					NewUserData.UpdateStage(1, i, 5000, i < 7 ? 3 : 2, 30f);
-				foreach (NewMonster m in NewMonsters.Self.Monsters)
-					typeof(NewMonster).GetField("mHp", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(m, (AHFloat)1f);
+				StageEndTests.WeakenMonsters();
 				run.Do("drag " + Slots + 11 + " " + Slots + 18);
 				const string Clear = Popups + "popup_stageclear/";
 				Assert.True(run.WaitFor(() => run.Active(Clear + "btn_continue"), 30f));
