@@ -68,6 +68,33 @@ namespace Game.Tests
 			}
 		}
 
+		// 1-10: past the opening the tutorial waits for the green skill; when it fires, the hand marks slot 27, yet a
+		// press on another tile shoots it (the green skill ends the step itself), and the tutorial goes on to the
+		// boss's darks and waits for the next firing.
+		[Fact]
+		public void GreenShotTutorialTakesAnyTileThenWaitsForTheNext()
+		{
+			using (GameRun run = StartStage(10))
+			{
+				run.Do("wait 3");
+				Assert.True(NewTutorialManager.Self.IsWaitSkill);
+				NewSkillGauge gauge = NewHeroes.Self.GetHero(eHeroType.kGreen).SkillGauge;
+				NewHeroes.Self.GetHero(eHeroType.kGreen).AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroSkillPoint), true, false);
+				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
+				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_target_4(Clone)") != null, 15f));
+				Assert.Equal(NewMatch3Stage.Self.GetSlot(27).transform.localPosition.x, GameObject.Find("obj_tut_target_4(Clone)").transform.localPosition.x);
+				Assert.False(NewTutorialManager.Self.IsWaitSkill);
+				Assert.Null(GameObject.Find("obj_tut_balloon_7(Clone)"));
+				run.Do("drag " + Slots + "0 " + Slots + "0");
+				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_balloon_7(Clone)") != null, 20f));
+				Assert.True(run.WaitFor(Ready, 20f));
+				Assert.False(gauge.IsMaxGauge);
+				Assert.True(NewTutorialManager.Self.IsWaitSkill);
+				run.NoExceptions();
+			}
+		}
+
 		// 1-2: past the opening balloons the tutorial waits for the red skill; when it is due, the skill waits while a
 		// dialog explains it, and after its continue the hand marks slot 24: a tap elsewhere is not taken, one there
 		// strikes, and the tutorial then waits for the next firing.
