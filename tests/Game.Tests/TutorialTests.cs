@@ -68,16 +68,16 @@ namespace Game.Tests
 			}
 		}
 
-		// 1-10: past the opening the tutorial waits for the green skill; when it fires, the hand marks slot 27, yet a
-		// press on another tile shoots it (the green skill ends the step itself), and the tutorial goes on to the
-		// boss's darks and waits for the next firing.
+		// 1-10: the opening lights the board, then the tutorial waits for the green skill; when it fires, the skill's
+		// own frame stays in view (no tutorial dim) and the hand marks slot 27, yet a press on another tile shoots it
+		// (the green skill ends the step itself), and the tutorial goes on to the boss's darks and waits again.
 		[Fact]
 		public void GreenShotTutorialTakesAnyTileThenWaitsForTheNext()
 		{
 			using (GameRun run = StartStage(10))
 			{
-				run.Do("wait 3");
-				Assert.True(NewTutorialManager.Self.IsWaitSkill);
+				Assert.True(run.WaitFor(() => GameObject.Find("DimmFrameRoot") != null, 5f));
+				Assert.True(run.WaitFor(() => NewTutorialManager.Self.IsWaitSkill, 5f));
 				NewSkillGauge gauge = NewHeroes.Self.GetHero(eHeroType.kGreen).SkillGauge;
 				NewHeroes.Self.GetHero(eHeroType.kGreen).AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroSkillPoint), true, false);
 				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
@@ -85,6 +85,7 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_target_4(Clone)") != null, 15f));
 				Assert.Equal(NewMatch3Stage.Self.GetSlot(27).transform.localPosition.x, GameObject.Find("obj_tut_target_4(Clone)").transform.localPosition.x);
 				Assert.False(NewTutorialManager.Self.IsWaitSkill);
+				Assert.Null(GameObject.Find("DimmFrameRoot"));
 				Assert.Null(GameObject.Find("obj_tut_balloon_7(Clone)"));
 				run.Do("drag " + Slots + "0 " + Slots + "0");
 				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_balloon_7(Clone)") != null, 20f));
