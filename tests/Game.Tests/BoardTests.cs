@@ -17,7 +17,7 @@ namespace Game.Tests
 
 		static NewMatch3Stage Stage { get { return NewMatch3Stage.Self; } }
 
-		static GameRun StartStage(bool tutorialMove = true)
+		static GameRun StartStage(bool tutorialMove = true, bool pastFirstAttack = false)
 		{
 			GameRun run = new GameRun();
 			Assert.True(run.WaitFor(() => run.Active(Title + "guide_balloon")));
@@ -28,6 +28,9 @@ namespace Game.Tests
 				Drag(run, 4, 1, 4, 2);
 				Assert.True(run.WaitFor(Ready));
 			}
+			// Until the monster's first attack the tutorial waits for it, and an idle board neither hints nor shuffles.
+			if (pastFirstAttack)
+				run.PlayToFirstAttack();
 			return run;
 		}
 
@@ -216,7 +219,7 @@ namespace Game.Tests
 		[Fact]
 		public void IdleBoardHintsAMove()
 		{
-			using (GameRun run = StartStage())
+			using (GameRun run = StartStage(true, true))
 			{
 				Func<int> hinted = () =>
 				{
@@ -235,7 +238,7 @@ namespace Game.Tests
 		[Fact]
 		public void BoardWithNoMoveShuffles()
 		{
-			using (GameRun run = StartStage())
+			using (GameRun run = StartStage(true, true))
 			{
 				Paint(NoMove);
 				int[,] before = Grid();

@@ -214,6 +214,33 @@ namespace Game.Tests
 			return run;
 		}
 
+		// The continue button of the tutorial's dialog that waits for it (the board is blocked until it is pressed), if one
+		// is up.
+		public static GameObject TutorialContinue()
+		{
+			GameObject c = GameObject.Find("obj_tut_continue");
+			return c != null && c.activeInHierarchy ? c.transform.FindChild("btn").gameObject : null;
+		}
+
+		// Stage 1-1 after its tutorial's move: two more moves (each the lowest that matches) bring the monster's first
+		// attack, on the red hero; the two dialogs about it are closed with their continue. The tutorial then waits for
+		// the hero to wake (no move of its own, so the board hints and shuffles again).
+		public void PlayToFirstAttack()
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.True(WaitFor(Ready));
+				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
+				MissionTests.Drag(this, s[0], s[1], s[2], s[3]);
+			}
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.True(WaitFor(() => TutorialContinue() != null));
+				Player.Commands.Click(TutorialContinue());
+			}
+			Assert.True(WaitFor(Ready));
+		}
+
 		public List<string> Exceptions()
 		{
 			lock (Log) return Log.FindAll(l => l.StartsWith("[Exception]"));

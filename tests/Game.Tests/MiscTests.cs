@@ -180,7 +180,6 @@ namespace Game.Tests
 				Assert.True(NewTutorialManager.Self.IsTutorialHintBlock);
 				Assert.True(NewTutorialManager.Self.IsMovingStartSlot(11));
 				Assert.False(NewTutorialManager.Self.IsMovingStartSlot(0));
-				Assert.Equal(1, AHPlayerPrefs.GetInt("Stage Tutorial N_001_001", 0));
 
 				// The stage's clear button (the board's own play is another job), then the result popup's continue.
 				ClearStage(run);

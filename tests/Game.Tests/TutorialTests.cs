@@ -8,10 +8,48 @@ using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
-	// J28 tutorials from the shipped Tutorial.bytes: stage 1-25's first potion, stage 1-2's red strike and 1-4's skill move.
+	// J28 tutorials from the shipped Tutorial.bytes: stage 1-1's monster attack and red skill, stage 1-25's first potion,
+	// stage 1-2's red strike and 1-4's skill move.
 	public class TutorialTests
 	{
 		const string Items = "NewMatch3UI/popup_item1/";
+
+		// 1-1: past the tutorial's move it waits for the monster's first attack, which puts the red hero to sleep; once the
+		// hero is woken and its dialog closed, it waits for the red skill and pulses the red gauge each turn. When the skill
+		// is due it waits for the last dialog; after its continue a tap strikes and the tutorial is done.
+		[Fact]
+		public void FirstStageTutorialWaitsForTheAttackTheWakeAndTheRedSkill()
+		{
+			using (GameRun run = StartStage(1))
+			{
+				run.Do("drag " + Slots + "11 " + Slots + "18");
+				run.PlayToFirstAttack();
+				NewHero bear = NewHeroes.Self.GetHero(eHeroType.kRed);
+				Assert.True(bear.IsStun);
+				Assert.False(NewTutorialManager.Self.IsWaitSkill);
+				bear.AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroRecovery), true, false);
+				Assert.True(run.WaitFor(() => TutorialContinue() != null, 5f));
+				Assert.True(NewTutorialManager.Self.IsBlock);
+				Player.Commands.Click(TutorialContinue());
+				Assert.True(NewTutorialManager.Self.IsWaitSkill);
+				bear.AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroSkillPoint), true, false);
+				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
+				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				Transform gauge = Match3Hierarchy.Self.ShowSkillGauge("red").transform;
+				Assert.True(run.WaitFor(() => gauge.localScale.x > 1.1f, 5f));
+				Assert.True(run.WaitFor(() => TutorialContinue() != null, 15f));
+				run.Do("wait 3");
+				Assert.True(bear.SkillGauge.IsMaxGauge);
+				Player.Commands.Click(TutorialContinue());
+				run.Do("wait 3");
+				Assert.NotNull(GameObject.Find("obj_skill_red(Clone)"));
+				run.Do("drag " + Slots + "24 " + Slots + "24");
+				Assert.True(run.WaitFor(() => GameObject.Find("obj_skill_red(Clone)") == null, 10f));
+				Assert.False(NewTutorialManager.Self.IsWaitSkill);
+				Assert.Equal(1, AHPlayerPrefs.GetInt("Stage Tutorial N_001_001", 0));
+				run.NoExceptions();
+			}
+		}
 
 		// The potion button is lit and moves wait; opening the potions shows only the orange one, and taking it fills
 		// the orange hero's gauge without spending crystals and ends the tutorial.
