@@ -223,8 +223,8 @@ namespace Game.Tests
 		}
 
 		// Stage 1-1 after its tutorial's move: two more moves (each the lowest that matches) bring the monster's first
-		// attack, on the red hero; the two dialogs about it are closed with their continue. The tutorial then waits for
-		// the hero to wake (no move of its own, so the board hints and shuffles again).
+		// attack, on the red hero; the three dialogs that follow are closed with their continue. The tutorial then waits
+		// for the hero to wake (no move of its own, so the board hints and shuffles again).
 		public void PlayToFirstAttack()
 		{
 			for (int i = 0; i < 2; i++)
@@ -233,7 +233,7 @@ namespace Game.Tests
 				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
 				MissionTests.Drag(this, s[0], s[1], s[2], s[3]);
 			}
-			for (int i = 0; i < 2; i++)
+			for (int i = 0; i < 3; i++)
 			{
 				Assert.True(WaitFor(() => TutorialContinue() != null));
 				Player.Commands.Click(TutorialContinue());

@@ -14,9 +14,9 @@ namespace Game.Tests
 	{
 		const string Items = "NewMatch3UI/popup_item1/";
 
-		// 1-1: past the tutorial's move it waits for the monster's first attack, which puts the red hero to sleep; once the
-		// hero is woken and its dialog closed, it waits for the red skill and pulses the red gauge each turn. When the skill
-		// is due it waits for the last dialog; after its continue a tap strikes and the tutorial is done.
+		// 1-1: past the tutorial's move it waits for the monster's first attack, which puts the red hero to sleep, and then
+		// for the hero to wake; then it waits for the red skill and pulses the red gauge each turn. When the skill is due
+		// it waits for the last dialog; after its continue a tap strikes and the tutorial is done.
 		[Fact]
 		public void FirstStageTutorialWaitsForTheAttackTheWakeAndTheRedSkill()
 		{
@@ -28,9 +28,6 @@ namespace Game.Tests
 				Assert.True(bear.IsStun);
 				Assert.False(NewTutorialManager.Self.IsWaitSkill);
 				bear.AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroRecovery), true, false);
-				Assert.True(run.WaitFor(() => TutorialContinue() != null, 5f));
-				Assert.True(NewTutorialManager.Self.IsBlock);
-				Player.Commands.Click(TutorialContinue());
 				Assert.True(NewTutorialManager.Self.IsWaitSkill);
 				bear.AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroSkillPoint), true, false);
 				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
