@@ -305,20 +305,25 @@ namespace Game.Tests
 		}
 
 		// Stage 1-14: the rainbow tower at (7,2) shoots left every third turn, adding one to the count of each tile
-		// in its row.
+		// in its row. The first turn is the tutorial's swap (34 into the L's corner 35), whose falls may scratch row 2;
+		// moves wait for the tutorial's next balloon, and the second turn's first match clears those counts.
 		[Fact]
 		public void RainbowTowerRaisesTheCountsOfItsRowEveryThirdTurn()
 		{
 			using (GameRun run = StartStage(14))
 			{
 				Assert.Contains("slot_tower_bonus(Clone)", Player.Commands.Show(Slots + (2 * W + 7)));
-				for (int turn = 1; turn <= 3; turn++)
-				{
-					for (int x = 1; x < 7; x++)
-						Assert.True(Tile(x, 2).BuffCount <= 1);
-					MatchBySwap(run, 1, 7, 2, 7, 3, 7, 3, 6);
-					Assert.True(run.WaitFor(Ready, 20f));
-				}
+				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_dialog_10(Clone)") != null, 10f));
+				for (int x = 1; x < 7; x++)
+					Assert.True(Tile(x, 2).BuffCount <= 1);
+				run.Do("drag " + Slots + "34 " + Slots + "35");
+				Assert.True(run.WaitFor(() => Ready() && NewTutorialManager.Self.IsMovingStartSlot(0), 20f));
+				MatchBySwap(run, 1, 7, 2, 7, 3, 7, 3, 6);
+				Assert.True(run.WaitFor(Ready, 20f));
+				for (int x = 1; x < 7; x++)
+					Assert.True(Tile(x, 2).BuffCount <= 1);
+				MatchBySwap(run, 1, 7, 2, 7, 3, 7, 3, 6);
+				Assert.True(run.WaitFor(Ready, 20f));
 				Assert.True(run.WaitFor(() => Tile(1, 2).BuffCount == 2));
 				for (int x = 1; x < 7; x++)
 					Assert.Equal(2, Tile(x, 2).BuffCount);

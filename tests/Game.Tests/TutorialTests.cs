@@ -8,7 +8,8 @@ using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
-	// J28 tutorials from the shipped Tutorial.bytes: stage 1-25's first potion, stage 1-2's red strike and 1-4's skill move.
+	// J28 tutorials from the shipped Tutorial.bytes: stage 1-25's first potion, stage 1-2's red strike,
+	// 1-4's skill move and 1-14's first shape.
 	public class TutorialTests
 	{
 		const string Items = "NewMatch3UI/popup_item1/";
@@ -97,6 +98,27 @@ namespace Game.Tests
 				Assert.False(bear.SkillGauge.IsMaxGauge);
 				Assert.True(NewTutorialManager.Self.IsWaitSkill);
 				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_balloon_1(Clone)") != null, 5f));
+				run.NoExceptions();
+			}
+		}
+
+		// 1-14: past the signpost's dialogs the hand shows the swap into the L's corner; another swap is not taken, the
+		// hand's swap makes the orange L, and with one shape left the tutorial goes on: the side balloon asks for the
+		// last shape.
+		[Fact]
+		public void ShapeTutorialGuidesTheFirstShapeThenAsksForTheNext()
+		{
+			using (GameRun run = StartStage(14))
+			{
+				Assert.Equal(2, NewShapeMatch.Self.Count);
+				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_dialog_10(Clone)") != null, 10f));
+				int turns = NewMatch3Stage.Self.Turn;
+				run.Do("drag " + Slots + "0 " + Slots + "1", "wait 1");
+				Assert.Equal(turns, NewMatch3Stage.Self.Turn);
+				run.Do("drag " + Slots + "34 " + Slots + "35");
+				Assert.True(run.WaitFor(() => NewShapeMatch.Self.Count == 1, 10f));
+				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_balloon_8-1(Clone)") != null &&
+					GameObject.Find("obj_tut_balloon_8-1(Clone)").transform.FindChild("script").GetComponent<UILabel>().text.Contains("green"), 10f));
 				run.NoExceptions();
 			}
 		}
