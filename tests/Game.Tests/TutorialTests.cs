@@ -104,7 +104,7 @@ namespace Game.Tests
 
 		// 1-14: past the signpost's dialogs the hand shows the swap into the L's corner; another swap is not taken, the
 		// hand's swap makes the orange L, and with one shape left the tutorial goes on: the side balloon asks for the
-		// last shape.
+		// last shape, and stays up (once) through the next turn.
 		[Fact]
 		public void ShapeTutorialGuidesTheFirstShapeThenAsksForTheNext()
 		{
@@ -119,6 +119,13 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(() => NewShapeMatch.Self.Count == 1, 10f));
 				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_balloon_8-1(Clone)") != null &&
 					GameObject.Find("obj_tut_balloon_8-1(Clone)").transform.FindChild("script").GetComponent<UILabel>().text.Contains("green"), 10f));
+				Assert.True(run.WaitFor(() => Ready() && NewTutorialManager.Self.IsMovingStartSlot(0), 10f));
+				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
+				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				Assert.True(run.WaitFor(() => NewMatch3Stage.Self.Turn == turns - 2 && Ready(), 20f));
+				run.Do("wait 1");
+				// The balloon stays, once.
+				Assert.Equal(2, Player.Commands.Show("Match3Hierarchy/UI").Split("obj_tut_balloon_8-1(Clone)").Length);
 				run.NoExceptions();
 			}
 		}
