@@ -9,7 +9,7 @@ using static Game.Tests.GameRun;
 namespace Game.Tests
 {
 	// J28 tutorials from the shipped Tutorial.bytes: stage 1-1's monster attack and red skill, stage 1-25's first potion,
-	// stage 1-2's red strike and 1-4's skill move.
+	// stage 1-2's red strike, 1-4's skill move, 1-10's green shot and 1-14's first shape.
 	public class TutorialTests
 	{
 		const string Items = "NewMatch3UI/popup_item1/";
@@ -160,6 +160,34 @@ namespace Game.Tests
 				Assert.False(bear.SkillGauge.IsMaxGauge);
 				Assert.True(NewTutorialManager.Self.IsWaitSkill);
 				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_balloon_1(Clone)") != null, 5f));
+				run.NoExceptions();
+			}
+		}
+
+		// 1-14: past the signpost's dialogs the hand shows the swap into the L's corner; another swap is not taken, the
+		// hand's swap makes the orange L, and with one shape left the tutorial goes on: the side balloon asks for the
+		// last shape, and stays up (once) through the next turn.
+		[Fact]
+		public void ShapeTutorialGuidesTheFirstShapeThenAsksForTheNext()
+		{
+			using (GameRun run = StartStage(14))
+			{
+				Assert.Equal(2, NewShapeMatch.Self.Count);
+				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_dialog_10(Clone)") != null, 10f));
+				int turns = NewMatch3Stage.Self.Turn;
+				run.Do("drag " + Slots + "0 " + Slots + "1", "wait 1");
+				Assert.Equal(turns, NewMatch3Stage.Self.Turn);
+				run.Do("drag " + Slots + "34 " + Slots + "35");
+				Assert.True(run.WaitFor(() => NewShapeMatch.Self.Count == 1, 10f));
+				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_balloon_8-1(Clone)") != null &&
+					GameObject.Find("obj_tut_balloon_8-1(Clone)").transform.FindChild("script").GetComponent<UILabel>().text.Contains("green"), 10f));
+				Assert.True(run.WaitFor(() => Ready() && NewTutorialManager.Self.IsMovingStartSlot(0), 10f));
+				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
+				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				Assert.True(run.WaitFor(() => NewMatch3Stage.Self.Turn == turns - 2 && Ready(), 20f));
+				run.Do("wait 1");
+				// The balloon stays, once.
+				Assert.Equal(2, Player.Commands.Show("Match3Hierarchy/UI").Split("obj_tut_balloon_8-1(Clone)").Length);
 				run.NoExceptions();
 			}
 		}
