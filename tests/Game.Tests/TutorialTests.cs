@@ -105,7 +105,8 @@ namespace Game.Tests
 
 		// 1-10: the opening lights the board, then the tutorial waits for the green skill; when it fires, the skill's
 		// own frame stays in view (no tutorial dim) and the hand marks slot 27, yet a press on another tile shoots it
-		// (the green skill ends the step itself), and the tutorial goes on to the boss's darks and waits again.
+		// (the green skill ends the step itself), and the tutorial goes on to the boss's darks and waits again; the
+		// second firing's balloon is gone after the next turn and not shown again.
 		[Fact]
 		public void GreenShotTutorialTakesAnyTileThenWaitsForTheNext()
 		{
@@ -127,6 +128,17 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(Ready, 20f));
 				Assert.False(gauge.IsMaxGauge);
 				Assert.True(NewTutorialManager.Self.IsWaitSkill);
+				NewHeroes.Self.GetHero(eHeroType.kGreen).AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroSkillPoint), true, false);
+				s = MissionTests.LowestSwap(MissionTests.Grid());
+				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_dialog_10(Clone)") != null, 15f));
+				run.Do("wait 1", "drag " + Slots + "0 " + Slots + "0");
+				Assert.True(run.WaitFor(Ready, 20f));
+				s = MissionTests.LowestSwap(MissionTests.Grid());
+				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				Assert.True(run.WaitFor(Ready, 20f));
+				GameObject last = GameObject.Find("obj_tut_dialog_10(Clone)");
+				Assert.True(last == null || !last.activeSelf);
 				run.NoExceptions();
 			}
 		}
