@@ -112,33 +112,37 @@ namespace Game.Tests
 			return -1;
 		}
 
-		// Stage 1-1's first move lines up three reds: the red hero alone is charged and its attack hits the monster.
+		// Stage 1-20 (red to blue): the first move's line charges the hero of its colour alone, and its attack hits the
+		// monster.
 		[Fact]
 		public void MatchChargesItsHeroAndItsAttackHitsTheMonster()
 		{
-			using (GameRun run = StartStage(1))
+			using (GameRun run = StartStage(20))
 			{
-				NewMonster horse = NewMonsters.Self.Monsters[0];
-				Assert.Equal(horse.MaxHp, horse.Hp);
-				Drag(run, 4, 1, 4, 2);
+				NewMonster monster = NewMonsters.Self.Monsters[0];
+				Assert.Equal(monster.MaxHp, monster.Hp);
+				int[,] g = Grid(), after = Grid();
+				int[] s = LowestSwap(g);
+				after[s[0], s[1]] = g[s[2], s[3]];
+				after[s[2], s[3]] = g[s[0], s[1]];
+				eTileType lined = (eTileType)(LineAt(after, s[0], s[1]) > 0 ? after[s[0], s[1]] : after[s[2], s[3]]);
+				Drag(run, s[0], s[1], s[2], s[3]);
 				Assert.True(run.WaitFor(Ready));
-				Assert.True(NewHeroes.Self.GetHero(eTileType.kNormal_1).SkillGauge.SkillPoint > 0);
-				foreach (eTileType t in new[] { eTileType.kNormal_2, eTileType.kNormal_3, eTileType.kNormal_4 })
-					Assert.Equal(0, NewHeroes.Self.GetHero(t).SkillGauge.SkillPoint);
-				Assert.True(horse.Hp < horse.MaxHp);
+				Assert.True(NewHeroes.Self.GetHero(lined).SkillGauge.SkillPoint > 0);
+				for (eTileType t = eTileType.kNormal_1; t <= eTileType.kNormal_5; t++)
+					if (t != lined) Assert.Equal(0, NewHeroes.Self.GetHero(t).SkillGauge.SkillPoint);
+				Assert.True(monster.Hp < monster.MaxHp);
 				Assert.Empty(run.Exceptions());
 			}
 		}
 
 		// A full gauge (here filled as a bought potion fills it) fires the hero's skill at the end of the next move:
-		// the yellow hero's lion puts counts on the tiles around the board's centre and its gauge empties.
+		// on stage 1-20 the yellow hero's lion puts counts on the tiles around the board's centre and its gauge empties.
 		[Fact]
 		public void FullGaugeFiresTheHerosSkill()
 		{
-			using (GameRun run = StartStage(1))
+			using (GameRun run = StartStage(20))
 			{
-				Drag(run, 4, 1, 4, 2);
-				Assert.True(run.WaitFor(Ready));
 				NewHero lion = NewHeroes.Self.GetHero(eTileType.kNormal_3);
 				lion.AddSkillPoint(GameData.TableData.GetDefaultSetting(Puzzle.Global.eDefaultSetting.kHeroSkillPoint), true, false);
 				Assert.True(lion.SkillGauge.IsMaxGauge);
