@@ -219,7 +219,7 @@ namespace Game.Tests
 		public static GameObject TutorialContinue()
 		{
 			GameObject c = GameObject.Find("obj_tut_continue");
-			return c != null && c.activeInHierarchy ? c.transform.FindChild("btn").gameObject : null;
+			return c != null ? c.transform.FindChild("btn").gameObject : null;
 		}
 
 		// Stage 1-1 after its tutorial's move: two more moves (each the lowest that matches) bring the monster's first
@@ -230,8 +230,7 @@ namespace Game.Tests
 			for (int i = 0; i < 2; i++)
 			{
 				Assert.True(WaitFor(Ready));
-				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
-				MissionTests.Drag(this, s[0], s[1], s[2], s[3]);
+				MissionTests.DragLowest(this);
 			}
 			for (int i = 0; i < 3; i++)
 			{

@@ -79,6 +79,13 @@ namespace Game.Tests
 			run.Do("drag " + Slots + (y1 * W + x1) + " " + Slots + (y2 * W + x2));
 		}
 
+		// Drags the swap LowestSwap picks on the board as it is.
+		internal static void DragLowest(GameRun run)
+		{
+			int[] s = LowestSwap(Grid());
+			Drag(run, s[0], s[1], s[2], s[3]);
+		}
+
 		static bool Over() { return Stage.IsClearStage || Stage.IsFailedStage; }
 
 		// The slot a tutorial's skill move marks for the red or the orange hero's aim, if one is shown.
@@ -146,8 +153,7 @@ namespace Game.Tests
 				NewHero lion = NewHeroes.Self.GetHero(eTileType.kNormal_3);
 				lion.AddSkillPoint(GameData.TableData.GetDefaultSetting(Puzzle.Global.eDefaultSetting.kHeroSkillPoint), true, false);
 				Assert.True(lion.SkillGauge.IsMaxGauge);
-				int[] s = LowestSwap(Grid());
-				Drag(run, s[0], s[1], s[2], s[3]);
+				DragLowest(run);
 				Assert.True(run.WaitFor(() => Stage.Match3State == NewMatch3Global.MATCH3_STATE.HEROSKILL));
 				bool counted = false;
 				Assert.True(run.WaitFor(() =>
@@ -238,8 +244,8 @@ namespace Game.Tests
 				{
 					int[] s = LowestSwap(Grid());
 					NewSlot aim = TutorialAim();
-					GameObject next = GameObject.Find("obj_tut_continue");
-					if (next != null) Player.Commands.Click(next.transform.FindChild("btn").gameObject);
+					GameObject next = TutorialContinue();
+					if (next != null) Player.Commands.Click(next);
 					else if (aim != null) run.Do("drag " + Slots + aim.Index + " " + Slots + aim.Index);
 					else if (s == null) run.Do("wait 1");
 					else Drag(run, s[0], s[1], s[2], s[3]);

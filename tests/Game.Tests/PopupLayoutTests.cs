@@ -118,8 +118,7 @@ namespace Game.Tests
 				// 1-3's tutorial: moves wait until its opening balloons are over and it waits for the red skill.
 				if (n == 3) Assert.True(run.WaitFor(() => NewTutorialManager.Self.IsWaitSkill));
 				typeof(NewMatch3Stage).GetField("mTurn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(NewMatch3Stage.Self, (AHInt)1);
-				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
-				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				MissionTests.DragLowest(run);
 				const string Goal = Popups + "popup_playon/4_content_stroke/3_content_bg/";
 				Assert.True(run.WaitFor(() => run.Active(Goal + icon), 30f));
 				Assert.NotEqual("", run.Text(Goal + left));

@@ -350,8 +350,7 @@ namespace Game.Tests
 				// Each match hits one monster: the lowest match is played until both are beaten.
 				for (int i = 0; i < 10 && !NewMatch3Stage.Self.IsClearStage; i++)
 				{
-					int[] s = MissionTests.LowestSwap(MissionTests.Grid());
-					MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+					MissionTests.DragLowest(run);
 					run.WaitFor(() => Ready() || NewMatch3Stage.Self.IsClearStage, 8f);
 				}
 				const string Clear = Popups + "popup_stageclear/";

@@ -49,8 +49,7 @@ namespace Game.Tests
 			for (int i = 0; i < 12 && Find(type) == null; i++)
 			{
 				NoSkills();
-				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
-				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				MissionTests.DragLowest(run);
 				Assert.True(run.WaitFor(Ready, 15f));
 			}
 			Assert.NotNull(Find(type));
@@ -101,8 +100,7 @@ namespace Game.Tests
 					{
 						run.WaitFor(() => { bomb |= Stage.IsMagicBomb; return Ready() || Stage.Match3State == NewMatch3Global.MATCH3_STATE.HEROSKILL || Stage.IsClearStage; }, 10f);
 						if (Stage.Match3State != NewMatch3Global.MATCH3_STATE.HEROSKILL) break;
-						s = MissionTests.LowestSwap(MissionTests.Grid());
-						MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+						MissionTests.DragLowest(run);
 					}
 				}
 				Assert.True(powder);

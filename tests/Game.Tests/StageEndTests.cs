@@ -119,8 +119,7 @@ namespace Game.Tests
 		{
 			Assert.Equal(Puzzle.Model.eStageGoalType.kBossBattle, Stage.GoalType);
 			WeakenMonsters();
-			int[] s = MissionTests.LowestSwap(MissionTests.Grid());
-			MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+			MissionTests.DragLowest(run);
 			Assert.True(run.WaitFor(() => run.Active(Clear + "btn_continue"), 30f));
 			Assert.True(run.WaitFor(() => Enabled(run, Clear + "btn_continue") || run.Active(Clear + "obj_lvgauge/btn_getfree"), 20f));
 			if (run.Active(Clear + "obj_lvgauge/btn_getfree"))

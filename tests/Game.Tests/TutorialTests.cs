@@ -30,8 +30,7 @@ namespace Game.Tests
 				bear.AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroRecovery), true, false);
 				Assert.True(NewTutorialManager.Self.IsWaitSkill);
 				bear.AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroSkillPoint), true, false);
-				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
-				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				MissionTests.DragLowest(run);
 				Transform gauge = Match3Hierarchy.Self.ShowSkillGauge("red").transform;
 				Assert.True(run.WaitFor(() => gauge.localScale.x > 1.1f, 5f));
 				Assert.True(run.WaitFor(() => TutorialContinue() != null, 15f));
@@ -114,10 +113,10 @@ namespace Game.Tests
 			{
 				Assert.True(run.WaitFor(() => GameObject.Find("DimmFrameRoot") != null, 5f));
 				Assert.True(run.WaitFor(() => NewTutorialManager.Self.IsWaitSkill, 5f));
-				NewSkillGauge gauge = NewHeroes.Self.GetHero(eHeroType.kGreen).SkillGauge;
-				NewHeroes.Self.GetHero(eHeroType.kGreen).AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroSkillPoint), true, false);
-				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
-				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				NewHero frog = NewHeroes.Self.GetHero(eHeroType.kGreen);
+				NewSkillGauge gauge = frog.SkillGauge;
+				frog.AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroSkillPoint), true, false);
+				MissionTests.DragLowest(run);
 				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_target_4(Clone)") != null, 15f));
 				Assert.Equal(NewMatch3Stage.Self.GetSlot(27).transform.localPosition.x, GameObject.Find("obj_tut_target_4(Clone)").transform.localPosition.x);
 				Assert.False(NewTutorialManager.Self.IsWaitSkill);
@@ -128,14 +127,12 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(Ready, 20f));
 				Assert.False(gauge.IsMaxGauge);
 				Assert.True(NewTutorialManager.Self.IsWaitSkill);
-				NewHeroes.Self.GetHero(eHeroType.kGreen).AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroSkillPoint), true, false);
-				s = MissionTests.LowestSwap(MissionTests.Grid());
-				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				frog.AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroSkillPoint), true, false);
+				MissionTests.DragLowest(run);
 				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_dialog_10(Clone)") != null, 15f));
 				run.Do("wait 1", "drag " + Slots + "0 " + Slots + "0");
 				Assert.True(run.WaitFor(Ready, 20f));
-				s = MissionTests.LowestSwap(MissionTests.Grid());
-				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				MissionTests.DragLowest(run);
 				Assert.True(run.WaitFor(Ready, 20f));
 				GameObject last = GameObject.Find("obj_tut_dialog_10(Clone)");
 				Assert.True(last == null || !last.activeSelf);
@@ -155,13 +152,12 @@ namespace Game.Tests
 				Assert.True(NewTutorialManager.Self.IsWaitSkill);
 				NewHero bear = NewHeroes.Self.GetHero(eHeroType.kRed);
 				bear.AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroSkillPoint), true, false);
-				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
-				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
-				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_continue") != null, 15f));
+				MissionTests.DragLowest(run);
+				Assert.True(run.WaitFor(() => TutorialContinue() != null, 15f));
 				run.Do("wait 3");
 				Assert.True(NewTutorialManager.Self.IsBlock);
 				Assert.Null(MissionTests.TutorialAim());
-				Player.Commands.Click(GameObject.Find("obj_tut_continue").transform.FindChild("btn").gameObject);
+				Player.Commands.Click(TutorialContinue());
 				Assert.True(run.WaitFor(() => MissionTests.TutorialAim() != null, 10f));
 				Assert.Equal(24, MissionTests.TutorialAim().Index);
 				run.Do("drag " + Slots + "0 " + Slots + "0", "wait 1");
@@ -194,8 +190,7 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(() => GameObject.Find("obj_tut_balloon_8-1(Clone)") != null &&
 					GameObject.Find("obj_tut_balloon_8-1(Clone)").transform.FindChild("script").GetComponent<UILabel>().text.Contains("green"), 10f));
 				Assert.True(run.WaitFor(() => Ready() && NewTutorialManager.Self.IsMovingStartSlot(0), 10f));
-				int[] s = MissionTests.LowestSwap(MissionTests.Grid());
-				MissionTests.Drag(run, s[0], s[1], s[2], s[3]);
+				MissionTests.DragLowest(run);
 				Assert.True(run.WaitFor(() => NewMatch3Stage.Self.Turn == turns - 2 && Ready(), 20f));
 				run.Do("wait 1");
 				// The balloon stays, once.
