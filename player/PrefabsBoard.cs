@@ -33,6 +33,17 @@ namespace Player
 			for (int i = 0; i <= 6; i++) puzzle.Add("tile_rbmagic_" + i);
 			for (int i = 1; i <= 5; i++) puzzle.Add("slot_tower_gauge" + i);
 			Sheet("puzzle_mob/atlas/puzzle_all", 80, 80, puzzle);
+			// The pieces that keep their prefab's picture (NewTile.SetTileSprite sets only the normal and stone ones) show
+			// it on an "img" child, as the normal tiles do, by the name NewTile.GetTileSpriteName gives it.
+			foreach (string tile in new[] { "tile_parcel", "tile_magicbomb", "tile_leaves", "tile_rabbit", "tile_squirrel" })
+			{
+				string name = tile;
+				EngineHost.Prefabs["puzzle_mob/prefab/" + name] = go => Image(go, System.Array.Find(EngineHost.SpriteSheets["puzzle_mob/atlas/puzzle_all"], s => s.name == name));
+			}
+			// The tutorial's hand: one picture, named as its clips (tut_hand_tap, tut_hand_drag_on).
+			Sprite hand = Sprite.Create(new Texture2D(80, 80), new Rect(0, 0, 80, 80), new Vector2(0.5f, 0.5f), 1f);
+			hand.name = "tut_hand";
+			EngineHost.Prefabs["tutorial/prefab/obj_tut_hand"] = go => Image(go, hand);
 
 			List<string> common = new List<string>();
 			foreach (string c in kColours) common.Add("tile_" + c + "_s");
@@ -42,6 +53,11 @@ namespace Player
 			// Each monster has its cursed look "_0" and its normal look "_1".
 			Sheet("puzzle_mob/atlas/mob_ep1_5", 200, 200, Looks(kMonsters1to5));
 			Sheet("puzzle_mob/atlas/mob_ep6_10", 200, 200, Looks(kMonsters6to10));
+		}
+
+		static void Image(GameObject go, Sprite sprite)
+		{
+			go.transform.FindChild("img").GetComponent<SpriteRenderer>().sprite = sprite;
 		}
 
 		static List<string> Looks(string[] names)

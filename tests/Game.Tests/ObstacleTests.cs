@@ -203,6 +203,9 @@ namespace Game.Tests
 			using (GameRun run = StartStage(7))
 			{
 				Assert.Equal(eTileType.kRescue, Tile(3, 4).Type);
+				// The console sees it: its picture at its slot's place (board pixels).
+				Vector3 at = Stage.GetSlot(3, 4).transform.localPosition;
+				Assert.Contains("img [sprite tile_squirrel] @" + Mathf.RoundToInt(at.x) + "," + Mathf.RoundToInt(at.y), Player.Commands.Show("Match3Hierarchy/puzzle/tiles"));
 				Assert.Equal(8, Count(eSlotType.kRescuePoint));
 				MatchBySwap(run, 3, 1, 3, 2, 3, 3, 2, 3);
 				Assert.True(run.WaitFor(Ready, 20f));
