@@ -20,8 +20,10 @@ public class UpdatePopup : MonoBehaviour
 		mForce = force;
 		mCallback = callback;
 
-		mBtnUpdate = new NguiButton(transform.FindChild("btn_update").gameObject, gameObject, "OnBtnMsgUpdate");
-		mBtnClose = new NguiButton(transform.FindChild("btn_close").gameObject, gameObject, "OnBtnMsgClose");
+		Puzzle.Language.ScriptManager.Inst.WriteTextWithScriptID(transform.FindChild("6_title").gameObject, 100027);
+		Puzzle.Language.ScriptManager.Inst.WriteTextWithScriptID(transform.FindChild("label_msg").gameObject, force ? 100028 : 100029);
+		mBtnUpdate = new NguiButton(transform.FindChild("btn_update").gameObject, 100030, gameObject, "OnBtnMsgUpdate");
+		mBtnClose = new NguiButton(transform.FindChild("btn_close").gameObject, force ? 100031 : 100032, gameObject, "OnBtnMsgClose");
 	}
 
 	void OnBtnMsgUpdate()
