@@ -48,8 +48,8 @@ namespace Player
 			foreach (string path in paths) go.transform.FindChild(path);
 		}
 
-		// Episode_1..Episode_3 stacked upwards (each its background, stage buttons and, from episode 2, the gate),
-		// the scroller with its event camera, and the background renderer.
+		// Episode_1..Episode_3 stacked upwards (each its background, stage buttons and, from episode 2, the gate) and the
+		// background renderer (the scroller sits on the scene's world camera, GameScene).
 		static void WorldMap(GameObject map)
 		{
 			for (int ep = 1; ep <= kEpisodes; ep++)
@@ -72,18 +72,11 @@ namespace Player
 				Transform stages = root.FindChild("Stage");
 				for (int i = 1; i <= kStages; i++)
 				{
-					// A path winding up the background.
-					stages.FindChild("stage_" + i).localPosition = new Vector3((i % 4 < 2 ? -1 : 1) * 120f * (i % 2 + 1), 120f + (i - 1) * 70f, 0f);
+					// A path winding up the episode's own background (stage 25 at 960 of its 1024).
+					stages.FindChild("stage_" + i).localPosition = new Vector3((i % 4 < 2 ? -1 : 1) * 120f * (i % 2 + 1), 120f + (i - 1) * 35f, 0f);
 				}
 				episode.AddComponent<NewEpisode>();
 			}
-
-			GameObject scroller = map.transform.FindChild("WorldScroller").gameObject;
-			Camera eventCam = scroller.transform.FindChild("event_cam").gameObject.AddComponent<Camera>();
-			eventCam.orthographic = true;
-			eventCam.orthographicSize = 1f;
-			eventCam.cullingMask = (1 << LayerMask.NameToLayer("WorldBG")) | (1 << LayerMask.NameToLayer("WorldEtc"));
-			scroller.AddComponent<NewWorldScroller>();
 
 			GameObject bg = map.transform.FindChild("WorldBG").gameObject;
 			bg.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Custom/WorldBG"));

@@ -67,7 +67,17 @@ namespace Player
 			popupBg.transform.SetParent(popupRoot.transform, false);
 			popupBg.transform.FindChild("bg");
 			SceneHud.Build(uiRoot.transform.FindChild("hud_ex").gameObject);
-			AddCamera(uiRoot.transform.FindChild("world_cam").gameObject, 9, 0f);
+			// The world map's camera carries its scroller, which moves it and takes the map's taps through the event camera
+			// riding along (clipping about the map's plane, as the UI camera): the scroller's place is the view's place,
+			// which the episodes' in-view test reads.
+			GameObject worldCam = uiRoot.transform.FindChild("world_cam").gameObject;
+			AddCamera(worldCam, 9, 0f);
+			Camera eventCam = worldCam.transform.FindChild("event_cam").gameObject.AddComponent<Camera>();
+			eventCam.orthographic = true;
+			eventCam.orthographicSize = 1f;
+			eventCam.nearClipPlane = -10f;
+			eventCam.cullingMask = (1 << LayerMask.NameToLayer("WorldBG")) | (1 << LayerMask.NameToLayer("WorldEtc"));
+			worldCam.AddComponent<NewWorldScroller>();
 			uiRoot.AddComponent<UiManager>();
 
 			GameObject fadeCam = Root("fade_cam");

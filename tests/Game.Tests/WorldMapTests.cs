@@ -105,5 +105,28 @@ namespace Game.Tests
 				run.NoExceptions();
 			}
 		}
+
+		// With episode 2 open (the marker's walk to its gate over), a drag up the map brings stage 2-1's icon to its place
+		// in episode 2, and it opens its stage-in popup and plays.
+		[Fact]
+		public void OpenedEpisodeShowsItsFirstStageWhenScrolledTo()
+		{
+			using (GameRun run = OnWorldMap(1, 1, 1, 25))
+			{
+				run.Do("click " + Map + "Episode_2/Root/Gate/obj_gate", "wait 1", "click UI_Root/PopupManager/popup_key/btn_buy_crystal");
+				Assert.True(run.WaitFor(() => NewUserData.GetLastEpisodeIndex() == 2));
+				run.Do("wait 6", "drag 360,900 360,300", "wait 1");
+				Vector3 place = run.Find(Map + "Episode_2/Root/Stage/stage_1").transform.position;
+				NewStageIcon icon = Array.Find(UnityEngine.Object.FindObjectsOfType<NewStageIcon>(), i => i.transform.position == place);
+				Assert.NotNull(icon);
+				Player.Commands.Click(icon.gameObject);
+				run.Do("wait 1");
+				Assert.Equal("26", run.Text(StageIn + "wappen/stagecount"));
+				run.Do("click " + StageIn + "btn_play");
+				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kMatch3));
+				Assert.Equal(26, NewMatch3Manager.Self.StageIndex);
+				run.NoExceptions();
+			}
+		}
 	}
 }
