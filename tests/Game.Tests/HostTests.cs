@@ -21,23 +21,37 @@ namespace Game.Tests
 		}
 
 		// J30: the app to the background arms the reminders and back clears them; none with notifications off. The music plays on meanwhile (no other
-		// app plays: the game has audio focus).
+		// app plays: the game has audio focus). The device's clock reads noon, so the refill alarm (slot 0, a rainbow short) and the
+		// upgrade reminder (slot 1) both fall by day, each with its text.
 		[Fact]
 		public void PauseArmsRemindersAndResumeClearsThem()
 		{
-			using (GameRun run = OnWorldMap())
+			int h = 12 - DateTime.UtcNow.Hour;
+			Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (h > 0 ? "-" : "+") + Math.Abs(h));
+			TimeZoneInfo.ClearCachedData();
+			try
 			{
-				run.Do("pause on");
-				Assert.True(Armed(run));
-				run.Log.Clear();
-				run.Do("pause off", "wait 3");
-				Assert.Contains(Alarm + "releaseAlarm()", run.Log);
-				Assert.False(Armed(run));
-				Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.loop && a.volume == 1f);
-				// With notifications switched off in the settings nothing is armed.
-				run.Do("click UI_Root/hud_ex/btn_setting", "wait 1", "click " + Popups + "popup_setting/column_setting_noti", "pause on");
-				Assert.False(Armed(run));
-				run.NoExceptions();
+				using (GameRun run = OnWorldMap())
+				{
+					run.Do("pause on");
+					Assert.True(Armed(run));
+					Assert.Contains(Alarm + "startAlarm(Puzzle x Heroes, Puzzle x Heroes, Your rainbows are full!, 1800, 0)", run.Log);
+					Assert.Contains(Alarm + "startAlarm(Puzzle x Heroes, Puzzle x Heroes, Your heroes miss you! Come back and level them up!, 79200, 1)", run.Log);
+					run.Log.Clear();
+					run.Do("pause off", "wait 3");
+					Assert.Contains(Alarm + "releaseAlarm()", run.Log);
+					Assert.False(Armed(run));
+					Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.loop && a.volume == 1f);
+					// With notifications switched off in the settings nothing is armed.
+					run.Do("click UI_Root/hud_ex/btn_setting", "wait 1", "click " + Popups + "popup_setting/column_setting_noti", "pause on");
+					Assert.False(Armed(run));
+					run.NoExceptions();
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("TZ", null);
+				TimeZoneInfo.ClearCachedData();
 			}
 		}
 

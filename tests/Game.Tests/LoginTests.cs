@@ -122,9 +122,16 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
+				const string Popup = "UI_Root/popup_update(Clone)/";
 				PressPlayFailing(run, -10801);
 				Assert.True(run.WaitFor(() => run.Find("UI_Root/popup_update(Clone)") != null && run.Find("UI_Root/popup_update(Clone)").GetComponent<UpdatePopup>() != null));
 				Assert.Empty(run.Server.Service.Users);
+				// Forced: the message says that closing quits, and its Quit quits.
+				Assert.Contains("quits the game", run.Text(Popup + "label_msg"));
+				Assert.Equal("Update", run.Text(Popup + "btn_update/Label"));
+				Assert.Equal("Quit", run.Text(Popup + "btn_close/Label"));
+				run.Do("click " + Popup + "btn_close");
+				Assert.Contains("[Application.Quit]", run.Log);
 			}
 		}
 

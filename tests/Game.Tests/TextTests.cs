@@ -46,31 +46,6 @@ namespace Game.Tests
 			}
 		}
 
-		// J30: the app to the background on the map (a rainbow short) arms the refill alarm (slot 0) with the rainbow text
-		// and the upgrade reminders (slot 1) with the upgrade text; the device's clock reads noon, so both fall by day.
-		[Fact]
-		public void PauseArmsEachAlarmWithItsText()
-		{
-			int h = 12 - DateTime.UtcNow.Hour;
-			Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (h > 0 ? "-" : "+") + Math.Abs(h));
-			TimeZoneInfo.ClearCachedData();
-			try
-			{
-				using (GameRun run = OnWorldMap())
-				{
-					run.Do("pause on");
-					const string Alarm = "[Android] com.eldaza.puzzleheroes.AlarmReceiver.startAlarm(Puzzle x Heroes, Puzzle x Heroes, ";
-					Assert.Contains(Alarm + "Your rainbows are full!, 1800, 0)", run.Log);
-					Assert.Contains(Alarm + "Your heroes miss you! Come back and level them up!, 79200, 1)", run.Log);
-				}
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("TZ", null);
-				TimeZoneInfo.ClearCachedData();
-			}
-		}
-
 		// A signed-in player invites from the ranking (no friend plays yet), then sends a rainbow to a friend who has
 		// joined: both Facebook requests carry a title and a message.
 		[Fact]

@@ -24,22 +24,5 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(() => run.Server.Service.Users.Count == 1));
 			}
 		}
-
-		// J2: the server asks for a forced update on Play: the update popup says that closing quits, and its Quit quits.
-		[Fact]
-		public void ForcedUpdatePopupSaysClosingQuits()
-		{
-			const string Popup = "UI_Root/popup_update(Clone)/";
-			using (GameRun run = new GameRun())
-			{
-				LoginTests.PressPlayFailing(run, -10800);
-				Assert.True(run.WaitFor(() => run.Active(Popup + "btn_close")));
-				Assert.Contains("quits the game", run.Text(Popup + "label_msg"));
-				Assert.Equal("Update", run.Text(Popup + "btn_update/Label"));
-				Assert.Equal("Quit", run.Text(Popup + "btn_close/Label"));
-				run.Do("click " + Popup + "btn_close");
-				Assert.Contains("[Application.Quit]", run.Log);
-			}
-		}
 	}
 }
