@@ -32,6 +32,7 @@ namespace GameServer
 		public List<InviteReward> inviteRewards = new List<InviteReward>();
 		public int invitePlayOnReward;
 		public Dictionary<string, int> stageRewards = new Dictionary<string, int>();
+		public Dictionary<string, int> crystalPacks = new Dictionary<string, int>();
 
 		public class Product { public int price; public int amount; }
 		public class Reward { public int crystal; public int rainbow; }
@@ -542,7 +543,7 @@ namespace GameServer
 			throw NotServed();
 		}
 
-		// Adds the crystals named by the SKU's last number (com...item.20 = 20); a "gift" SKU goes to friendId as a gift.
+		// Adds the crystals of the pack the SKU's last number names (crystalPacks: com...item.55 = 66); a "gift" SKU goes to friendId as a gift.
 		// A transaction id seen before is refused (0), and so is a receipt the store didn't sign (the billing stand-in's
 		// signature is the base64 SHA-256 of the receipt JSON) or one for another order or product.
 		public sbyte buyCrystalMobile(HeaderP headerP, PlatformType platformType, int id, int friendId, string productId, string transId, string receipt, string signature)
@@ -553,7 +554,7 @@ namespace GameServer
 				return 0;
 			int crystals = 0;
 			string last = (productId ?? string.Empty).Split('.', '_').LastOrDefault(p => p.Length > 0 && p.All(char.IsDigit));
-			if (last == null || !int.TryParse(last, out crystals) || crystals <= 0)
+			if (last == null || !Settings.crystalPacks.TryGetValue(last, out crystals) || crystals <= 0)
 				return 0;
 			if (!string.IsNullOrEmpty(transId) && !Orders.Add(transId))
 				return 0;

@@ -85,6 +85,21 @@ namespace Game.Tests
 			}
 		}
 
+		// Each pack after the first shows its bonus over the first pack's rate at the store's prices, rising with the pack.
+		[Fact]
+		public void PackBonusesRise()
+		{
+			using (GameRun run = OnWorldMap())
+			{
+				run.Do("click " + Hud + "top_crystal(Clone)/Button");
+				Assert.True(run.WaitFor(() => run.Active(Shop + "view_scroll/Grid/CrystalBuySlot[6]/icon_bonus")));
+				string[] bonus = { "+10%", "+20%", "+25%", "+30%", "+40%" };
+				for (int i = 0; i < bonus.Length; i++)
+					Assert.Equal(bonus[i], run.Text(Shop + "view_scroll/Grid/CrystalBuySlot[" + (i + 2) + "]/icon_bonus/Label"));
+				run.NoExceptions();
+			}
+		}
+
 		[Fact]
 		public void TimerAddsARainbowEachCoolTimeUpToTheMaximum()
 		{
