@@ -24,6 +24,8 @@ namespace Game.Tests
 		string requests = string.Empty;
 		int friend1Id;		// received app requests in the users file (JSON objects, comma-separated)
 		bool thirdFriend;	// a third friend who plays (Dan) in the users file
+		static readonly string[] MoreInvitables = { "10000006", "10000007", "10000008", "10000009" };
+		bool moreInvitables;	// four more friends to invite in the users file
 
 		public SocialTests()
 		{
@@ -36,7 +38,7 @@ namespace Game.Tests
 			}
 			Directory.CreateDirectory(Path.Combine(wwwDir, "pictures"));
 			byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
-			foreach (string id in new[] { MeId, Friend1, Friend2, Invitable, Friend3 })
+			foreach (string id in new[] { MeId, Friend1, Friend2, Invitable, Friend3 }.Concat(MoreInvitables))
 				File.WriteAllBytes(Path.Combine(wwwDir, "pictures", id + ".png"), png);
 			Environment.SetEnvironmentVariable(FB.kUsersEnvVar, usersFile);
 			FB.Logout();
@@ -59,7 +61,8 @@ namespace Game.Tests
 				+ (installed ? "true" : "false") + ",\"picture\":\"" + baseUrl + "pictures/" + id + ".png\"}";
 			File.WriteAllText(usersFile, "{\"app_ids\":[\"100000000000001\"],\"me\":" + user(MeId, "Me", true)
 				+ ",\"friends\":[" + user(Friend1, "Ann", true) + "," + user(Friend2, "Bob", true) + "," + user(Invitable, "Cid", false)
-				+ (thirdFriend ? "," + user(Friend3, "Dan", true) : "") + "],"
+				+ (thirdFriend ? "," + user(Friend3, "Dan", true) : "")
+				+ (moreInvitables ? string.Concat(MoreInvitables.Select(id => "," + user(id, "Eve" + id, false))) : "") + "],"
 				+ "\"apprequests\":[" + requests + "]}");
 		}
 
@@ -180,6 +183,26 @@ namespace Game.Tests
 			}
 		}
 	
+		// J25: five invites pass both milestones: the first shows and gives its 10 crystals, the fifth shows the cape alone.
+		[Fact]
+		public void FiveInvitesGiveTheCrystalsAndTheCapeOnce()
+		{
+			moreInvitables = true;
+			using (GameRun run = OnMapSignedIn())
+			{
+				int crystal = run.Server.Service.FindUser(NewUserData.UserID).Crystal;
+				run.Do("click UI_Root/hud_ex/go_invite/button", "wait 1", "click " + Popups + "popup_invite1/btn_invite");
+				Assert.True(run.WaitFor(() => run.Active(Popups + "popup_friendreward/reward/crystal")));
+				Assert.Equal("+10", run.Text(Popups + "popup_friendreward/reward/crystal/Label"));
+				Assert.False(run.Active(Popups + "popup_friendreward/reward/cape"));
+				run.Do("click " + Popups + "popup_friendreward/btn_mint");
+				Assert.True(run.WaitFor(() => run.Active(Popups + "popup_friendreward/reward/cape")));
+				Assert.False(run.Active(Popups + "popup_friendreward/reward/crystal"));
+				Assert.Equal(crystal + 10, run.Server.Service.FindUser(NewUserData.UserID).Crystal);
+				run.NoExceptions();
+			}
+		}
+
 		// J22: the settings popup's Facebook button logs out while signed in; the game reloads to the title as a guest.
 		[Fact]
 		public void SettingsLogoutReturnsToTheTitle()
