@@ -368,7 +368,7 @@ namespace Puzzle.Popup.GamePopup
 			          case eHeroType.kViolet:
 			          case eHeroType.kYellow:
 			          {
-			            ScriptManager.Inst.WriteTextNumber(go.transform.FindChild("value").gameObject, "+" + HeroLevelDataManager.Get(selectHero, ii).skill_effect_.ToString());
+			            ScriptManager.Inst.WriteTextNumber(go.transform.FindChild("value").gameObject, "+" + HeroLevelDataManager.GetSkillEff(selectHero, ii)[0]);
 			            ScriptManager.Inst.WriteText(go.transform.FindChild("label").gameObject, GetStringSkillContents(selectHero, HeroLevelDataManager.GetSkillEff(selectHero, ii)[0]));
 			          }
 				      		break;
