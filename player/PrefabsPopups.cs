@@ -1,4 +1,4 @@
-// The social and settings popups' prefabs, rebuilt in code: the components and child states their editor prefab has.
+// The social, settings and heroes popups' prefabs, rebuilt in code: the components and child states their editor prefab has.
 using UnityEngine;
 
 namespace Player
@@ -28,6 +28,14 @@ namespace Player
 			{
 				foreach (string row in new[] { "column_setting_noti", "btn_music", "btn_sfx" })
 					go.transform.FindChild(row).gameObject.AddComponent<UIToggle>();
+			};
+			// The heroes popup opens with its profile closed; the stat box and the tab group have the colliders that keep
+			// the stat detail open under a tap on them.
+			EngineHost.Prefabs["ui/prefab_ui/popup_heroes_new"] = go =>
+			{
+				go.transform.FindChild("profile").gameObject.SetActive(false);
+				foreach (string part in new[] { "statbox", "btn_tab_group" })
+					go.transform.FindChild(part).gameObject.AddComponent<BoxCollider>();
 			};
 		}
 	}
