@@ -202,16 +202,18 @@ namespace UnityEngine
 			Collider.sAll.RemoveAll(c => c.mDestroyed);
 			IEnumerable<Collider> cands = Collider.sAll.Where(c => c.enabled && Usable(c.mGameObject, mask));
 			var target = EngineHost.ClickTarget;
+			Collider own = null;
 			if (target != null && target.Live)
 			{
-				var own = target.FindComp(typeof(Collider)) as Collider;
+				own = target.FindComp(typeof(Collider)) as Collider;
 				if (own == null && target.mPlaceholder) own = (Collider)target.GetOrAdd(typeof(BoxCollider)); // the prefab's collider
 				if (own != null && own.enabled && Usable(target, mask))
 				{
+					// The object aimed at is the nearest hit; the other colliders under the point follow it.
 					float t;
 					if (!own.Hit(origin, dir, out t)) t = Math.Max(0f, Vector3.Dot(own.bounds.center - origin, dir));
 					res.Add(new RaycastHit { mCollider = own, distance = t, point = origin + dir * t, normal = -dir });
-					return res;
+					cands = cands.Where(c => c != own);
 				}
 				if (own != null && !own.enabled) return res; // switched off: the object aimed at takes no click
 				if (own == null) cands = cands.Where(c => c.transform.IsChildOf(target.transform));
@@ -222,8 +224,7 @@ namespace UnityEngine
 				if (c.Hit(origin, dir, out t) && t <= maxDistance)
 					res.Add(new RaycastHit { mCollider = c, distance = t, point = origin + dir * t, normal = -dir });
 			}
-			res.Sort((a, b) => a.distance.CompareTo(b.distance));
-			return res;
+			return res.OrderBy(h => h.mCollider != own).ThenBy(h => h.distance).ToList();
 		}
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
