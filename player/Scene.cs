@@ -62,7 +62,11 @@ namespace Player
 			popupRoot.transform.SetParent(uiRoot.transform, false);
 			GameObject popupCam = EngineHost.MakePlaceholder("popup_cam");
 			popupCam.transform.SetParent(popupRoot.transform, false);
-			AddCamera(popupCam, 8, 2f).gameObject.AddComponent<UICamera>();
+			// The popups' camera is NGUI's too: its rays start before the popups' plane (a tap there meets their colliders).
+			Camera popupUiCam = AddCamera(popupCam, 8, 2f);
+			popupUiCam.nearClipPlane = -10f;
+			popupUiCam.farClipPlane = 10f;
+			popupCam.AddComponent<UICamera>();
 			GameObject popupBg = EngineHost.MakePlaceholder("popup_bg");
 			popupBg.transform.SetParent(popupRoot.transform, false);
 			popupBg.transform.FindChild("bg");
