@@ -71,8 +71,10 @@ namespace Game.Tests
 				Assert.Equal("40", run.Text(Heroes + "obj_lvgauge/stars_next/amount"));
 				Assert.Equal("2", Level(run, Heroes + "obj_lvgauge/thumb_next/level"));
 
-				// Tabs, arrows and the profile pick the hero shown on the bar.
-				run.Do("click " + Heroes + "btn_tab_group/btn_tab2", "wait 1");
+				// The arrows and the profile pick the hero shown on the bar (yellow first); the profile opens closed, so
+				// the arrows work at once.
+				Assert.False(run.Active(Heroes + "profile"));
+				run.Do("click " + Heroes + "btn_left", "wait 1");
 				Assert.Equal(Name(eHeroType.kOrange), run.Text(Heroes + "bar/Label_name"));
 				run.Do("click " + Heroes + "btn_right", "wait 1");
 				Assert.Equal(Name(eHeroType.kYellow), run.Text(Heroes + "bar/Label_name"));
@@ -89,6 +91,23 @@ namespace Game.Tests
 				Assert.True(UiManager.Inst.popup_.IsOpen(ePopup.kRoadMap));
 				Assert.True(run.Active("UI_Root/PopupManager/popup_levelup/scroll_view/item6"));
 				Assert.Equal("40", run.Text("UI_Root/PopupManager/popup_levelup/scroll_view/item6/stars/amount"));
+				run.NoExceptions();
+			}
+		}
+
+		// The Skill head opens the skill rows (the violet hero's value is its first one, as its label); another tab
+		// keeps them open for its hero.
+		[Fact]
+		public void SkillHeadOpensTheSkillRowsThatFollowTheTabs()
+		{
+			using (GameRun run = OnWorldMap(16, u => { }))
+			{
+				run.Do("click UI_Root/hud_ex/btn_hero", "wait 2", "click " + Heroes + "btn_tab_group/btn_tab6", "wait 1",
+					"click " + Heroes + "statbox/line1/head", "wait 1");
+				Assert.True(run.Active(Heroes + "statbox/statbox_detail/skill/purple"));
+				Assert.Equal("+2", run.Text(Heroes + "statbox/statbox_detail/skill/purple/1/value"));
+				run.Do("click " + Heroes + "btn_tab_group/btn_tab5", "wait 1");
+				Assert.True(run.Active(Heroes + "statbox/statbox_detail/skill/blue"));
 				run.NoExceptions();
 			}
 		}
