@@ -47,6 +47,31 @@ namespace Game.Tests
 			}
 		}
 
+		// 1-1: cascades may fill the red gauge before the monster's first attack (here a gauge's worth of points before
+		// the move of the attack's turn): the skill fires while the tutorial waits for the attack, a tap takes its aim and
+		// empties the gauge, and the attack and its dialogs follow in that turn.
+		[Fact]
+		public void FirstStageSkillDueBeforeTheAttackTakesItsAim()
+		{
+			using (GameRun run = StartStage(1))
+			{
+				run.Do("drag " + Slots + "11 " + Slots + "18");
+				Assert.True(run.WaitFor(Ready));
+				MissionTests.DragLowest(run);
+				Assert.True(run.WaitFor(Ready));
+				NewHero bear = NewHeroes.Self.GetHero(eHeroType.kRed);
+				bear.AddSkillPoint(GameData.TableData.GetDefaultSetting(eDefaultSetting.kHeroSkillPoint), true, false);
+				MissionTests.DragLowest(run);
+				Assert.True(run.WaitFor(() => GameObject.Find("obj_skill_red(Clone)") != null, 15f));
+				run.Do("wait 2", "drag " + Slots + "24 " + Slots + "24");
+				Assert.True(run.WaitFor(() => GameObject.Find("obj_skill_red(Clone)") == null, 10f));
+				Assert.False(bear.SkillGauge.IsMaxGauge);
+				Assert.True(run.WaitFor(() => TutorialContinue() != null, 20f));
+				Assert.True(bear.IsStun);
+				run.NoExceptions();
+			}
+		}
+
 		// The potion button is lit and moves wait; opening the potions shows only the orange one, and taking it fills
 		// the orange hero's gauge without spending crystals and ends the tutorial.
 		[Fact]
