@@ -281,7 +281,9 @@ namespace Game.Tests
 			requests = ("{\"id\":\"20000002\",\"from\":\"" + Friend1 + "\",\"data\":\"kRequestGateKey\",\"message\":\"A key\"}");
 			using (GameRun run = OnMapSignedIn())
 			{
-				run.Do("click UI_Root/hud_ex/btn_msg_center", "wait 2");
+				Assert.True(run.WaitFor(() => Idle() && !UiManager.Inst.popup_.IsActivatePopup()));
+				run.Do("click UI_Root/hud_ex/btn_msg_center");
+				Assert.True(run.WaitFor(() => run.Active(Popups + "popup_message/scroll_view/Table/0")));
 				// A request is answered with Send, not accepted like a gift.
 				Assert.Equal("Ann", run.Text(Popups + "popup_message/scroll_view/Table/0/username"));
 				Assert.False(run.Active(Popups + "popup_message/scroll_view/Table/0/btn_mint"));
