@@ -23,6 +23,7 @@ namespace UnityEngine
 		readonly CancellationTokenSource mCancel = new CancellationTokenSource();
 		Task mTask;
 		volatile bool mDone;
+		bool mShown;	// done as the game sees it: the engine hands an answer over between frames, never within one
 		string mError;
 		byte[] mBytes = new byte[0];
 		Dictionary<string, string> mHeaders = new Dictionary<string, string>();
@@ -40,7 +41,7 @@ namespace UnityEngine
 			mUrl = url;
 			string err;
 			string target = Rewrite(url, out err);
-			if (target == null) { Finish(null, err, null); return; }
+			if (target == null) { Finish(null, err, null); mShown = true; return; }
 			lock (sInFlight) sInFlight.Add(this);
 			mTask = Task.Run(() => Send(target, postData, headers));
 		}
@@ -110,7 +111,6 @@ namespace UnityEngine
 			mError = error;
 			if (headers != null) mHeaders = headers;
 			mDone = true;
-			lock (sInFlight) sInFlight.Remove(this);
 		}
 		internal static void WaitInFlight()
 		{
@@ -124,14 +124,17 @@ namespace UnityEngine
 				if (left <= TimeSpan.Zero) break;
 				try { w.mTask?.Wait(left); } catch { }
 			}
+			lock (sInFlight)
+				foreach (var w in list)
+					if (w.mDone) { w.mShown = true; sInFlight.Remove(w); }
 		}
 
 		public string url { get { return mUrl; } }
-		public bool isDone { get { return mDone; } }
-		public float progress { get { return mDone ? 1f : 0f; } }
-		public float uploadProgress { get { return mDone ? 1f : 0f; } }
-		public string error { get { return mDone ? mError : null; } }
-		public byte[] bytes { get { return mDone ? mBytes : new byte[0]; } }
+		public bool isDone { get { return mShown; } }
+		public float progress { get { return mShown ? 1f : 0f; } }
+		public float uploadProgress { get { return mShown ? 1f : 0f; } }
+		public string error { get { return mShown ? mError : null; } }
+		public byte[] bytes { get { return mShown ? mBytes : new byte[0]; } }
 		public int bytesDownloaded { get { return bytes.Length; } }
 		public string text
 		{
@@ -142,7 +145,7 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(b);
 			}
 		}
-		public Dictionary<string, string> responseHeaders { get { return mDone ? mHeaders : new Dictionary<string, string>(); } }
+		public Dictionary<string, string> responseHeaders { get { return mShown ? mHeaders : new Dictionary<string, string>(); } }
 		public Texture2D texture { get { if (mTexture == null) { mTexture = new Texture2D(2, 2); mTexture.LoadImage(bytes); } return mTexture; } }
 		public Texture2D textureNonReadable { get { return texture; } }
 		public void LoadImageIntoTexture(Texture2D tex) { if (tex != null) tex.LoadImage(bytes); }
@@ -150,7 +153,12 @@ namespace UnityEngine
 		public AudioClip audioClip { get { return new AudioClip(); } }
 		public AudioClip GetAudioClip(bool threeD) { return new AudioClip(); }
 		public AudioClip GetAudioClip(bool threeD, bool stream) { return new AudioClip(); }
-		public void Dispose() { if (!mDone) { mCancel.Cancel(); Finish(null, "Request aborted", null); } }
+		public void Dispose()
+		{
+			if (!mDone) { mCancel.Cancel(); Finish(null, "Request aborted", null); }
+			mShown = true;
+			lock (sInFlight) sInFlight.Remove(this);
+		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
