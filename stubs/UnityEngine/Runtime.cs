@@ -189,6 +189,8 @@ namespace UnityEngine
 			foreach (var r in Engine.sRoots.ToArray()) Engine.DestroyNow(r);
 			Engine.sRoots.Clear(); Engine.sCoroutines.Clear(); Engine.sInvokes.Clear(); Engine.sPending.Clear(); Engine.sDelayed.Clear();
 			Engine.sBehaviours.Clear(); Engine.sPendingLevel = null; ClickTarget = null;
+			// The clock starts again, as in a new process.
+			Time.sTime = Time.sReal = Time.sLevelLoad = 0f;
 		}
 	}
 
