@@ -37,8 +37,8 @@ namespace Player
 			// it on an "img" child, as the normal tiles do, by the name NewTile.GetTileSpriteName gives it.
 			foreach (string tile in new[] { "tile_parcel", "tile_magicbomb", "tile_leaves", "tile_rabbit", "tile_squirrel" })
 			{
-				string name = tile;
-				EngineHost.Prefabs["puzzle_mob/prefab/" + name] = go => Image(go, System.Array.Find(EngineHost.SpriteSheets["puzzle_mob/atlas/puzzle_all"], s => s.name == name));
+				Sprite sprite = System.Array.Find(EngineHost.SpriteSheets["puzzle_mob/atlas/puzzle_all"], s => s.name == tile);
+				EngineHost.Prefabs["puzzle_mob/prefab/" + tile] = go => Image(go, sprite);
 			}
 			// The tutorial's hand: one picture, named as its clips (tut_hand_tap, tut_hand_drag_on).
 			Sprite hand = Sprite.Create(new Texture2D(80, 80), new Rect(0, 0, 80, 80), new Vector2(0.5f, 0.5f), 1f);
