@@ -23,6 +23,7 @@ class Armadillo : NewSlotAddOn
 		mDamage = 4;
 		mIsAwaken = false;
 		mIsUsedTurn = false;
+		mHasAwakenArmadillo = false;
 		
 		mAnimator.Play("slot_sleepy_idle5", false);
 	}
