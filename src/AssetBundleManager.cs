@@ -264,8 +264,8 @@ public class AssetBundleManager : MonoBehaviour
                 {
                     Debug.Log(mRootUrl + versionInfo.url);
                     Debug.Log(w.error);
-                    w.Dispose();
                     ShowErrorMessage("DownloadStart", mRootUrl + versionInfo.url, w.error);
+                    w.Dispose();
                     yield break;
                 }
 
@@ -526,9 +526,12 @@ public class AssetBundleManager : MonoBehaviour
         AssetBundleRef abRef;
         if (mAssetBundleRefs.TryGetValue(path, out abRef))
         {
-            GameObject go = abRef.assetBundle.mainAsset as GameObject;
+            if (abRef.obj == null)
+                abRef.obj = abRef.assetBundle.mainAsset;
+            GameObject go = abRef.obj as GameObject;
             go = Instantiate( go ) as GameObject;
-            abRef.assetBundle.Unload(false);
+            if (abRef.assetBundle)
+                abRef.assetBundle.Unload(false);
             return go;
         }
         
