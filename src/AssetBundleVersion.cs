@@ -63,6 +63,8 @@ public class AssetBundleVersion : ScriptableObject
             MakeTimeInfo info = new MakeTimeInfo();
             info.name = tokens[0];
             info.revision = int.Parse(tokens[1]);
+            if (tokens.Length > 2)
+                info.crc = uint.Parse(tokens[2]);
 
             infos.Add(info);
         }
@@ -82,6 +84,8 @@ public class AssetBundleVersion : ScriptableObject
             MakeTimeInfo info = new MakeTimeInfo();
             info.name = tokens[0];
             info.revision = int.Parse(tokens[1]);
+            if (tokens.Length > 2)
+                info.crc = uint.Parse(tokens[2]);
 
             infos.Add(info);
         }
