@@ -299,15 +299,16 @@ public class NewDefence
 
 	public void Decrease(int count)
 	{
+		int prevClearCount = (int)mClearCount;
 		mClearCount -= count;
 		if (mClearCount < 0)
 		{
 			mClearCount = (AHInt)0;
 		}
 		mAppearCount -= count;
-		// mClearCount is clamped at zero, so overkill still clears the stage. Every call after
-		// that also finds zero and calls ClearStage again.
-		if ((int)mClearCount == 0)
+		// mClearCount is clamped at zero, so overkill still clears the stage. Calls after that
+		// start from zero and do not clear the stage again.
+		if ((int)mClearCount == 0 && prevClearCount > 0)
 		{
 			NewMatch3Global.ClearAniTime = 2f;
 			NewMatch3Stage.Self.ClearStage();
