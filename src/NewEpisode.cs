@@ -270,6 +270,14 @@ public class NewEpisode : MonoBehaviour {
 		
 	}
 
+	private static NewAnimator GetOrAddAnimator(GameObject go) {
+		NewAnimator animator = go.GetComponent<NewAnimator>();
+		if(animator == null) {
+			animator = go.AddComponent<NewAnimator>();
+		}
+		return animator;
+	}
+
 	private void SetGate() {
 		int lastEpisodeNo = NewUserData.GetLastEpisodeIndex();
 
@@ -293,7 +301,7 @@ public class NewEpisode : MonoBehaviour {
 
 				if(t != null) {
 					t.gameObject.layer = LayerMask.NameToLayer("WorldBG");
-					mGateAnimator = t.gameObject.AddComponent<NewAnimator>();
+					mGateAnimator = GetOrAddAnimator(t.gameObject);
 
 					UIButtonMessage gateBtnMesage = mGateAnimator.GetComponent<UIButtonMessage>();
 
@@ -305,7 +313,7 @@ public class NewEpisode : MonoBehaviour {
 
 				// Assumes every gate has obj_arrow/click_arrow; a missing child throws here.
 				t = mGate.transform.FindChild("obj_arrow/click_arrow");
-				mArrow = t.gameObject.AddComponent<NewAnimator>();
+				mArrow = GetOrAddAnimator(t.gameObject);
 				mArrow.gameObject.SetActive(false);
 			}
 		}
@@ -480,7 +488,7 @@ public class NewEpisode : MonoBehaviour {
             mGateKeys = new NewAnimator[4];
             for (int i = 0; i < mGateKeys.Length; i++)
             {
-                mGateKeys[i] = mGate.transform.FindChild("obj_gate_rocks/rock_" + (i + 1)).gameObject.AddComponent<NewAnimator>();
+                mGateKeys[i] = GetOrAddAnimator(mGate.transform.FindChild("obj_gate_rocks/rock_" + (i + 1)).gameObject);
                 if (isActive == true)
                 {
                     if (i < gateKeyCount)
