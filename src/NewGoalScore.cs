@@ -378,6 +378,11 @@ public class NewGoalScore
   {
     bool bIsClear = false;
 
+    if (mScore >= mGoalScore)
+    {
+      return;
+    }
+
     if (!mDamageAnimator.gameObject.activeSelf)
     {
       mDamageAnimator.gameObject.SetActive(true);
