@@ -126,7 +126,7 @@ public class NewInfiniteList : MonoBehaviour {
         }
     }
     public void Refresh() {
-        for (int i = 0; i < mItemsPool.Count; ++i) {
+        for (int i = mItemsPool.Count - 1; i >= 0; --i) {
             if (mItemsPool[i].ListPopulator != null) {
                 // Reassigning the same index re-runs the setter. This reloads the data, or moves
                 // the item to reserve if its index is now out of range.
@@ -340,7 +340,26 @@ public class NewInfiniteList : MonoBehaviour {
     /// </summary>
     public void SetReserve(NewInfiniteListItem item) {
         Debug.Log(item.ItemNumber);
-        mItemsPool.Remove(item);
+        int number = mItemsPool.IndexOf(item);
+        if (number >= 0) {
+            mItemsPool.RemoveAt(number);
+            object removedKey = null;
+            ArrayList keys = new ArrayList(mDataTracker.Keys);
+            foreach (object key in keys) {
+                int value = (int)mDataTracker[key];
+                if (value == number) {
+                    removedKey = key;
+                } else if (value > number) {
+                    mDataTracker[key] = value - 1;
+                }
+            }
+            if (removedKey != null) {
+                mDataTracker.Remove(removedKey);
+            }
+            for (int i = number; i < mItemsPool.Count; ++i) {
+                mItemsPool[i].ItemNumber = i;
+            }
+        }
         mReserveItems.Add(item);
         item.Transform.parent = null;
         item.gameObject.SetActive(false);
