@@ -181,8 +181,8 @@ public class NewMatch3Global
 	// 구출 동물타입으로 구출 동물 이름리턴
 	public static string GetAnimalName( Puzzle.Model.eRescueAnimalType type )
 	{
-		if( type == Puzzle.Model.eRescueAnimalType.kRabbit ) return "squirrel";
-		else return "rabbit";
+		if( type == Puzzle.Model.eRescueAnimalType.kRabbit ) return "rabbit";
+		else return "squirrel";
 	}
 
 	// 타일 이동 모션

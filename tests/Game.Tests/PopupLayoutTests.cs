@@ -110,7 +110,7 @@ namespace Game.Tests
 		// and what is left.
 		[Theory]
 		[InlineData(3, "play_on_defence/AchieveConditionLeft/window/item/cloud", "play_on_defence/AchieveConditionLeft/balloon/Label1")]
-		[InlineData(7, "play_on_score/AchieveConditionLeftMultiple/bg1/window/item/rabbit", "play_on_score/AchieveConditionLeftMultiple/bg1/balloon/Label1")]
+		[InlineData(7, "play_on_score/AchieveConditionLeftMultiple/bg1/window/item/squirrel", "play_on_score/AchieveConditionLeftMultiple/bg1/balloon/Label1")]
 		public void TurnsPlayOnShowsTheGoalLeft(int n, string icon, string left)
 		{
 			using (GameRun run = StartStage(n))
