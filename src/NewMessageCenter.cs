@@ -368,7 +368,9 @@ class NewMessageCenter : PopupObjectWithPrefabData
         //키 요청 비교
         if (lhsCode == Puzzle.Global.eSocialReqeustCode.kRequestGateKey && rhsCode != Puzzle.Global.eSocialReqeustCode.kRequestGateKey)
             return 1;
-        return -1;
+        if (rhsCode == Puzzle.Global.eSocialReqeustCode.kRequestGateKey && lhsCode != Puzzle.Global.eSocialReqeustCode.kRequestGateKey)
+            return -1;
+        return lhsCode.CompareTo(rhsCode);
     }
 
 
