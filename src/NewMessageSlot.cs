@@ -76,19 +76,20 @@ public class NewMessageSlot : UIWrapContentItem {
 						// 버튼 설정
 						SetBtn(true);
 					} else {
-						// If the sender is no longer in the friend list, the text, name and
-						// picture stay as the recycled slot last showed them; only the icon is
-						// reset.
+						// If the sender is no longer in the friend list, the text, picture and
+						// amount are still reset and the name is left empty.
 						NewFriends.Friend f = NewFriends.GetFriend (giftCrystal.sender_id_);
+						// 그림 set
+						mPicture.mainTexture = null;
+						mPicUrl = string.Empty;
+						// 텍스트
+						ScriptManager.Inst.WriteTextWithScriptID(mContents.gameObject, ePopupScript.kGotYouCrystals);
+						// 크리스탈 수량
+						UiManager.TextString(mCrystalAmount, giftCrystal.amount_.ToString());
+						ScriptManager.Inst.WriteText(mName, string.Empty);
 						if (null != f) {
-							// 그림 set
-							mPicture.mainTexture = null;
-							// 텍스트
-							ScriptManager.Inst.WriteTextWithScriptID(mContents.gameObject, ePopupScript.kGotYouCrystals);
 							// 이름
 							ScriptManager.Inst.WriteText(mName, f.Name);
-							// 크리스탈 수량
-							UiManager.TextString(mCrystalAmount, giftCrystal.amount_.ToString());
 							mPicUrl = f.PictureUrl;
 							// The callback ignores its own texture and looks the picture up again
 							// by mPicUrl, so when the slot is reused before the download ends, it
@@ -135,6 +136,7 @@ public class NewMessageSlot : UIWrapContentItem {
 		// Only the first positive field sets the amount label, in the order crystal, rainbow, key;
 		// the others still toggle their own icon.
 		ModelReward_Data.Data data = GameData.TableData.GetReward (rewardID);
+		mIconRoot.SetActive(true);
 		mCrystalIcon.SetActive (data.crystal_ > 0);
 		mRainbowIcon.SetActive (data.rainbow_ > 0);
 		mKeyIcon.SetActive (data.key_ > 0);
@@ -148,12 +150,13 @@ public class NewMessageSlot : UIWrapContentItem {
 		}
 	}
 	void SetIcon(string data) {
-		// A request with no data hides the whole icon root, and nothing in this class turns it on
-		// again for a reused slot.
+		// A request with no data hides the whole icon root; a later call turns it on again for a
+		// reused slot.
 		if (null == data) {
 			mIconRoot.SetActive(false);
 			return;
 		}
+		mIconRoot.SetActive(true);
 		eSocialReqeustCode reqeustType = SocialUtils.GetReqeustCodeForAppRequestData (data);
  		// 메시지
 		if (reqeustType == eSocialReqeustCode.kRequestRainbow) {
