@@ -19,6 +19,7 @@ public class NewMonster : MonoBehaviour
 	private AHFloat				mMaxHp;
     public AHInt                mAttackCoolTime, mDefaultAttackCoolTime;
     private bool                mWaitAttack, mWaitDarkAttack;
+    private int                 mDarkBulletCount;
 	private NewAnimator			mAnimator;
 
 	private UnityEngine.SpriteRenderer				mNormalImg, mCurseredImg;
@@ -199,7 +200,8 @@ public class NewMonster : MonoBehaviour
 	private IEnumerator ShowGauge()
 	{
 		yield return new WaitForSeconds(5.0f);
-		mGauge.transform.parent.gameObject.SetActive(true);
+		if(mGauge != null)
+			mGauge.transform.parent.gameObject.SetActive(true);
 	}
 
 	private void SetSprite()
@@ -535,6 +537,7 @@ public class NewMonster : MonoBehaviour
 
     private IEnumerator   MovingDark( NewSlot slot )
     {
+        ++mDarkBulletCount;
         mWaitDarkAttack = true;
 
         GameObject          go  = Spawner.Spawn("Puzzle_Mob/prefab/obj_shadowbullet", Match3Hierarchy.Self.EfxRoot);
@@ -581,7 +584,7 @@ public class NewMonster : MonoBehaviour
             go.transform.position   = new Vector3( Mathfx.Hermite(from.x, to.x, per), Mathfx.Hermite(from.y, to.y, per), z );
             if (per >= 1)
             {         
-                mWaitDarkAttack = false;
+                mWaitDarkAttack = --mDarkBulletCount > 0;
 
                 slot.MakeDark(mDarkAttackType);
                 slot.SlotData.type_     = slotType;
