@@ -262,6 +262,11 @@ public class NewNetManager : MonoBehaviour
                                         false);
                             }
                         }
+                        else
+                        {
+                            IsLoginSending = false;
+                            IsRealLoginSending = false;
+                        }
                     }
                     else
                     {
@@ -864,6 +869,10 @@ public class NewNetManager : MonoBehaviour
                                     {
                                         ShowNetErrorPopup("Disconnect : NewUserData.UserID == 0");
                                     }
+                                    else if (callback != null)
+                                    {
+                                        callback();
+                                    }
                                 }
                                 else
                                 {
@@ -955,8 +964,6 @@ public class NewNetManager : MonoBehaviour
                         GamePopup.ShowNewAccountRewardPopup.is_new_account_ = true;
                         NewUserData.Self.Delete();
                         LoginFromNewUser( delegate{ 
-                                            if (callback != null)
-                                                callback();
                                             OnEndVersionCheck();
                                         }, FB.UserId);
                     }
