@@ -589,6 +589,7 @@ public class NewRequestToFriendPopup : PopupObjectWithPrefabData
                     mCheckFriends.RemoveRange(0, Mathf.Min(to.Count, mCheckFriends.Count));
                     WaitResponsePopup.Close();
                     OnBtnMsgSend();
+                    return;
                 }
                 else
                 {
