@@ -898,6 +898,7 @@ public class NewTile : MonoBehaviour
         this.mBuffCount = (AHInt) count;
         if (this.mBuffCount < 2)
         {
+            this.ClearCountForced();
             return;
         }
         if (this.mBuffCount > 9)
@@ -936,6 +937,10 @@ public class NewTile : MonoBehaviour
 
     private void ChangeCount()
     {
+        if (this.mAddOnCountLabel == null)
+        {
+            return;
+        }
         this.mAddOnCountLabel.enabled = true;
         this.mAddOnCountLabel.sprite = BuffCountSprites[(int) this.Type - 1][(int) this.mBuffCount];
         this.mAddOnCountLabel.sortingOrder = 8;
