@@ -287,9 +287,12 @@ class DisableSystemUI
         using (var up = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
             using (var activity = up.GetStatic<AndroidJavaObject>("currentActivity")) {
                 using (var window = activity.Call<AndroidJavaObject>("getWindow")) {
-                    // The mask of -1 makes this replace every window flag, so any flag not set in
-                    // flagsValue is cleared on the window.
-                    window.Call("setFlags", flagsValue, -1);
+                    // The mask covers only the flags this class manages, so any of those not set in
+                    // flagsValue is cleared on the window and other window flags are kept.
+                    window.Call("setFlags", flagsValue,
+                        WINDOW_FLAG_FULLSCREEN | WINDOW_FLAG_FORCE_NOT_FULLSCREEN | WINDOW_FLAG_LAYOUT_IN_SCREEN |
+                        WINDOW_FLAG_TRANSLUCENT_STATUS | WINDOW_FLAG_TRANSLUCENT_NAVIGATION |
+                        WINDOW_FLAG_DRAWS_SYSTEM_BAR_BACKGROUNDS);
                 }
             }
         }
