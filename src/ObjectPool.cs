@@ -19,6 +19,8 @@ public class Spawner
 	static private GameObject PoolRoot;
 	// オブジェクトプール
 	static Dictionary<string, List<GameObject>> mPools = new Dictionary<string, List<GameObject>>();
+	// Source objects for pools created from a GameObject, used when such a pool runs out
+	static Dictionary<string, GameObject> mTemplates = new Dictionary<string, GameObject>();
 	
 	static public void Clear()
 	{
@@ -55,6 +57,7 @@ public class Spawner
 		// A key that already exists is left untouched, so a second Create never adds more
 		// instances.
 		if(!mPools.ContainsKey(path)) {
+			mTemplates[path] = go;
 			// 子を作る
 			List<GameObject> children = new List<GameObject>();
 			for(int i = 0; i < preloadAmount; ++i) {
@@ -116,7 +119,13 @@ public class Spawner
 			if (obj == null) {
 				// An empty pool falls back to instantiating a new object; the SpawnObject added
 				// below lets that object be returned to the pool later.
-				obj = Object.Instantiate(Resources.Load(path)) as GameObject;
+				GameObject baseObj;
+				if (!mTemplates.TryGetValue(path, out baseObj) || baseObj == null) {
+					baseObj = Resources.Load(path) as GameObject;
+				}
+				if (baseObj != null) {
+					obj = Object.Instantiate(baseObj) as GameObject;
+				}
 			}
 			
 			// それでもnullだったら何もできないからreturnする
