@@ -403,10 +403,10 @@ namespace Puzzle.Global
         kViolet_05   = 734,
         kViolet_06   = 735,
         /// <summary>
-        /// kViolet_07 has the same value as kViolet_06, so both names are one enum value and
-        /// ToString or a switch cannot tell them apart.
+        /// kViolet_07 has its own value after kViolet_06, so ToString and a switch tell the two
+        /// names apart.
         /// </summary>
-        kViolet_07   = 735,
+        kViolet_07   = 736,
         kViolet_08   = 737,
         kViolet_Equip= 738,
         kViolet_10   = 739,
