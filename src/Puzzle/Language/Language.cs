@@ -90,14 +90,14 @@ namespace Puzzle.Language
 
         public void ChangeLanguage(eLanguageType type)
         {
-            if (type_ == type) return;
+            if (type_ == type && dynamic_font_.Count > 0) return;
             type_ = CheckUseLanguage(type);
 
             // Old fonts are dropped before loading. English loads a main and a sub font, and other
             // languages load only the main one.
             dynamic_font_.Clear();
 
-            ModelLanguage_Data.Data data = NewDataManager.LanguageData.Get((int)type + 1100000);
+            ModelLanguage_Data.Data data = NewDataManager.LanguageData.Get((int)type_ + 1100000);
 
             switch (type_)
             {
