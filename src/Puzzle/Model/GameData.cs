@@ -5,6 +5,7 @@ using Common;
 using mySerializer;
 using Puzzle.Social;
 using System.Linq;
+using System.Globalization;
 
 namespace Puzzle.Model
 {
@@ -170,11 +171,11 @@ namespace Puzzle.Model
 				for (int n = 0; n < NewDataManager.InAppPurchaseData.datas.Count; ++n)
 				{
 					ModelInAppPurchase_Data.Data data = NewDataManager.InAppPurchaseData.datas[n];
-					// The digit positions here differ from the ones GetFreePass and GetVip30 read,
-					// and from the layout TableKey.GetIAP writes.
-					if (Utils.GetDigits(data.id_, 10000, 1) == (int)platform
-						&& Utils.GetDigits(data.id_, 1000, 2) == (int)country
-						&& Utils.GetDigits(data.id_, 10, 1) == (int)buy_type
+					// The digit positions here match the ones GetFreePass and GetVip30 read,
+					// and the layout TableKey.GetIAP writes.
+					if (Utils.GetDigits(data.id_, 100000, 1) == (int)platform
+						&& Utils.GetDigits(data.id_, 10000, 2) == (int)country
+						&& Utils.GetDigits(data.id_, 100, 1) == (int)buy_type
 						)
 					{
 						datas.Add(data);
@@ -244,10 +245,10 @@ namespace Puzzle.Model
 			public static string GetStringCurrency(string price)
 			{
 				// A price with a dot is shown with two decimals, otherwise as a whole number.
-				// Parsing uses the current culture and throws on text it cannot read.
+				// A decimal price is parsed with a dot separator; parsing throws on text it cannot read.
 				if (price.Contains('.'))
 				{
-					return string.Format("{0} {1:N2}", IapSettings.Inst.GetCurrencyStringFormat(), float.Parse(price));
+					return string.Format("{0} {1:N2}", IapSettings.Inst.GetCurrencyStringFormat(), float.Parse(price, CultureInfo.InvariantCulture));
 				}
 				else
 				{
