@@ -42,7 +42,7 @@ namespace Puzzle.Model
 			for (int i = 0; i < useing_tiles.Length; i++)
 			{
 				var type = useing_tiles[i];
-				info_.Add(new InfoRating(type, average_rating));
+				info_.Add(new InfoRating(type, type == MatchThree.eTileType.kRescue ? 0 : average_rating));
 			}
 			// The sort makes the remainder land on the same tiles whatever order the input array
 			// has.
@@ -53,7 +53,10 @@ namespace Puzzle.Model
 			int index = 0;
 			for (int i = 0; i < total_dsitrict; i++)
 			{
-				info_[index].rating_ += 1;
+				if (info_[index].tile_type_ != MatchThree.eTileType.kRescue)
+					info_[index].rating_ += 1;
+				else
+					i -= 1;
 				index += 1;
 				if(index >= info_.Count)
 					index = 0;
