@@ -472,10 +472,10 @@ namespace Puzzle
                         yield return new WaitForSeconds(0.4f);
 
                         StarPoint.Create(res_, mStarAnimators[count].gameObject.transform.position, mLevelupBar.MyStarPos);
-                        // The free crystal comes with the third star, and only if the stage reward
-                        // has not been collected yet and its amount is positive. This follows the
-                        // same rule SetHistoryStarAndCrystal uses to show it.
-                        if (count == 2 && (bool)mHistory.mIsRewarded == false && mCrystalCount > 0)
+                        // The free crystal comes with the third star, and only outside world 1, if the
+                        // stage reward has not been collected yet and its amount is positive. This
+                        // follows the same rule SetHistoryStarAndCrystal uses to show it.
+                        if (count == 2 && (bool)mHistory.mIsRewarded == false && mCrystalCount > 0 && mWorldNo != 1)
                         {
                             mCrystalAnimator.Play("clearcrystal_get");
                             SoundManager.Inst.Play(eSndEfm.kRecoveryTree);
@@ -645,7 +645,7 @@ namespace Puzzle
                     mCrystalAnimator = NewAnimator.Get(crystalObj);
                     mCrystalAnimator.Play("clearcrystal_idle");
                     ScriptManager.Inst.WriteTextNumber(res_.transform.FindChild("wappen/obj_freecrystal/amount").gameObject, mCrystalCount.ToString());
-                    crystalObj.SetActive(!isReswarded && mCrystalCount > 0);
+                    crystalObj.SetActive(!isReswarded && mCrystalCount > 0 && mWorldNo != 1);
                 }
 
                 private void SetGaugeStar()
