@@ -179,7 +179,7 @@ namespace Puzzle.Popup.GamePopup
                 mRewardList.Remove(mSecondReward.id_);
                 PopupInviteReward.OpenOnInvitePopup(false, mRewardList, 0);
             }
-            else if (mInvitedFriendsCount < mSecondInviteEvent.count_)
+            else if (mInvitedFriendsCount < Mathf.Min(NewFriends.InvitedFriends.Count, mSecondInviteEvent.count_))
             {
                 StartCoroutine(CheckRewardPopup());
             }
