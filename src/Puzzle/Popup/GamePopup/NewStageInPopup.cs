@@ -179,6 +179,7 @@ namespace Puzzle.Popup.GamePopup
             }
             else if( popup.res_ != null )
             {
+                popup.RefreshStage(ep_no, stage_no);
                 popup.res_.transform.localPosition = new Vector3(1024.0f, 80.0f, 0.0f);
                 popup.OpenLeaderBoard((25 * (ep_no - 1) + stage_no));
                 popup.In(80.0f);
@@ -223,6 +224,16 @@ namespace Puzzle.Popup.GamePopup
 
             SetLeaderBoardPos();
         }
+        private void RefreshStage(int ep_no, int stage_no)
+        {
+            // Init loads a new layout, so the old one goes and the new one's buttons are wired as in Start.
+            GameObject.Destroy(res_);
+            Init(ep_no, stage_no);
+            mBtnClose = new NGUI_Extend.NguiButton(res_.transform.FindChild("btn_quit").gameObject, gameObject, "OnBtnMsgClose");
+            mBtnPlay = new NGUI_Extend.NguiButton(res_.transform.FindChild("btn_play").gameObject, 100002, gameObject, "OnBtnMsgPlay");
+            ScriptManager.Inst.WriteText(res_.transform.FindChild("4_content1_stroke/label_mission").gameObject, GameScript.GetGoalScript(StageModelData.goal_type_));
+        }
+
         void Update()
         {
             // The leaderboard follows the popup's x position every frame while its y stays pinned
