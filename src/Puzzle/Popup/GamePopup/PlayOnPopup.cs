@@ -385,6 +385,8 @@ namespace Puzzle.Popup.GamePopup {
 						if (success == 1) {
 							NewMatch3Stage.Self.PlayLogger.BuyTurn();
 							base.StartCoroutine(this.AnimateDecreaseCrystal(product.crystal_price_, eStageType.kBomb));
+						} else {
+							this.GiveUp();
 						}
 					});
 				}
