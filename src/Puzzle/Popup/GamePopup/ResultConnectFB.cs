@@ -89,7 +89,10 @@ namespace Puzzle.Popup.GamePopup
 				// back.
 				PopupManager.Close(this);
 
-				UiManager.Inst.popup_.ShiftAll(eDir.kRight);
+				if (GameManager.Scene != GameManager.eScene.kLoading) 
+				{
+					UiManager.Inst.popup_.ShiftAll(eDir.kRight);
+				}
 			}
 		}
 	}
