@@ -144,8 +144,8 @@ namespace Puzzle.Popup
                     Transform child = view.transform.GetChild(i);
                     if (child.gameObject.activeSelf)
                     {
-                        // When logged in, the Facebook row is skipped here and placed last below.
-                        if (btn_connect_fb_.go_.transform == child && FB.IsLoggedIn)
+                        // The Facebook row is skipped here; it is pinned above or placed last below.
+                        if (btn_connect_fb_.go_.transform == child)
                             continue;
                         // position_adjust is incremented after use, so each active row takes the
                         // next slot.
