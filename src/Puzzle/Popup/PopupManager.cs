@@ -466,12 +466,14 @@ namespace Puzzle.Popup
                 NewLeaderBoard.Self.Close();
             }
 
-            // The net error popup is skipped, so it is neither released nor faded out here, yet it
-            // is still dropped from the stack by the Clear below.
+            // The net error popup is skipped, so it is neither released nor faded out here, and it
+            // is put back on the stack after the Clear below.
+            List<PopupObject> kept = new List<PopupObject>();
             foreach( PopupObject o in popup_stack_ )
             {
                 if (o.type_ == ePopup.kNetError)
                 {
+                    kept.Add(o);
                     continue;
                 }
                 // Only the top popup is kept, to play its closing animation with Out after the
@@ -481,13 +483,14 @@ namespace Puzzle.Popup
                 }
                 else { o.Release(); }
             }
-            // The stack and both counters are reset before the top popup fades out, so nothing
-            // that runs during Out sees the old stack.
+            // The stack and both counters are reset to the kept net error popups before the top
+            // popup fades out, so nothing that runs during Out sees the old stack.
             popup_stack_.Clear();
-            last_pop_id_    = 100;
-            last_pop_idx_   = 0;
+            popup_stack_.AddRange(kept);
+            last_pop_id_    = kept.Count > 0 ? kept[kept.Count - 1].ID : 100;
+            last_pop_idx_   = kept.Count;
 
-            SetVisiblePopupBG(false);
+            SetVisiblePopupBG(kept.Count > 0);
             
             if (popup != null)
             {
