@@ -582,7 +582,21 @@ namespace Puzzle.Social
             string log = string.Format("msg:{0}, actionType:{1}, object_id:{2}, data:{3}, title:{4} , to: {5}", msg, action_type, object_id, data, title, to.Length);
             Debug.Log(log);
 
-            FB.AppRequest(msg, action_type, object_id, to, data, title, OnRequestSend);
+            var game_friends = new List<int>(send_to_game_friends_);
+            var invite_friends = new List<string>(send_to_invite_friends_);
+            var sent_code = request_code_;
+            var end_callback = callback_;
+            var cancel_callback = cancel_callback_;
+
+            FB.AppRequest(msg, action_type, object_id, to, data, title, result =>
+            {
+                send_to_game_friends_ = game_friends;
+                send_to_invite_friends_ = invite_friends;
+                request_code_ = sent_code;
+                callback_ = end_callback;
+                cancel_callback_ = cancel_callback;
+                OnRequestSend(result);
+            });
         }
 
         /// <returns>The request object id.</returns>
