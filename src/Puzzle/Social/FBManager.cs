@@ -337,7 +337,14 @@ namespace Puzzle.Social
 			if (game_friends_.Count == 0)
 				RequestApi(eGraphApiQueryType.kGameFriendsProfile, OnFriendsRequest);
 			else
+			{
+				is_loaded_friends_ = true;
+				if (is_loaded_my_profile_ && is_loaded_friends_)
+				{
+					is_loaded_my_info_ = true;
+				}
 				NewNetManager.Self.LoadFriends();
+			}
 		}
 
 		void OnFriendsRequest(FBResult result)
