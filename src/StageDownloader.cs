@@ -42,7 +42,7 @@ public class StageDownloader : MonoBehaviour
                       	
                       	StageModel stageModel = Serializer.Load<StageModel>(memoryStream.ToArray()) as StageModel;
                       	
-                      	mStages[filename] = Serializer.Load<StageModel>(memoryStream.ToArray()) as StageModel;
+                      	mStages[filename] = stageModel;
                       	
                       	if(string.IsNullOrEmpty(stageModel.name_))
                       	{
