@@ -69,6 +69,17 @@ public class TextureDownloader
 					GameManager.Inst.StartCoroutine(Self.Download());
 				}
 			}
+			else
+			{
+				foreach(DownloadInfo queued in Self.mQueue)
+				{
+					if(queued.url == url)
+					{
+						queued.callback += callback;
+						break;
+					}
+				}
+			}
 		}
 	}
 	
@@ -87,11 +98,12 @@ public class TextureDownloader
 			yield return w;
 			if(string.IsNullOrEmpty(w.error))
 			{
-					if(w.texture != null)
+					Texture2D tex = w.texture;
+					if(tex != null)
 					{
-						mTextures[info.url]	= w.texture;
+						mTextures[info.url]	= tex;
 						
-						info.callback.Invoke(w.texture);
+						info.callback.Invoke(tex);
 					}
 			}
 			else
