@@ -68,9 +68,8 @@ namespace mySerializer
 				byte[] bytes = asset.bytes;
 				
 				MemoryStream stream = new MemoryStream(bytes);
-				// This instance is replaced on the next line; only what is deserialized is
-				// returned.
-				ISerializable model = System.Activator.CreateInstance(typeof(T)) as ISerializable;
+				// Only what is deserialized is returned.
+				ISerializable model = null;
 				
 				// Data that is not ISerializable comes back as null, not as an exception.
 				model = new BinaryFormatter { Binder = new VersionDeserializationBinder()}.Deserialize( stream ) as ISerializable;
@@ -123,9 +122,9 @@ namespace mySerializer
 			try 
 			{
 				MemoryStream stream = new MemoryStream(bytes);
-				ISerializable model = System.Activator.CreateInstance(typeof(T)) as ISerializable;
+				object model = null;
 
-				model = new BinaryFormatter { Binder = new VersionDeserializationBinder()}.Deserialize( stream ) as ISerializable;
+				model = new BinaryFormatter { Binder = new VersionDeserializationBinder()}.Deserialize( stream );
 				
 				return model;
 			} 
