@@ -69,10 +69,9 @@ namespace mySerializer
 				
 				MemoryStream stream = new MemoryStream(bytes);
 				// Only what is deserialized is returned.
-				ISerializable model = null;
+				object model = null;
 				
-				// Data that is not ISerializable comes back as null, not as an exception.
-				model = new BinaryFormatter { Binder = new VersionDeserializationBinder()}.Deserialize( stream ) as ISerializable;
+				model = new BinaryFormatter { Binder = new VersionDeserializationBinder()}.Deserialize( stream );
 				
 				
 				stream.Close();
@@ -98,9 +97,9 @@ namespace mySerializer
 				byte[] bytes = asset.bytes;
 				
 				MemoryStream stream = new MemoryStream(bytes);
-				ISerializable model = System.Activator.CreateInstance(typeof(T)) as ISerializable;
+				object model = null;
 				
-				model = new BinaryFormatter { Binder = new VersionDeserializationBinder()}.Deserialize( stream ) as ISerializable;
+				model = new BinaryFormatter { Binder = new VersionDeserializationBinder()}.Deserialize( stream );
 				
 				
 				stream.Close();
