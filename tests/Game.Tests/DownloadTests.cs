@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
+using System.Runtime.Serialization.Formatters.Binary;
 using Puzzle.Model;
 using UnityEngine;
 using Xunit;
@@ -15,12 +17,13 @@ namespace Game.Tests
 		const string Packs = "ph/assets/live/";
 
 		// A copy of the server's files with the given version file and stage list.
-		static string ServerFiles(string version, string stageList)
+		static string ServerFiles(string version, string stageList, byte[] pack = null)
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "game-www-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(dir, Packs));
 			File.Copy(Path.Combine(Www, "crossdomain.xml"), Path.Combine(dir, "crossdomain.xml"));
-			File.Copy(Path.Combine(Www, Packs, "Ep001.stg"), Path.Combine(dir, Packs, "Ep001.stg"));
+			if (pack != null) File.WriteAllBytes(Path.Combine(dir, Packs, "Ep001.stg"), pack);
+			else File.Copy(Path.Combine(Www, Packs, "Ep001.stg"), Path.Combine(dir, Packs, "Ep001.stg"));
 			File.WriteAllText(Path.Combine(dir, "VERSION_ANDROID.TXT"), version);
 			File.WriteAllText(Path.Combine(dir, Packs, "Ep.bytes"), stageList);
 			return dir;
@@ -32,9 +35,9 @@ namespace Game.Tests
 		}
 
 		// Runs the game with no network reported, so the title goes through the stage download.
-		static void Offline(string stageList, Action<GameRun> check)
+		static void Offline(string stageList, Action<GameRun> check, byte[] pack = null)
 		{
-			string www = ServerFiles("ANDROID_1.2.5", stageList);
+			string www = ServerFiles("ANDROID_1.2.5", stageList, pack);
 			EngineHost.Reachability = NetworkReachability.NotReachable;
 			try
 			{
@@ -82,6 +85,26 @@ namespace Game.Tests
 				Assert.Same(StageDownloader.Get("N_001_001"), model);
 				Assert.Equal("N_001_001", model.name_);
 			});
+		}
+
+		// A pack whose stage file carries no name: the stage is named after its file, and the game reads the pack's stage.
+		[Fact]
+		public void UnnamedStageInPackIsReadFromThePack()
+		{
+			StageModel stage = mySerializer.Serializer.Load<StageModel>(File.ReadAllBytes(Path.Combine(GameRun.Root, "Resources/Stages/N_001_001.bytes"))) as StageModel;
+			stage.name_ = string.Empty;
+			stage.limit_point_ = 33;
+			MemoryStream pack = new MemoryStream();
+			using (ZipArchive zip = new ZipArchive(pack, ZipArchiveMode.Create, true))
+			using (Stream entry = zip.CreateEntry("N_001_001.bytes").Open())
+				new BinaryFormatter().Serialize(entry, stage);
+			Offline("2016-01-01T00:00:00," + AHMD5Tools.GetMD5(pack.ToArray()) + "\n", run =>
+			{
+				Assert.True(run.WaitFor(() => File.Exists(Path.Combine(run.DataDir, "Ep.bytes")), 30f));
+				StageModel model = GameData.LoadStageData(new Dictionary<string, StageModel>(), "N_001_001");
+				Assert.Equal("N_001_001", model.name_);
+				Assert.Equal(33, model.limit_point_);
+			}, pack.ToArray());
 		}
 
 		[Fact]
