@@ -26,6 +26,8 @@ namespace Game.Tests
 		bool thirdFriend;	// a third friend who plays (Dan) in the users file
 		static readonly string[] MoreInvitables = { "10000006", "10000007", "10000008", "10000009" };
 		bool moreInvitables;	// four more friends to invite in the users file
+		static readonly string[] FiftyInvitables = Enumerable.Range(10001000, 50).Select(i => i.ToString()).ToArray();
+		bool fiftyInvitables;	// fifty more friends to invite in the users file
 
 		public SocialTests()
 		{
@@ -38,7 +40,7 @@ namespace Game.Tests
 			}
 			Directory.CreateDirectory(Path.Combine(wwwDir, "pictures"));
 			byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
-			foreach (string id in new[] { MeId, Friend1, Friend2, Invitable, Friend3 }.Concat(MoreInvitables))
+			foreach (string id in new[] { MeId, Friend1, Friend2, Invitable, Friend3 }.Concat(MoreInvitables).Concat(FiftyInvitables))
 				File.WriteAllBytes(Path.Combine(wwwDir, "pictures", id + ".png"), png);
 			Environment.SetEnvironmentVariable(FB.kUsersEnvVar, usersFile);
 			FB.Logout();
@@ -62,7 +64,8 @@ namespace Game.Tests
 			File.WriteAllText(usersFile, "{\"app_ids\":[\"100000000000001\"],\"me\":" + user(MeId, "Me", true)
 				+ ",\"friends\":[" + user(Friend1, "Ann", true) + "," + user(Friend2, "Bob", true) + "," + user(Invitable, "Cid", false)
 				+ (thirdFriend ? "," + user(Friend3, "Dan", true) : "")
-				+ (moreInvitables ? string.Concat(MoreInvitables.Select(id => "," + user(id, "Eve" + id, false))) : "") + "],"
+				+ (moreInvitables ? string.Concat(MoreInvitables.Select(id => "," + user(id, "Eve" + id, false))) : "")
+				+ (fiftyInvitables ? string.Concat(FiftyInvitables.Select(id => "," + user(id, "Fay" + id, false))) : "") + "],"
 				+ "\"apprequests\":[" + requests + "]}");
 		}
 
@@ -199,6 +202,29 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(() => run.Active(Popups + "popup_friendreward/reward/cape")));
 				Assert.False(run.Active(Popups + "popup_friendreward/reward/crystal"));
 				Assert.Equal(crystal + 10, run.Server.Service.FindUser(NewUserData.UserID).Crystal);
+				run.NoExceptions();
+			}
+		}
+
+		// J24: rainbows sent to more than 50 friends at once (from the empty message center) go out as two app requests,
+		// the second started when the first is recorded; the popup stays busy until the second is recorded too, and then
+		// the game closes it.
+		[Fact]
+		public void RainbowsToMoreThanFiftyFriendsGoOutInTwoRequests()
+		{
+			fiftyInvitables = true;
+			using (GameRun run = OnMapSignedIn())
+			{
+				run.Do("click UI_Root/hud_ex/btn_msg_center");
+				Assert.True(run.WaitFor(() => Idle() && run.Active(Popups + "popup_message/btn_ok")));
+				run.Do("click " + Popups + "popup_message/btn_ok");
+				Assert.True(run.WaitFor(() => Idle() && run.Find(Popups + "popup_selectfriend/btn_mint").GetComponent<UIButton>().isEnabled));
+				run.Do("click " + Popups + "popup_selectfriend/btn_mint");
+				Assert.True(run.WaitFor(() => FB.Sent.Count(x => x.Kind == "apprequest" && x.Data == "kGiftRainbowForDaily") == 2));
+				// While the second is on its way the wait overlay stays up, so no button of the popup takes a press.
+				Assert.True(run.Active("popup_loading"));
+				Assert.True(run.WaitFor(() => Idle() && !UiManager.Inst.popup_.IsOpen(ePopup.kRequestToFriend)));
+				Assert.Equal(53, run.Server.Service.Requests.Count(r => r.SenderId == NewUserData.UserID && r.Code == 4001001));
 				run.NoExceptions();
 			}
 		}
