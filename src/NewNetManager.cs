@@ -851,6 +851,10 @@ public class NewNetManager : MonoBehaviour
                     {
                         ShowNetErrorPopup("Disconnect : NewUserData.UserID == 0");
                     }
+                    else if (callback != null)
+                    {
+                        callback();
+                    }
                 }
             }
             else
@@ -885,6 +889,10 @@ public class NewNetManager : MonoBehaviour
                                                                 {
                                                                     ShowNetErrorPopup("Disconnect : NewUserData.UserID == 0");
                                                                 }
+                                                                else if (callback != null)
+                                                                {
+                                                                    callback();
+                                                                }
                                                             }
                                                             else
                                                             {
@@ -907,6 +915,10 @@ public class NewNetManager : MonoBehaviour
                                                                             {
                                                                                 ShowNetErrorPopup("Disconnect : NewUserData.UserID == 0");
                                                                             }
+                                                                            else if (callback != null)
+                                                                            {
+                                                                                callback();
+                                                                            }
                                                                         }
                                                                         else
                                                                         {
@@ -917,6 +929,10 @@ public class NewNetManager : MonoBehaviour
                                                                                     if (NewUserData.UserID == 0)
                                                                                     {
                                                                                         ShowNetErrorPopup("Disconnect : NewUserData.UserID == 0");
+                                                                                    }
+                                                                                    else if (callback != null)
+                                                                                    {
+                                                                                        callback();
                                                                                     }
                                                                                 }
                                                                                 else
@@ -939,6 +955,10 @@ public class NewNetManager : MonoBehaviour
                                                                                                         if (NewUserData.UserID == 0)
                                                                                                         {
                                                                                                             ShowNetErrorPopup("Disconnect : NewUserData.UserID == 0");
+                                                                                                        }
+                                                                                                        else if (callback != null)
+                                                                                                        {
+                                                                                                            callback();
                                                                                                         }
                                                                                                     }
                                                                                                     else
