@@ -1018,8 +1018,6 @@ public class NewNetManager : MonoBehaviour
                                                                         if(headerP.Id == 0)
                                                                         {
                                                                             LoginFromNewUser( delegate{ 
-                                                                                                if (callback != null)
-                                                                                                    callback();
                                                                                                 OnEndVersionCheck();
                                                                                     }, FB.UserId);
                                                                         }
