@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using GameServer;
 using Puzzle;
@@ -146,6 +148,34 @@ namespace Game.Tests
 				NewUserData.UpdateStage(1, 1, 5000, 3, 30f);
 				Assert.True(run.WaitFor(() => !NewNetManager.Self.IsLogin));
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kNetError));
+			}
+		}
+
+		// A signed-in Facebook player reopens the game (back in stage 1-1): the login check's first call to the server
+		// fails; the check after the next wait (300 s) logs in.
+		[Fact]
+		public void FacebookLoginFailingOnceIsTriedAgain()
+		{
+			Environment.SetEnvironmentVariable(FB.kUsersEnvVar, Path.Combine(GameRun.Root, "stubs/Facebook/users.json"));
+			try
+			{
+				using (GameRun run = new GameRun())
+				{
+					Assert.True(run.WaitFor(() => run.Active(Title + "btn_connect")));
+					run.Do("click " + Title + "btn_connect", "wait 1", "click " + Popups + "popup_fbresult/btn_ok");
+					Assert.True(run.WaitFor(() => NewUserData.UserID != 0 && NewNetManager.Self.IsLogin && UiManager.Inst.hud_ != null && Idle()));
+					User u = run.Server.Service.Users.Values.Single();
+					run.Restart();
+					Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kMatch3));
+					run.Server.Service.FailNext(-9999, 1);
+					Assert.True(run.WaitFor(() => NewNetManager.Self.IsLogin, 310f));
+					Assert.Equal(2, u.SessionCount);
+				}
+			}
+			finally
+			{
+				FB.Logout();
+				Environment.SetEnvironmentVariable(FB.kUsersEnvVar, null);
 			}
 		}
 	}
