@@ -297,5 +297,22 @@ namespace Game.Tests
 				run.NoExceptions();
 			}
 		}
+
+		// Stage 1-1, replayed from the map and cleared: its result shows no free crystal, which the first stage has none of.
+		[Fact]
+		public void FirstStageClearShowsNoFreeCrystal()
+		{
+			using (GameRun run = GameRun.OnWorldMap())
+			{
+				Player.Commands.Click(run.Find(Map + "Episode_1/Root/Stage/stage_1/obj_stage(Clone)").gameObject);
+				run.Do("wait 1", "click " + Popups + "popup_stagein/btn_play");
+				Assert.True(run.WaitFor(() => NewMatch3Manager.Self.StageIndex == 1 && Ready(), 30f));
+				WeakenMonsters();
+				TutorialSwap(run);
+				Assert.True(run.WaitFor(() => run.Active(Clear + "btn_continue"), 30f));
+				Assert.False(run.Active(Clear + "wappen/obj_freecrystal"));
+				run.NoExceptions();
+			}
+		}
 	}
 }
