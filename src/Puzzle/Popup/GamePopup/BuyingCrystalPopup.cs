@@ -480,7 +480,7 @@ namespace Puzzle.Popup.GamePopup
 			UnityEngine.Debug.Log(price);
 			if (is_float)
 			{
-				return string.Format("{0} {1:N2}", IapSettings.Inst.PriceCurrencyCode, float.Parse(price));
+				return string.Format("{0} {1:N2}", IapSettings.Inst.PriceCurrencyCode, float.Parse(price, System.Globalization.CultureInfo.InvariantCulture));
 			}
 			return string.Format("{0} {1:N0}", IapSettings.Inst.PriceCurrencyCode, int.Parse(price));
 		}
