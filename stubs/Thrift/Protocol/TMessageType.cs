@@ -1,5 +1,5 @@
 // Stand-in for the Apache Thrift C# runtime (Thrift library): plain implementation for running the game's generated service code under .NET.
-// (Moved here from src/Thrift/Protocol: TMessage and the protocols in this assembly need it.)
+// The message types that TMessage and the protocols in this assembly use.
 using System;
 
 namespace Thrift.Protocol
