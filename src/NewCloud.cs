@@ -6,9 +6,9 @@ public class NewCloud
 {
 	public static NewCloud Self;
 
-	private AHInt mCount = (AHInt)0;
+	private AHInt mCount = 0;
 
-	private AHInt mTotalCount = (AHInt)0;
+	private AHInt mTotalCount = 0;
 
 	private UnityEngine.GameObject mCloud;
 
@@ -30,9 +30,9 @@ public class NewCloud
 
 	private float mTime;
 
-	public int Count => (int)mCount;
+	public int Count => mCount;
 
-	public int TotalCount => (int)mTotalCount;
+	public int TotalCount => mTotalCount;
 
 	public NewCloud()
 	{
@@ -44,22 +44,22 @@ public class NewCloud
 		mIsAlert = false;
 		// All three counters start equal, so Update has nothing to animate until Decrease lowers
 		// mCount.
-		mTotalCount = (mCount = (AHInt)(mLastCount = count));
+		mTotalCount = mCount = mLastCount = count;
 		mCloud = (UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Puzzle_Mob/prefab/mob_clouds")) as UnityEngine.GameObject);
 		mAnimator = NewAnimator.Get(mCloud);
-		((NewAnimator)mAnimator).Play("clouds_intro", false);
+		mAnimator.Play("clouds_intro", false);
 		Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kBeginCloudTown);
-		mGroupAnimator = NewAnimator.Get(((UnityEngine.Component)mCloud.transform.FindChild("clouds/group")).gameObject);
-		((NewAnimator)mGroupAnimator).Play("clouds_parts_intro", false);
+		mGroupAnimator = NewAnimator.Get(mCloud.transform.FindChild("clouds/group").gameObject);
+		mGroupAnimator.Play("clouds_parts_intro", false);
 		mCloud.transform.parent = Match3Hierarchy.Self.MonsterRoot.transform;
 		mCloud.transform.localPosition = new UnityEngine.Vector3(0f, 187f, -2f);
 		mCloud.transform.localScale = UnityEngine.Vector3.one;
 		mCloudUIRoot = (UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UI/prefab_UI/goal_cloud")) as UnityEngine.GameObject);
 		mCloudUIRoot.transform.parent = Match3Hierarchy.Self.PuzzleUIRoot.transform;
 		mCloudUIRoot.transform.localPosition = new UnityEngine.Vector3(0f, 400f);
-		mCloudUIRoot.transform.localScale = (UnityEngine.Vector3)UnityEngine.Vector2.one;
+		mCloudUIRoot.transform.localScale = UnityEngine.Vector2.one;
 		mCloudUIAnimator = NewAnimator.Get(mCloudUIRoot);
-		mCloudLabel = (UILabel)((UnityEngine.Component)mCloudUIRoot.transform.FindChild("count")).GetComponent<UILabel>();
+		mCloudLabel = mCloudUIRoot.transform.FindChild("count").GetComponent<UILabel>();
 		SetCount();
 		// The label is filled in while hidden and only shown after the 5 second delay in
 		// ShowGoalUI.
@@ -70,7 +70,7 @@ public class NewCloud
 
 	private System.Collections.IEnumerator ShowGoalUI()
 	{
-		yield return (object)new UnityEngine.WaitForSeconds(5f);
+		yield return new UnityEngine.WaitForSeconds(5f);
 		mCloudUIRoot.SetActive(true);
 	}
 
@@ -81,17 +81,17 @@ public class NewCloud
 
 	public void Release()
 	{
-		if ((UnityEngine.Object)mCloud != (UnityEngine.Object)null)
+		if (mCloud != null)
 		{
 			UnityEngine.Object.Destroy(mCloud);
 			mCloud = null;
 		}
-		if ((UnityEngine.Object)mCloudUIRoot != (UnityEngine.Object)null)
+		if (mCloudUIRoot != null)
 		{
 			UnityEngine.Object.Destroy(mCloudUIRoot);
 			mCloudUIRoot = null;
 		}
-		mLastCount = (int)(mCount = (AHInt)0);
+		mLastCount = mCount = 0;
 	}
 
 	public void Decrease(int count)
@@ -106,51 +106,51 @@ public class NewCloud
 		SetCount();
 		// The remaining fraction picks one of ten damage stages. For example, 7 of 20 left gives
 		// 0.35, which plays idle4. A total of zero makes this 0/0, which matches no band.
-		float num = (float)(int)mCount / (float)(int)mTotalCount;
+		float num = (float)mCount / mTotalCount;
 		if (num > 0.9f)
 		{
-			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle10", false);
+			mGroupAnimator.Play("clouds_parts_idle10", false);
 		}
 		else if (num > 0.8f)
 		{
-			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle9", false);
+			mGroupAnimator.Play("clouds_parts_idle9", false);
 		}
 		else if (num > 0.7f)
 		{
-			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle8", false);
+			mGroupAnimator.Play("clouds_parts_idle8", false);
 		}
 		else if (num > 0.6f)
 		{
-			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle7", false);
+			mGroupAnimator.Play("clouds_parts_idle7", false);
 		}
 		else if (num > 0.5f)
 		{
-			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle6", false);
+			mGroupAnimator.Play("clouds_parts_idle6", false);
 		}
 		else if (num > 0.4f)
 		{
-			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle5", false);
+			mGroupAnimator.Play("clouds_parts_idle5", false);
 		}
 		else if (num > 0.3f)
 		{
-			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle4", false);
+			mGroupAnimator.Play("clouds_parts_idle4", false);
 		}
 		else if (num > 0.2f)
 		{
-			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle3", false);
+			mGroupAnimator.Play("clouds_parts_idle3", false);
 		}
 		else if (num > 0.1f)
 		{
-			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle2", false);
+			mGroupAnimator.Play("clouds_parts_idle2", false);
 		}
 		else if (num > 0f)
 		{
-			((NewAnimator)mGroupAnimator).Play("clouds_parts_idle1", false);
+			mGroupAnimator.Play("clouds_parts_idle1", false);
 		}
 		// Clearing happens only on an exact hit of zero.
-		if ((int)mCount == 0)
+		if (mCount == 0)
 		{
-			((UnityEngine.Component)mGroupAnimator).gameObject.SetActive(false);
+			mGroupAnimator.gameObject.SetActive(false);
 			Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kRemoveCloud);
 			NewMatch3Stage.Self.ClearStage();
 		}
@@ -158,8 +158,8 @@ public class NewCloud
 		if (!mIsHit)
 		{
 			mIsHit = true;
-			((NewAnimator)mAnimator).Play("clouds_hit", false);
-			((NewAnimator)mAnimator).SetEndCallback((System.Action)delegate
+			mAnimator.Play("clouds_hit", false);
+			mAnimator.SetEndCallback(delegate
 			{
 				mIsHit = false;
 			});
@@ -180,11 +180,11 @@ public class NewCloud
 			return;
 		}
 		mLastCount--;
-		((NewAnimator)mCloudUIAnimator).Play("goal_cloud_count", false);
+		mCloudUIAnimator.Play("goal_cloud_count", false);
 		// Keeps the displayed value from dropping below the real count.
 		if (mCount > mLastCount)
 		{
-			mLastCount = (int)mCount;
+			mLastCount = mCount;
 		}
 		SetCount();
 		mTime = 0f;
@@ -201,13 +201,13 @@ public class NewCloud
 			{
 				for (int i = 0; i < slots.Count; i++)
 				{
-					CloudBlack val = (CloudBlack)(object)slots[i].GetAttr(Puzzle.Model.eSlotAttr.kCloudBlack);
-					if ((UnityEngine.Object)val != (UnityEngine.Object)null)
+					CloudBlack val = (CloudBlack)slots[i].GetAttr(Puzzle.Model.eSlotAttr.kCloudBlack);
+					if (val != null)
 					{
 						val.Alert();
 					}
 				}
-				((NewAnimator)mCloudUIAnimator).Play("goal_cloud_alert", false);
+				mCloudUIAnimator.Play("goal_cloud_alert", false);
 				mIsAlert = true;
 			}
 		}
