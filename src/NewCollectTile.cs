@@ -50,9 +50,9 @@ public class NewCollectTile
 
 	private System.Collections.Generic.List<Bullet> mBullets = new System.Collections.Generic.List<Bullet>();
 
-	private AHInt mCount = (AHInt)0;
+	private AHInt mCount = 0;
 
-	private AHInt mTotalCount = (AHInt)0;
+	private AHInt mTotalCount = 0;
 
 	/// <summary>
 	/// True while any bullet is still flying, meaning credited counts are still pending.
@@ -84,26 +84,26 @@ public class NewCollectTile
 	{
 		mGoalTiles.Clear();
 		mAnimator = NewAnimator.Get(UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Puzzle_Mob/prefab/mob_tilegate")) as UnityEngine.GameObject);
-		((UnityEngine.Component)mAnimator).transform.parent = Match3Hierarchy.Self.MonsterRoot.transform;
-		((UnityEngine.Component)mAnimator).transform.localScale = UnityEngine.Vector3.one;
-		((UnityEngine.Component)mAnimator).transform.localPosition = new UnityEngine.Vector3(0f, 232f, 0f);
+		mAnimator.transform.parent = Match3Hierarchy.Self.MonsterRoot.transform;
+		mAnimator.transform.localScale = UnityEngine.Vector3.one;
+		mAnimator.transform.localPosition = new UnityEngine.Vector3(0f, 232f, 0f);
 		mAnimator.Play("tilegate_intro", false);
 		// Centres the icons at 90 units apart. For example, 3 goals start at -90, giving -90, 0
 		// and 90.
-		float num = (float)(-((goalTiles.Count - 1) * 90)) / 2f;
+		float num = -((goalTiles.Count - 1) * 90) / 2f;
 		foreach (int key in goalTiles.Keys)
 		{
 			TileGate tileGate = new TileGate();
 			tileGate.type = (MatchThree.eTileType)key;
 			// maxCount keeps the starting value so the slider can show progress as 1 - count/max.
-			tileGate.maxCount = (tileGate.count = (AHInt)goalTiles[key]);
+			tileGate.maxCount = tileGate.count = goalTiles[key];
 			tileGate.animator = NewAnimator.Get(UnityEngine.Object.Instantiate(UnityEngine.Resources.Load(GetIconPath(tileGate.type))) as UnityEngine.GameObject);
-			((UnityEngine.Component)tileGate.animator).transform.parent = Match3Hierarchy.Self.MonsterRoot.transform;
-			((UnityEngine.Component)tileGate.animator).transform.localScale = UnityEngine.Vector3.one;
-			((UnityEngine.Component)tileGate.animator).transform.localPosition = new UnityEngine.Vector3(num, 383f, 0f);
-			((UnityEngine.Component)tileGate.animator).gameObject.SetActive(false);
-			tileGate.countLabel = (UILabel)((UnityEngine.Component)((UnityEngine.Component)tileGate.animator).transform.FindChild("count")).GetComponent<UILabel>();
-			tileGate.iconSlider = (UISlider)((UnityEngine.Component)tileGate.animator).GetComponent<UISlider>();
+			tileGate.animator.transform.parent = Match3Hierarchy.Self.MonsterRoot.transform;
+			tileGate.animator.transform.localScale = UnityEngine.Vector3.one;
+			tileGate.animator.transform.localPosition = new UnityEngine.Vector3(num, 383f, 0f);
+			tileGate.animator.gameObject.SetActive(false);
+			tileGate.countLabel = tileGate.animator.transform.FindChild("count").GetComponent<UILabel>();
+			tileGate.iconSlider = tileGate.animator.GetComponent<UISlider>();
 			tileGate.iconSlider.value = 0f;
 			tileGate.countLabel.text = tileGate.count.ToString();
 			mGoalTiles.Add(tileGate);
@@ -114,10 +114,10 @@ public class NewCollectTile
 
 	private System.Collections.IEnumerator ShowGoalUI()
 	{
-		yield return (object)new UnityEngine.WaitForSeconds(4f);
+		yield return new UnityEngine.WaitForSeconds(4f);
 		for (int i = 0; i < mGoalTiles.Count; i++)
 		{
-			((UnityEngine.Component)mGoalTiles[i].animator).gameObject.SetActive(true);
+			mGoalTiles[i].animator.gameObject.SetActive(true);
 			mGoalTiles[i].animator.Play("tilegate_parts_goal_appear", false);
 		}
 		Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kBeginCollectGoal);
@@ -125,19 +125,19 @@ public class NewCollectTile
 
 	public void Release()
 	{
-		if ((UnityEngine.Object)mAnimator != (UnityEngine.Object)null)
+		if (mAnimator != null)
 		{
-			UnityEngine.Object.Destroy(((UnityEngine.Component)mAnimator).gameObject);
+			UnityEngine.Object.Destroy(mAnimator.gameObject);
 			mAnimator = null;
 		}
 		for (int i = 0; i < mGoalTiles.Count; i++)
 		{
 			TileGate tileGate = mGoalTiles[i];
-			UnityEngine.Object.Destroy(((UnityEngine.Component)tileGate.animator).gameObject);
+			UnityEngine.Object.Destroy(tileGate.animator.gameObject);
 		}
 		for (int j = 0; j < mBullets.Count; j++)
 		{
-			Spawner.Despawn(((UnityEngine.Component)mBullets[j].animator).gameObject);
+			Spawner.Despawn(mBullets[j].animator.gameObject);
 		}
 		mGoalTiles.Clear();
 		mBullets.Clear();
@@ -151,7 +151,7 @@ public class NewCollectTile
 			Bullet bullet = mBullets[num];
 			// Doubling deltaTime makes each flight take 0.5 seconds to go from 0 to 1.
 			bullet.time += UnityEngine.Time.deltaTime * 2f;
-			((UnityEngine.Component)bullet.animator).transform.localPosition = UnityEngine.Vector3.Lerp(bullet.from, bullet.to, bullet.time);
+			bullet.animator.transform.localPosition = UnityEngine.Vector3.Lerp(bullet.from, bullet.to, bullet.time);
 			if (!(bullet.time >= 1f))
 			{
 				continue;
@@ -163,9 +163,9 @@ public class NewCollectTile
 			// end callback instead.
 			mBullets.RemoveAt(num);
 			bullet.animator.Play("efx_heroesbullet_disappear", false);
-			bullet.animator.SetEndCallback((System.Action)delegate
+			bullet.animator.SetEndCallback(delegate
 			{
-				Spawner.Despawn(((UnityEngine.Component)bullet.animator).gameObject);
+				Spawner.Despawn(bullet.animator.gameObject);
 			});
 		}
 	}
@@ -188,7 +188,7 @@ public class NewCollectTile
 				Bullet bullet = new Bullet();
 				bullet.animator = NewAnimator.Get(val);
 				bullet.from = from;
-				bullet.to = ((UnityEngine.Component)tileGate.animator).transform.localPosition;
+				bullet.to = tileGate.animator.transform.localPosition;
 				// Both ends are forced to the same depth so the bullet draws at one layer during
 				// its flight.
 				bullet.from.z = -2f;
@@ -210,7 +210,7 @@ public class NewCollectTile
 			TileGate tileGate = mGoalTiles[i];
 			if (tileGate.type == type)
 			{
-				return (int)tileGate.count;
+				return tileGate.count;
 			}
 		}
 		return 0;
@@ -231,13 +231,13 @@ public class NewCollectTile
 				tileGate.count -= count;
 				if (tileGate.count <= 0)
 				{
-					tileGate.count = (AHInt)0;
+					tileGate.count = 0;
 					tileGate.iconSlider.value = 1f;
 					tileGate.animator.Play("tilegate_parts_goal_done", false);
 				}
 				else
 				{
-					tileGate.iconSlider.value = 1f - (float)(int)tileGate.count / (float)(int)tileGate.maxCount;
+					tileGate.iconSlider.value = 1f - (float)tileGate.count / tileGate.maxCount;
 					tileGate.animator.Play("tilegate_parts_goal_get", false);
 					Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kRechargeEquipPower);
 				}
