@@ -23,8 +23,8 @@ internal class Mystery : NewTileAddOn
 	{
 		base.Init(tile);
 		mIsHit = false;
-		((NewAnimator)mAnimator).Play("tile_colorchanger_appear", false);
-		mColorSprite = (UnityEngine.SpriteRenderer)(object)((UnityEngine.Component)((UnityEngine.Component)this).transform.FindChild("frame/color")).GetComponent<UnityEngine.SpriteRenderer>();
+		mAnimator.Play("tile_colorchanger_appear", false);
+		mColorSprite = transform.FindChild("frame/color").GetComponent<UnityEngine.SpriteRenderer>();
 		// Random.Range with ints excludes the upper bound, so this yields 1 to 6, which the switch
 		// in SetNextColor maps to kNormal_1 to kNormal_6.
 		SetNextColor((MatchThree.eTileType)UnityEngine.Random.Range(1, 7));
@@ -32,21 +32,21 @@ internal class Mystery : NewTileAddOn
 
 	public override bool Hit(NewTile tile)
 	{
-		((NewTileAddOn)this).IsRemove = true;
+		IsRemove = true;
 		return true;
 	}
 
 	public override void TurnEnd(NewTile tile)
 	{
 		base.TurnEnd(tile);
-		if ((UnityEngine.Object)tile.LinkedSlot != (UnityEngine.Object)null)
+		if (tile.LinkedSlot != null)
 		{
 			// Holds the slot while the change animation plays; it is released one frame after the
 			// type changes, in ReleaseSlotWait.
 			tile.LinkedSlot.IsWait = true;
 		}
-		((NewAnimator)mAnimator).Play("tile_colorchanger_change", false);
-		((NewAnimator)mAnimator).SetEndCallback((System.Action)delegate
+		mAnimator.Play("tile_colorchanger_change", false);
+		mAnimator.SetEndCallback(delegate
 		{
 			ChangeTileType(tile);
 			StartCoroutine(ReleaseSlotWait(tile));
@@ -57,8 +57,8 @@ internal class Mystery : NewTileAddOn
 	{
 		// Waiting one frame lets the new tile type settle before the slot is treated as free
 		// again.
-		yield return (object)null;
-		if ((UnityEngine.Object)tile.LinkedSlot != (UnityEngine.Object)null)
+		yield return null;
+		if (tile.LinkedSlot != null)
 		{
 			tile.LinkedSlot.IsWait = false;
 		}
