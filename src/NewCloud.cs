@@ -106,44 +106,44 @@ public class NewCloud
 		SetCount();
 		// The remaining fraction picks one of ten damage stages. For example, 7 of 20 left gives
 		// 0.35, which plays idle4. A total of zero makes this 0/0, which matches no band.
-		float num = (float)mCount / mTotalCount;
-		if (num > 0.9f)
+		float ratio = (float)mCount / mTotalCount;
+		if (ratio > 0.9f)
 		{
 			mGroupAnimator.Play("clouds_parts_idle10", false);
 		}
-		else if (num > 0.8f)
+		else if (ratio > 0.8f)
 		{
 			mGroupAnimator.Play("clouds_parts_idle9", false);
 		}
-		else if (num > 0.7f)
+		else if (ratio > 0.7f)
 		{
 			mGroupAnimator.Play("clouds_parts_idle8", false);
 		}
-		else if (num > 0.6f)
+		else if (ratio > 0.6f)
 		{
 			mGroupAnimator.Play("clouds_parts_idle7", false);
 		}
-		else if (num > 0.5f)
+		else if (ratio > 0.5f)
 		{
 			mGroupAnimator.Play("clouds_parts_idle6", false);
 		}
-		else if (num > 0.4f)
+		else if (ratio > 0.4f)
 		{
 			mGroupAnimator.Play("clouds_parts_idle5", false);
 		}
-		else if (num > 0.3f)
+		else if (ratio > 0.3f)
 		{
 			mGroupAnimator.Play("clouds_parts_idle4", false);
 		}
-		else if (num > 0.2f)
+		else if (ratio > 0.2f)
 		{
 			mGroupAnimator.Play("clouds_parts_idle3", false);
 		}
-		else if (num > 0.1f)
+		else if (ratio > 0.1f)
 		{
 			mGroupAnimator.Play("clouds_parts_idle2", false);
 		}
-		else if (num > 0f)
+		else if (ratio > 0f)
 		{
 			mGroupAnimator.Play("clouds_parts_idle1", false);
 		}
@@ -201,10 +201,10 @@ public class NewCloud
 			{
 				for (int i = 0; i < slots.Count; i++)
 				{
-					CloudBlack val = (CloudBlack)slots[i].GetAttr(Puzzle.Model.eSlotAttr.kCloudBlack);
-					if (val != null)
+					CloudBlack cloudBlack = (CloudBlack)slots[i].GetAttr(Puzzle.Model.eSlotAttr.kCloudBlack);
+					if (cloudBlack != null)
 					{
-						val.Alert();
+						cloudBlack.Alert();
 					}
 				}
 				mCloudUIAnimator.Play("goal_cloud_alert", false);
