@@ -90,7 +90,7 @@ public class NewCollectTile
 		mAnimator.Play("tilegate_intro", false);
 		// Centres the icons at 90 units apart. For example, 3 goals start at -90, giving -90, 0
 		// and 90.
-		float num = -((goalTiles.Count - 1) * 90) / 2f;
+		float x = -((goalTiles.Count - 1) * 90) / 2f;
 		foreach (int key in goalTiles.Keys)
 		{
 			TileGate tileGate = new TileGate();
@@ -100,14 +100,14 @@ public class NewCollectTile
 			tileGate.animator = NewAnimator.Get(UnityEngine.Object.Instantiate(UnityEngine.Resources.Load(GetIconPath(tileGate.type))) as UnityEngine.GameObject);
 			tileGate.animator.transform.parent = Match3Hierarchy.Self.MonsterRoot.transform;
 			tileGate.animator.transform.localScale = UnityEngine.Vector3.one;
-			tileGate.animator.transform.localPosition = new UnityEngine.Vector3(num, 383f, 0f);
+			tileGate.animator.transform.localPosition = new UnityEngine.Vector3(x, 383f, 0f);
 			tileGate.animator.gameObject.SetActive(false);
 			tileGate.countLabel = tileGate.animator.transform.FindChild("count").GetComponent<UILabel>();
 			tileGate.iconSlider = tileGate.animator.GetComponent<UISlider>();
 			tileGate.iconSlider.value = 0f;
 			tileGate.countLabel.text = tileGate.count.ToString();
 			mGoalTiles.Add(tileGate);
-			num += 90f;
+			x += 90f;
 		}
 		NewMatch3Manager.Self.StartCoroutine(ShowGoalUI());
 	}
@@ -146,9 +146,9 @@ public class NewCollectTile
 	public void Update()
 	{
 		// Iterating backwards lets finished bullets be removed inside the loop.
-		for (int num = mBullets.Count - 1; num >= 0; num--)
+		for (int i = mBullets.Count - 1; i >= 0; i--)
 		{
-			Bullet bullet = mBullets[num];
+			Bullet bullet = mBullets[i];
 			// Doubling deltaTime makes each flight take 0.5 seconds to go from 0 to 1.
 			bullet.time += UnityEngine.Time.deltaTime * 2f;
 			bullet.animator.transform.localPosition = UnityEngine.Vector3.Lerp(bullet.from, bullet.to, bullet.time);
@@ -161,7 +161,7 @@ public class NewCollectTile
 			Decrease(bullet.target, bullet.count);
 			// The bullet leaves the list before its disappear animation ends; Despawn runs in the
 			// end callback instead.
-			mBullets.RemoveAt(num);
+			mBullets.RemoveAt(i);
 			bullet.animator.Play("efx_heroesbullet_disappear", false);
 			bullet.animator.SetEndCallback(delegate
 			{
@@ -183,10 +183,10 @@ public class NewCollectTile
 			// so that match does not count.
 			if (tileGate.count > 0)
 			{
-				UnityEngine.GameObject val = Spawner.Spawn(NewMatch3Global.GetBulletPath(heroType), Match3Hierarchy.Self.EfxRoot);
-				val.transform.localPosition = from;
+				UnityEngine.GameObject bulletObject = Spawner.Spawn(NewMatch3Global.GetBulletPath(heroType), Match3Hierarchy.Self.EfxRoot);
+				bulletObject.transform.localPosition = from;
 				Bullet bullet = new Bullet();
-				bullet.animator = NewAnimator.Get(val);
+				bullet.animator = NewAnimator.Get(bulletObject);
 				bullet.from = from;
 				bullet.to = tileGate.animator.transform.localPosition;
 				// Both ends are forced to the same depth so the bullet draws at one layer during
@@ -253,16 +253,16 @@ public class NewCollectTile
 		}
 		// The stage clears only when every colour reaches zero. This runs after each landing that
 		// changed a count.
-		bool flag = true;
+		bool allCollected = true;
 		for (int j = 0; j < mGoalTiles.Count; j++)
 		{
 			TileGate tileGate2 = mGoalTiles[j];
 			if (tileGate2.count > 0)
 			{
-				flag = false;
+				allCollected = false;
 			}
 		}
-		if (flag)
+		if (allCollected)
 		{
 			// Gives the clear sequence 2 seconds so the gate-open animation can play.
 			NewMatch3Global.ClearAniTime = 2f;
