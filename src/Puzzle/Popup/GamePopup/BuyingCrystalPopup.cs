@@ -216,24 +216,24 @@ namespace Puzzle.Popup.GamePopup
 		public void MakeBuyList(ModelInAppPurchase_Data.Data[] inapp_list)
 		{
 			inapp_list_ = inapp_list;
-			int num = 0;
-			bool flag = false;
-			bool flag2 = false;
+			int index = 0;
+			bool foundSelf = false;
+			bool foundGift = false;
 			ModelInAppPurchase_Data.Data[] array = inapp_list;
 			foreach (ModelInAppPurchase_Data.Data data in array)
 			{
 				eIAPBuyingType eIAPBuyingType = (eIAPBuyingType)(data.id_ % 100 / 10);
-				if (eIAPBuyingType == eIAPBuyingType.kSelf && !flag)
+				if (eIAPBuyingType == eIAPBuyingType.kSelf && !foundSelf)
 				{
-					start_buy_idx_ = num;
-					flag = true;
+					start_buy_idx_ = index;
+					foundSelf = true;
 				}
-				else if (eIAPBuyingType == eIAPBuyingType.kGift && !flag2)
+				else if (eIAPBuyingType == eIAPBuyingType.kGift && !foundGift)
 				{
-					start_gift_idx_ = num;
-					flag2 = true;
+					start_gift_idx_ = index;
+					foundGift = true;
 				}
-				num++;
+				index++;
 			}
 			slot_prefab_info_ = PrefabModel.LoadForFile("btn_buy");
 		}
@@ -258,18 +258,18 @@ namespace Puzzle.Popup.GamePopup
 				// become commas so "1.234.567" reads "1,234,567"; a single dot is left alone.
 				for (int i = 0; i < NewDataManager.InAppPurchaseData.datas.Count; i++)
 				{
-					string text = NewDataManager.InAppPurchaseData.datas[i].cash_price_;
-					int num = 0;
-					for (int j = 0; j < text.Length; j++)
+					string price = NewDataManager.InAppPurchaseData.datas[i].cash_price_;
+					int dotCount = 0;
+					for (int j = 0; j < price.Length; j++)
 					{
-						if (text[j] == '.')
+						if (price[j] == '.')
 						{
-							num++;
+							dotCount++;
 						}
 					}
-					if (num > 1)
+					if (dotCount > 1)
 					{
-						NewDataManager.InAppPurchaseData.datas[i].cash_price_ = text.Replace('.', ',');
+						NewDataManager.InAppPurchaseData.datas[i].cash_price_ = price.Replace('.', ',');
 					}
 				}
 				In();
@@ -288,17 +288,17 @@ namespace Puzzle.Popup.GamePopup
 						WaitResponsePopup.Close();
 						if (connect)
 						{
-							bool flag = true;
+							bool rebuild = true;
 							// Rebuild loop. If any slot's price fails to parse, the data is reset
 							// from the stored original packs with a fixed currency sign, and the
 							// list is built again.
-							while (flag)
+							while (rebuild)
 							{
-								flag = false;
+								rebuild = false;
 								ModelInAppPurchase_Data.Data[] iAP = GameData.TableData.GetIAP();
 								MakeBuyList(iAP);
 								UiManager.Inst.hud_.SetRinbowCrystalOnDimm();
-								int num2 = 0;
+								int slotIndex = 0;
 								ModelInAppPurchase_Data.Data[] array = inapp_list_;
 								foreach (ModelInAppPurchase_Data.Data data in array)
 								{
@@ -312,7 +312,7 @@ namespace Puzzle.Popup.GamePopup
 									}
 									// Every slot's bonus is measured against the first pack in the
 									// list.
-									GameObject slotGO = GetSlotGO(data, num2, inapp_list_[0], iAPBuyingType);
+									GameObject slotGO = GetSlotGO(data, slotIndex, inapp_list_[0], iAPBuyingType);
 									if (slotGO == null)
 									{
 										max_bonus_ = 0;
@@ -329,7 +329,7 @@ namespace Puzzle.Popup.GamePopup
 											NewDataManager.InAppPurchaseData.datas.Add(data3);
 										}
 										IapSettings.Inst.PriceCurrencyCode = "＄";
-										flag = true;
+										rebuild = true;
 										for (int l = 0; l < btn_buy_crystal_.Count; l++)
 										{
 											UnityEngine.Object.DestroyImmediate(btn_buy_crystal_[l].go_);
@@ -341,11 +341,11 @@ namespace Puzzle.Popup.GamePopup
 									slotGO.transform.transform.localScale = Vector3.one;
 									// Slots step 113 units down from y = 221, so slot 2 sits at
 									// 221 - 226 = -5.
-									slotGO.transform.transform.localPosition = new Vector3(0f, 221 + num2 * -113, 0f);
+									slotGO.transform.transform.localPosition = new Vector3(0f, 221 + slotIndex * -113, 0f);
 									// The button passes its slot index, and OnBtnMsgBuy turns that
 									// into an eIAP value. Slot order therefore has to match the
 									// eIAP order.
-									btn_buy_crystal_.Add(new NguiGroupButton(slotGO, base.gameObject, (iAPBuyingType == eIAPBuyingType.kSelf) ? "OnBtnMsgBuy" : "OnBtnMsgGift", num2++));
+									btn_buy_crystal_.Add(new NguiGroupButton(slotGO, base.gameObject, (iAPBuyingType == eIAPBuyingType.kSelf) ? "OnBtnMsgBuy" : "OnBtnMsgGift", slotIndex++));
 								}
 							}
 							// The last slot always shows the "value" badge. When a tag entry
@@ -444,34 +444,34 @@ namespace Puzzle.Popup.GamePopup
 			// amount is rounded up, then truncated to tens; the bonus is the extra share. Example:
 			// standard 100 for 1.00 and this pack 550 for 5.00 give a base of 500 and a bonus of
 			// (550-500)/500 = 10%.
-			float num = (float)standard_data.amount_ / result;
-			int num2 = (int)(Mathf.Ceil(result2 * num) / 10f) * 10;
-			int num3 = (int)((double)(data.amount_ - num2) / (double)num2 * 100.0);
+			float baseRate = (float)standard_data.amount_ / result;
+			int baseAmount = (int)(Mathf.Ceil(result2 * baseRate) / 10f) * 10;
+			int bonusPercent = (int)((double)(data.amount_ - baseAmount) / (double)baseAmount * 100.0);
 			// A bonus of 0 on an earlier slot doesn't count as a maximum, so the next slot sets it
 			// instead of triggering the hide.
 			if (max_bonus_ == 0)
 			{
-				max_bonus_ = num3;
+				max_bonus_ = bonusPercent;
 			}
-			else if (max_bonus_ < num3)
+			else if (max_bonus_ < bonusPercent)
 			{
-				max_bonus_ = num3;
+				max_bonus_ = bonusPercent;
 			}
 			else
 			{
 				is_hide_bonus_ = true;
 			}
 			// With no bonus, the struck-through base amount and bonus icon are hidden.
-			if (num3 == 0)
+			if (bonusPercent == 0)
 			{
 				child2.SetActive(false);
 				Common.GO.GetChild(gameObject, "diagonal").SetActive(false);
 				Common.GO.GetChild(gameObject, "icon_bonus").SetActive(false);
 			}
-			ScriptManager.Inst.WriteTextNumber(Common.GO.GetChild(gameObject, "Label"), string.Format("+{0}%", num3));
+			ScriptManager.Inst.WriteTextNumber(Common.GO.GetChild(gameObject, "Label"), string.Format("+{0}%", bonusPercent));
 			ScriptManager.Inst.WriteTextNumber(Common.GO.GetChild(gameObject, "Label_price"), IapSettings.Inst.PriceCurrencyCode + " " + data.cash_price_);
 			ScriptManager.Inst.WriteTextNumber(child, data.amount_.ToString());
-			ScriptManager.Inst.WriteTextNumber(child2, num2.ToString());
+			ScriptManager.Inst.WriteTextNumber(child2, baseAmount.ToString());
 			return gameObject;
 		}
 
