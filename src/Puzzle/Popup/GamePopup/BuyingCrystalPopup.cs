@@ -219,8 +219,7 @@ namespace Puzzle.Popup.GamePopup
 			int index = 0;
 			bool foundSelf = false;
 			bool foundGift = false;
-			ModelInAppPurchase_Data.Data[] array = inapp_list;
-			foreach (ModelInAppPurchase_Data.Data data in array)
+			foreach (ModelInAppPurchase_Data.Data data in inapp_list)
 			{
 				eIAPBuyingType eIAPBuyingType = (eIAPBuyingType)(data.id_ % 100 / 10);
 				if (eIAPBuyingType == eIAPBuyingType.kSelf && !foundSelf)
@@ -299,8 +298,7 @@ namespace Puzzle.Popup.GamePopup
 								MakeBuyList(iAP);
 								UiManager.Inst.hud_.SetRinbowCrystalOnDimm();
 								int slotIndex = 0;
-								ModelInAppPurchase_Data.Data[] array = inapp_list_;
-								foreach (ModelInAppPurchase_Data.Data data in array)
+								foreach (ModelInAppPurchase_Data.Data data in inapp_list_)
 								{
 									// Here the type is the hundreds digit of id_ (1234 gives 234 /
 									// 100 = 2), unlike MakeBuyList, which uses the tens digit.
