@@ -523,7 +523,7 @@ public class NewMatch3UI : MonoBehaviour
 		{
 			mReadyObjs[ (int)ReadyConditionType.kPost ].SetActive( true );
 		}
-		else if( (int)data.goal_type_ == 0 )
+		else if( data.goal_type_ == Model.eStageGoalType.kTree )
 		{
 			mReadyObjs[ (int)ReadyConditionType.kScore ].SetActive( true );
 		}
