@@ -114,7 +114,7 @@ namespace NGUI_Extend
 			// above it so it draws on top.
 			GameObject ui_sprite_go = new GameObject("new_spr");
 			Common.GO.SetFamilyAndNormalize(org_spr.gameObject, ui_sprite_go);
-			UITexture ui_texture = ui_sprite_go.AddComponent<UITexture>() as UITexture;
+			UITexture ui_texture = ui_sprite_go.AddComponent<UITexture>();
 			ui_texture.mainTexture = tex;
 			ui_texture.width = org_spr.width;
 			ui_texture.height = org_spr.height;
@@ -155,7 +155,7 @@ namespace NGUI_Extend
 			if(go != null) {
 				go_ = go;
 
-				GroupButtonObject group_btn = go_.AddComponent<GroupButtonObject>() as GroupButtonObject;
+				GroupButtonObject group_btn = go_.AddComponent<GroupButtonObject>();
 				group_btn.id_ = id;
 				group_btn.target_ = target;
 				group_btn.call_func_ = call_func;
@@ -244,7 +244,7 @@ namespace NGUI_Extend
 				if(this.gameObject != obj.gameObject) {
 					// Each direct child is expected to carry a UISprite, since SetActiveOnly uses
 					// every entry.
-					UISprite spr = obj.GetComponent<UISprite>() as UISprite;
+					UISprite spr = obj.GetComponent<UISprite>();
 					gameObject_group_.Add(spr);
 				}
 			}
