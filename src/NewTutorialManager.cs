@@ -647,7 +647,7 @@ public class NewTutorialManager : MonoBehaviour {
 						m_skillTarget = Instantiate (Resources.Load ("Tutorial/prefab/obj_tut_target_" + m_targetHero)) as GameObject;
 						m_skillTarget.transform.parent = Match3Hierarchy.Self.PuzzleUIRoot.transform;
 						m_skillTarget.transform.localScale = Vector3.one;
-						Vector3 ePos = (endSlot as NewSlot).transform.localPosition;
+						Vector3 ePos = endSlot.transform.localPosition;
 						ePos.z = -3f;
 						m_skillTarget.transform.localPosition = ePos;
 
@@ -694,7 +694,7 @@ public class NewTutorialManager : MonoBehaviour {
 					for (int j = 0; j < clouds.Count; j++) {
 						NewTutorial.Sequence seq = new NewTutorial.Sequence ();
 						seq.type = NewTutorial.SequenceType.Focus;
-						seq.targetIndex = (clouds [j] as NewSlot).Index;
+						seq.targetIndex = clouds [j].Index;
 						seq.focusType = NewTutorial.FocusType.Tile;
 
 						m_selectedData.sequences.Insert (m_curSequence + 1, seq);
