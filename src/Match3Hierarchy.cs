@@ -84,7 +84,7 @@ public class Match3Hierarchy : MonoBehaviour
 
 		for (int i = 0; i < mSkillGauge.Length; ++i)
 		{			
-			((GameObject)mSkillGauge[i]).SetActive(false);
+			mSkillGauge[i].SetActive(false);
 		}
 
 		for (int i = 0; i < mHeroes.Length; ++i)
@@ -220,12 +220,12 @@ public class Match3Hierarchy : MonoBehaviour
 
 		for (int i = 0; i < mHeroes.Length; ++i)
 		{
-			((GameObject)mHeroes[i]).SetActive(false);
+			mHeroes[i].SetActive(false);
 		}		
 
 		for (int i = 0; i < mSkillGauge.Length; ++i)
 		{			
-			((GameObject)mSkillGauge[i]).SetActive(false);
+			mSkillGauge[i].SetActive(false);
 			// Each gauge must have a "shield" child.
 			Common.GO.GetChild (mSkillGauge[i], "shield").SetActive (false);
 		}
