@@ -62,7 +62,7 @@ public class NewRequestToFriendPopupList : UIWrapContent
             Transform t = mItems[i].transform;
             // Even slots sit at x 0 and odd slots at x 305. Slot 5, for example, goes to (305,
             // -162).
-            t.localPosition = new Vector3(305 * (i % 2), -((int)i / 2) * itemSize, 0f); 
+            t.localPosition = new Vector3(305 * (i % 2), -(i / 2) * itemSize, 0f); 
             UpdateItem(t, i);
         }
     }

@@ -59,7 +59,7 @@ public class NewRequestToFriendPopupOnlyGameFriendList : UIWrapContent
             Transform t = mItems[i].transform;
             // The column offset is 304 here. GetRealIndex only checks x > 100, so both lists give
             // the same indices.
-            t.localPosition = new Vector3(304 * (i % 2), -((int)i / 2) * itemSize, 0f);
+            t.localPosition = new Vector3(304 * (i % 2), -(i / 2) * itemSize, 0f);
             UpdateItem(t, i);
         }
     }
