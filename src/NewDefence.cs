@@ -46,17 +46,17 @@ public class NewDefence
 
 	private float mTime;
 
-	private AHInt mClearCount = (AHInt)0;
+	private AHInt mClearCount = 0;
 
-	private AHInt mCount = (AHInt)0;
+	private AHInt mCount = 0;
 
-	private AHInt mTotalCount = (AHInt)0;
+	private AHInt mTotalCount = 0;
 
-	public int Count => (int)mCount;
+	public int Count => mCount;
 
-	public int ClearCount => (int)mClearCount;
+	public int ClearCount => mClearCount;
 
-	public int TotalCount => (int)mTotalCount;
+	public int TotalCount => mTotalCount;
 
 	public bool IsFailedStage => mIsFailedStage;
 
@@ -72,19 +72,19 @@ public class NewDefence
 		mMaxLine = 0;
 		// count sets the kill goal, the spawn cap in mTotalCount, and the starting display value
 		// together.
-		mClearCount = (mTotalCount = (mCount = (AHInt)(mLastCount = count)));
-		mMaxJumpingDarkCountInMap = (AHInt)maxJumpingDarkCointInMap;
-		mMinJumpingDarkAppearCount = (AHInt)minJumpingDarkAppearCount;
-		mMaxJumpingDarkAppearCount = (AHInt)maxJumpingDarkAppearCount;
+		mClearCount = mTotalCount = mCount = mLastCount = count;
+		mMaxJumpingDarkCountInMap = maxJumpingDarkCointInMap;
+		mMinJumpingDarkAppearCount = minJumpingDarkAppearCount;
+		mMaxJumpingDarkAppearCount = maxJumpingDarkAppearCount;
 		// The first spawn waits a full cooldown, because TurnEnd decrements before it checks.
-		mCooltime = (mJumpingDarkCooltime = (AHInt)jumpingDarkCooltime);
-		mAppearCount = (AHInt)0;
-		mTotalAppearCount = (AHInt)0;
+		mCooltime = mJumpingDarkCooltime = jumpingDarkCooltime;
+		mAppearCount = 0;
+		mTotalAppearCount = 0;
 		mEntrys = NewMatch3Stage.Self.GetSlots(Puzzle.Model.eSlotType.kDarkJumpingEntry);
 		for (int i = 0; i < mEntrys.Count; i++)
 		{
 			UnityEngine.GameObject val = (UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Puzzle_Mob/prefab/slot_shadow3entry")) as UnityEngine.GameObject);
-			val.transform.parent = ((UnityEngine.Component)mEntrys[i]).transform;
+			val.transform.parent = mEntrys[i].transform;
 			val.transform.localPosition = UnityEngine.Vector3.zero;
 			val.transform.localScale = UnityEngine.Vector3.one;
 		}
@@ -93,36 +93,36 @@ public class NewDefence
 		mGoalUI.transform.localPosition = new UnityEngine.Vector3(0f, 450f, -2f);
 		mGoalUI.transform.localScale = UnityEngine.Vector3.one;
 		mGoalAnimator = NewAnimator.Get(mGoalUI);
-		mCountLabel = (UILabel)((UnityEngine.Component)mGoalUI.transform.FindChild("count")).GetComponent<UILabel>();
+		mCountLabel = mGoalUI.transform.FindChild("count").GetComponent<UILabel>();
 		SetCount();
 		mMob = NewAnimator.Get(UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Puzzle_Mob/prefab/mob_defence")) as UnityEngine.GameObject);
-		((UnityEngine.Component)mMob).transform.parent = Match3Hierarchy.Self.MonsterRoot.transform;
-		((UnityEngine.Component)mMob).transform.localPosition = new UnityEngine.Vector3(0f, 280f, 0f);
-		((UnityEngine.Component)mMob).transform.localScale = UnityEngine.Vector3.one;
+		mMob.transform.parent = Match3Hierarchy.Self.MonsterRoot.transform;
+		mMob.transform.localPosition = new UnityEngine.Vector3(0f, 280f, 0f);
+		mMob.transform.localScale = UnityEngine.Vector3.one;
 		mMob.Play("defence_intro", false);
 		Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kBeginDefence);
-		mAlert = NewAnimator.Get(((UnityEngine.Component)((UnityEngine.Component)mMob).transform.FindChild("alert")).gameObject);
+		mAlert = NewAnimator.Get(mMob.transform.FindChild("alert").gameObject);
 		NewMatch3Manager.Self.StartCoroutine(ShowGoalUI());
 	}
 
 	private System.Collections.IEnumerator PlaySoundFail()
 	{
-		yield return (object)new UnityEngine.WaitForSeconds(0.45f);
+		yield return new UnityEngine.WaitForSeconds(0.45f);
 		Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kMoveJumpingDark);
-		yield return (object)new UnityEngine.WaitForSeconds(0.7f);
+		yield return new UnityEngine.WaitForSeconds(0.7f);
 		Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kMoveJumpingDark);
-		yield return (object)new UnityEngine.WaitForSeconds(0.1f);
+		yield return new UnityEngine.WaitForSeconds(0.1f);
 		Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kMoveJumpingDark);
-		yield return (object)new UnityEngine.WaitForSeconds(0.7f);
+		yield return new UnityEngine.WaitForSeconds(0.7f);
 		Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kMoveJumpingDark);
-		yield return (object)new UnityEngine.WaitForSeconds(0.1f);
+		yield return new UnityEngine.WaitForSeconds(0.1f);
 		Puzzle.SoundManager.Inst.Play(Puzzle.eSndEfm.kMoveJumpingDark);
 	}
 
 	private System.Collections.IEnumerator ShowGoalUI()
 	{
 		mGoalUI.SetActive(false);
-		yield return (object)new UnityEngine.WaitForSeconds(4.2f);
+		yield return new UnityEngine.WaitForSeconds(4.2f);
 		mGoalUI.SetActive(true);
 	}
 
@@ -134,7 +134,7 @@ public class NewDefence
 		UnityEngine.Sprite[] array = UnityEngine.Resources.LoadAll<UnityEngine.Sprite>(NewMatch3Global.GetAtlasName(name));
 		for (int i = 0; i < array.Length; i++)
 		{
-			if (((UnityEngine.Object)array[i]).name == text)
+			if (array[i].name == text)
 			{
 				mCurseredImg.sprite = array[i];
 				break;
@@ -142,7 +142,7 @@ public class NewDefence
 		}
 		for (int j = 0; j < array.Length; j++)
 		{
-			if (((UnityEngine.Object)array[j]).name == text2)
+			if (array[j].name == text2)
 			{
 				mNormalImg.sprite = array[j];
 				break;
@@ -158,15 +158,15 @@ public class NewDefence
 	public void Release()
 	{
 		mIsDefenceStage = false;
-		mClearCount = (AHInt)(mLastCount = (int)(mCount = (AHInt)0));
-		if ((UnityEngine.Object)mGoalUI != (UnityEngine.Object)null)
+		mClearCount = mLastCount = mCount = 0;
+		if (mGoalUI != null)
 		{
 			UnityEngine.Object.Destroy(mGoalUI);
 			mGoalUI = null;
 		}
-		if ((UnityEngine.Object)mMob != (UnityEngine.Object)null)
+		if (mMob != null)
 		{
-			UnityEngine.Object.Destroy(((UnityEngine.Component)mMob).gameObject);
+			UnityEngine.Object.Destroy(mMob.gameObject);
 			mMob = null;
 		}
 	}
@@ -194,7 +194,7 @@ public class NewDefence
 					}
 				}
 				// The int Range excludes its upper bound, so the +1 makes the maximum reachable.
-				int num = UnityEngine.Random.Range((int)mMinJumpingDarkAppearCount, (int)(mMaxJumpingDarkAppearCount + 1));
+				int num = UnityEngine.Random.Range((int)mMinJumpingDarkAppearCount, mMaxJumpingDarkAppearCount + 1);
 				for (int j = 0; j < num; j++)
 				{
 					// Each draw must pass three checks: a free entry remains, the on-board cap is
@@ -206,19 +206,19 @@ public class NewDefence
 						NewTile linkedTile = newSlot.LinkedTile;
 						// Entries with no linked tile are skipped without spawning, but they are
 						// still removed from the list, which uses up that draw.
-						if ((UnityEngine.Object)linkedTile != (UnityEngine.Object)null)
+						if (linkedTile != null)
 						{
 							newSlot.RemoveAll(false);
 							Puzzle.Model.InfoTile infoTile = new Puzzle.Model.InfoTile(MatchThree.eTileType.kDarkJumping);
 							NewTile newTile = NewMatch3Stage.Self.CreateTile(infoTile);
-							if ((UnityEngine.Object)newTile != (UnityEngine.Object)null)
+							if (newTile != null)
 							{
 								newTile.LinkedSlot = newSlot;
-								UnityEngine.Vector3 localPosition = ((UnityEngine.Component)newSlot).transform.localPosition;
+								UnityEngine.Vector3 localPosition = newSlot.transform.localPosition;
 								// The tile starts far below the board and slides up into its slot
 								// through Move.
 								localPosition.y = -640f;
-								((UnityEngine.Component)newTile).transform.localPosition = localPosition;
+								newTile.transform.localPosition = localPosition;
 								newTile.Move();
 								mAppearCount += 1;
 								mTotalAppearCount += 1;
@@ -242,19 +242,19 @@ public class NewDefence
 				mMaxLine = num2;
 				if (mMaxLine < 4)
 				{
-					((NewAnimator)mAlert).Play("defence_parts_alert_0", false);
+					mAlert.Play("defence_parts_alert_0", false);
 				}
 				else if (mMaxLine < 6)
 				{
-					((NewAnimator)mAlert).Play("defence_parts_alert_1", false);
+					mAlert.Play("defence_parts_alert_1", false);
 				}
 				else if (mMaxLine < 8)
 				{
-					((NewAnimator)mAlert).Play("defence_parts_alert_2", false);
+					mAlert.Play("defence_parts_alert_2", false);
 				}
 				else
 				{
-					((NewAnimator)mAlert).Play("defence_parts_alert_3", false);
+					mAlert.Play("defence_parts_alert_3", false);
 				}
 			}
 		}
@@ -273,10 +273,10 @@ public class NewDefence
 			return;
 		}
 		mLastCount--;
-		((NewAnimator)mGoalAnimator).Play("goal_defence_count", false);
+		mGoalAnimator.Play("goal_defence_count", false);
 		if (mClearCount > mLastCount)
 		{
-			mLastCount = (int)mClearCount;
+			mLastCount = mClearCount;
 		}
 		SetCount();
 		mTime = 0f;
@@ -285,7 +285,7 @@ public class NewDefence
 	public void FailedStage()
 	{
 		mIsFailedStage = true;
-		((NewAnimator)mMob).Play("defence_failed", false);
+		mMob.Play("defence_failed", false);
 		NewMatch3Manager.Self.StartCoroutine(PlaySoundFail());
 	}
 
@@ -299,16 +299,16 @@ public class NewDefence
 
 	public void Decrease(int count)
 	{
-		int prevClearCount = (int)mClearCount;
+		int prevClearCount = mClearCount;
 		mClearCount -= count;
 		if (mClearCount < 0)
 		{
-			mClearCount = (AHInt)0;
+			mClearCount = 0;
 		}
 		mAppearCount -= count;
 		// mClearCount is clamped at zero, so overkill still clears the stage. Calls after that
 		// start from zero and do not clear the stage again.
-		if ((int)mClearCount == 0 && prevClearCount > 0)
+		if (mClearCount == 0 && prevClearCount > 0)
 		{
 			NewMatch3Global.ClearAniTime = 2f;
 			NewMatch3Stage.Self.ClearStage();
