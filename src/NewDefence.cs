@@ -83,10 +83,10 @@ public class NewDefence
 		mEntrys = NewMatch3Stage.Self.GetSlots(Puzzle.Model.eSlotType.kDarkJumpingEntry);
 		for (int i = 0; i < mEntrys.Count; i++)
 		{
-			UnityEngine.GameObject val = (UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Puzzle_Mob/prefab/slot_shadow3entry")) as UnityEngine.GameObject);
-			val.transform.parent = mEntrys[i].transform;
-			val.transform.localPosition = UnityEngine.Vector3.zero;
-			val.transform.localScale = UnityEngine.Vector3.one;
+			UnityEngine.GameObject shadow = (UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Puzzle_Mob/prefab/slot_shadow3entry")) as UnityEngine.GameObject);
+			shadow.transform.parent = mEntrys[i].transform;
+			shadow.transform.localPosition = UnityEngine.Vector3.zero;
+			shadow.transform.localScale = UnityEngine.Vector3.one;
 		}
 		mGoalUI = (UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UI/prefab_UI/goal_defence")) as UnityEngine.GameObject);
 		mGoalUI.transform.parent = Match3Hierarchy.Self.PuzzleUIRoot.transform;
@@ -129,22 +129,22 @@ public class NewDefence
 	private void SetSprite(string name)
 	{
 		string spriteName = NewMatch3Global.GetSpriteName(name);
-		string text = spriteName + "_0";
-		string text2 = spriteName + "_1";
-		UnityEngine.Sprite[] array = UnityEngine.Resources.LoadAll<UnityEngine.Sprite>(NewMatch3Global.GetAtlasName(name));
-		for (int i = 0; i < array.Length; i++)
+		string cursedName = spriteName + "_0";
+		string normalName = spriteName + "_1";
+		UnityEngine.Sprite[] sprites = UnityEngine.Resources.LoadAll<UnityEngine.Sprite>(NewMatch3Global.GetAtlasName(name));
+		for (int i = 0; i < sprites.Length; i++)
 		{
-			if (array[i].name == text)
+			if (sprites[i].name == cursedName)
 			{
-				mCurseredImg.sprite = array[i];
+				mCurseredImg.sprite = sprites[i];
 				break;
 			}
 		}
-		for (int j = 0; j < array.Length; j++)
+		for (int j = 0; j < sprites.Length; j++)
 		{
-			if (array[j].name == text2)
+			if (sprites[j].name == normalName)
 			{
-				mNormalImg.sprite = array[j];
+				mNormalImg.sprite = sprites[j];
 				break;
 			}
 		}
@@ -194,8 +194,8 @@ public class NewDefence
 					}
 				}
 				// The int Range excludes its upper bound, so the +1 makes the maximum reachable.
-				int num = UnityEngine.Random.Range((int)mMinJumpingDarkAppearCount, mMaxJumpingDarkAppearCount + 1);
-				for (int j = 0; j < num; j++)
+				int spawnCount = UnityEngine.Random.Range((int)mMinJumpingDarkAppearCount, mMaxJumpingDarkAppearCount + 1);
+				for (int j = 0; j < spawnCount; j++)
 				{
 					// Each draw must pass three checks: a free entry remains, the on-board cap is
 					// not reached, and the lifetime total is not reached.
@@ -228,18 +228,18 @@ public class NewDefence
 					}
 				}
 			}
-			int num2 = 0;
+			int highestLine = 0;
 			System.Collections.Generic.List<NewTile> tiles = NewMatch3Stage.Self.GetTiles(MatchThree.eTileType.kDarkJumping);
 			for (int k = 0; k < tiles.Count; k++)
 			{
 				// The alert level comes from the largest slot y among the enemies; with no enemies
 				// it is zero.
-				num2 = UnityEngine.Mathf.Max(num2, (int)tiles[k].LinkedSlot.GetPosition().y);
+				highestLine = UnityEngine.Mathf.Max(highestLine, (int)tiles[k].LinkedSlot.GetPosition().y);
 			}
 			// The alert animation replays only when the highest row changes.
-			if (mMaxLine != num2)
+			if (mMaxLine != highestLine)
 			{
-				mMaxLine = num2;
+				mMaxLine = highestLine;
 				if (mMaxLine < 4)
 				{
 					mAlert.Play("defence_parts_alert_0", false);
