@@ -198,7 +198,7 @@ public class NewTile : MonoBehaviour
         {
             // Normal colours occupy type values 1 to 6. IsFossil uses the next six values for
             // stone pieces.
-            return ((int) this.Type >= 1) && ((int) this.Type <= 6);
+            return (this.Type >= eTileType.kNormal_1) && (this.Type <= eTileType.kNormal_6);
         }
     }
 
@@ -206,7 +206,7 @@ public class NewTile : MonoBehaviour
     {
         get
         {
-            return ((int) this.Type >= 7) && ((int) this.Type <= 12);
+            return (this.Type >= eTileType.kFossil_1) && (this.Type <= eTileType.kFossil_6);
         }
     }
 
@@ -509,7 +509,7 @@ public class NewTile : MonoBehaviour
         {
             // Rescue sprite depends only on the animal: 0 gives the squirrel, anything else the
             // rabbit. The cursed suffix is not applied here.
-            return (((int) tile.RescueAnimalType != 0) ? "tile_rabbit" : "tile_squirrel");
+            return ((tile.RescueAnimalType != eRescueAnimalType.kType_1) ? "tile_rabbit" : "tile_squirrel");
         }
         str2 = GetTileSpriteName(tile.Type);
         if (tile.mIsCursed)
@@ -527,12 +527,12 @@ public class NewTile : MonoBehaviour
     protected virtual void SetTileSprite()
     {
         string str;
-        if (((int) this.Type >= 1) && ((int) this.Type <= 6))
+        if ((this.Type >= eTileType.kNormal_1) && (this.Type <= eTileType.kNormal_6))
         {
             this.mTileSprite = base.transform.FindChild("img").GetComponent<SpriteRenderer>();
             this.mTileSprite.sprite = NewMatch3Stage.Self.GetTileSprite(this);
         }
-        else if (((int) this.Type >= 7) && ((int) this.Type <= 12))
+        else if ((this.Type >= eTileType.kFossil_1) && (this.Type <= eTileType.kFossil_6))
         {
             this.mTileSprite = base.transform.FindChild("img").GetComponent<SpriteRenderer>();
             this.mTileSprite.sprite = NewMatch3Stage.Self.GetTileSprite(this);
@@ -656,11 +656,11 @@ public class NewTile : MonoBehaviour
             yield return null;
         }
         this.SetTileSprite();
-        if (((int) this.Type >= 1) && ((int) this.Type <= 6))
+        if ((this.Type >= eTileType.kNormal_1) && (this.Type <= eTileType.kNormal_6))
         {
             this.mAnimator.Play("tile_normal_appear", false);
         }
-        else if (((int) this.Type >= 7) && ((int) this.Type <= 12))
+        else if ((this.Type >= eTileType.kFossil_1) && (this.Type <= eTileType.kFossil_6))
         {
             this.mAnimator.Play("tile_stone_bump", false);
         }
@@ -689,7 +689,7 @@ public class NewTile : MonoBehaviour
         this.mIsCursedClear = false;
         // In match state 0 or MISSION a cursed piece is first drawn uncursed. The flag is restored
         // at once so ChangeCursedSprite can reveal the curse later with its effect.
-        if (this.mIsCursed && ((int) NewMatch3Stage.Self.Match3State == 0 || NewMatch3Stage.Self.Match3State == NewMatch3Global.MATCH3_STATE.MISSION))
+        if (this.mIsCursed && (NewMatch3Stage.Self.Match3State == NewMatch3Global.MATCH3_STATE.MAKE || NewMatch3Stage.Self.Match3State == NewMatch3Global.MATCH3_STATE.MISSION))
         {
             this.mIsCursed = false;
             this.SetTileSprite();
@@ -699,7 +699,7 @@ public class NewTile : MonoBehaviour
         {
             this.SetTileSprite();
         }
-        if (((int) this.Type >= 1) && ((int) this.Type <= 6))
+        if ((this.Type >= eTileType.kNormal_1) && (this.Type <= eTileType.kNormal_6))
         {
             if (this.mData.IsBand)
             {
@@ -711,7 +711,7 @@ public class NewTile : MonoBehaviour
                 this.AddAttr(eTileAttr.kBomb);
             }
         }
-        if ((((int) this.Type >= 7) && ((int) this.Type <= 12))
+        if (((this.Type >= eTileType.kFossil_1) && (this.Type <= eTileType.kFossil_6))
             || this.Type == eTileType.kRescue
             || this.mData.GetType() == eTileType.kMagicalPowder
             || this.mData.GetType() == eTileType.kFallenLeaves
@@ -797,7 +797,7 @@ public class NewTile : MonoBehaviour
     /// </summary>
     private bool UsesSpriteOrders(eTileType dataType)
     {
-        return (((int) this.Type >= 7) && ((int) this.Type <= 12))
+        return ((this.Type >= eTileType.kFossil_1) && (this.Type <= eTileType.kFossil_6))
             || this.Type == eTileType.kRescue
             || dataType == eTileType.kMagicalPowder
             || dataType == eTileType.kFallenLeaves
@@ -876,7 +876,7 @@ public class NewTile : MonoBehaviour
     /// </summary>
     public void SetCount(int count, bool bySkill = false)
     {
-        if (((int) this.Type < 1) || ((int) this.Type > 6))
+        if ((this.Type < eTileType.kNormal_1) || (this.Type > eTileType.kNormal_6))
         {
             return;
         }
@@ -1066,7 +1066,7 @@ public class NewTile : MonoBehaviour
         // Read now because ClearCount at the end resets the multiplier to 1 before the delayed
         // callbacks run.
         int buffCount = (int) this.mBuffCount;
-        if (this.mIsCursed && ((int) this.Type >= 1) && ((int) this.Type <= 6))
+        if (this.mIsCursed && (this.Type >= eTileType.kNormal_1) && (this.Type <= eTileType.kNormal_6))
         {
             if (!this.mIsCursedClear)
             {
@@ -1095,10 +1095,10 @@ public class NewTile : MonoBehaviour
             NewHero hero = NewHeroes.Self.GetHero(this.Type);
             // A normal piece whose hero exists sends skill points to that hero, unless rainbow
             // magic is showing. For example, a count of 4 adds 4 points and sets skill index 4.
-            if (!this.mIsCursed && hero != null && ((int) this.Type >= 1) && ((int) this.Type <= 6) && !NewMatch3Stage.Self.IsShowRainbowMagic)
+            if (!this.mIsCursed && hero != null && (this.Type >= eTileType.kNormal_1) && (this.Type <= eTileType.kNormal_6) && !NewMatch3Stage.Self.IsShowRainbowMagic)
             {
                 eStageGoalType type = NewMatch3Stage.Self.GoalType;
-                if (type == eStageGoalType.kBattle || type == eStageGoalType.kBossBattle || (int) type == 0)
+                if (type == eStageGoalType.kBattle || type == eStageGoalType.kBossBattle || type == eStageGoalType.kTree)
                 {
                     hero.AttackAni();
                 }
@@ -1114,14 +1114,14 @@ public class NewTile : MonoBehaviour
                 // destroys them there.
                 this.State = NewMatch3Global.TILE_STATE.DESTROY;
                 this.Pop();
-                if (((int) this.Type >= 1) && ((int) this.Type <= 6))
+                if ((this.Type >= eTileType.kNormal_1) && (this.Type <= eTileType.kNormal_6))
                 {
                     NewMatch3Stage.Self.CreateDefaultpop(base.transform.localPosition);
                     this.mAnimator.SetEndCallback(null);
                     this.State = NewMatch3Global.TILE_STATE.NONE;
                     NewMatch3Stage.Self.DestroyTile(this);
                 }
-                else if (((int) this.Type >= 7) && ((int) this.Type <= 12))
+                else if ((this.Type >= eTileType.kFossil_1) && (this.Type <= eTileType.kFossil_6))
                 {
                     this.mIsRealHiting = true;
                     base.StartCoroutine(this.Union());
@@ -1339,11 +1339,11 @@ public class NewTile : MonoBehaviour
 
     public void Select()
     {
-        if (((int) this.Type >= 1) && ((int) this.Type <= 6))
+        if ((this.Type >= eTileType.kNormal_1) && (this.Type <= eTileType.kNormal_6))
         {
             this.mAnimator.Play("tile_normal_select", false);
         }
-        else if (((int) this.Type >= 7) && ((int) this.Type <= 12))
+        else if ((this.Type >= eTileType.kFossil_1) && (this.Type <= eTileType.kFossil_6))
         {
             this.mAnimator.Play("tile_stone_select", false);
         }
@@ -1356,7 +1356,7 @@ public class NewTile : MonoBehaviour
         {
             return;
         }
-        if (((int) this.Type >= 7) && ((int) this.Type <= 12))
+        if ((this.Type >= eTileType.kFossil_1) && (this.Type <= eTileType.kFossil_6))
         {
             this.mAnimator.Play("tile_stone_hint", false);
         }
@@ -1371,7 +1371,7 @@ public class NewTile : MonoBehaviour
     {
         if (this.Type == eTileType.kRescue)
         {
-            if ((int) this.mData.RescueAnimalType == 0)
+            if (this.mData.RescueAnimalType == eRescueAnimalType.kType_1)
             {
                 this.mAnimator.Play("tile_squirrel_idle", false);
             }
@@ -1421,7 +1421,7 @@ public class NewTile : MonoBehaviour
                 this.mAnimator.Play("tile_parcel_idle1", false);
             }
         }
-        else if (((int) this.Type >= 7) && ((int) this.Type <= 12))
+        else if ((this.Type >= eTileType.kFossil_1) && (this.Type <= eTileType.kFossil_6))
         {
             this.mAnimator.Play("tile_stone_idle", false);
         }
@@ -1437,7 +1437,7 @@ public class NewTile : MonoBehaviour
     {
         if (this.Type == eTileType.kRescue)
         {
-            if ((int) this.mData.RescueAnimalType == 0)
+            if (this.mData.RescueAnimalType == eRescueAnimalType.kType_1)
             {
                 this.mAnimator.Play("tile_squirrel_drop", false);
             }
@@ -1461,7 +1461,7 @@ public class NewTile : MonoBehaviour
             // to Idle.
             this.mAnimator.SetEndCallback(new Action(() => this.Bump()));
         }
-        else if (((int) this.Type >= 7) && ((int) this.Type <= 12))
+        else if ((this.Type >= eTileType.kFossil_1) && (this.Type <= eTileType.kFossil_6))
         {
             this.mAnimator.Play("tile_stone_drop", false);
         }
@@ -1477,7 +1477,7 @@ public class NewTile : MonoBehaviour
         SoundManager.Inst.PlayDropTile(this.mPoint);
         if (this.Type == eTileType.kRescue)
         {
-            if ((int) this.mData.RescueAnimalType == 0)
+            if (this.mData.RescueAnimalType == eRescueAnimalType.kType_1)
             {
                 this.mAnimator.Play("tile_squirrel_bump", false);
             }
@@ -1501,7 +1501,7 @@ public class NewTile : MonoBehaviour
             this.mAnimator.Play("tile_parcel_bump", false);
             this.mAnimator.SetEndCallback(new Action(() => this.Idle()));
         }
-        else if (((int) this.Type >= 7) && ((int) this.Type <= 12))
+        else if ((this.Type >= eTileType.kFossil_1) && (this.Type <= eTileType.kFossil_6))
         {
             this.mAnimator.Play("tile_stone_bump", false);
         }
@@ -1595,7 +1595,7 @@ public class NewTile : MonoBehaviour
         {
             return;
         }
-        if (((int) this.Type >= 7) && ((int) this.Type <= 12))
+        if ((this.Type >= eTileType.kFossil_1) && (this.Type <= eTileType.kFossil_6))
         {
             GameObject obj2;
             SpriteRenderer[] rendererArray;
