@@ -564,17 +564,17 @@ public class NewTile : MonoBehaviour
         // Walks backwards so RemoveAt does not shift entries not yet visited.
         for (int i = this.mTileAddOns.Count - 1; i >= 0; --i)
         {
-            bool flag = false;
+            bool found = false;
             for (int j = 0; j < src.mTileAddOns.Count; ++j)
             {
                 if (this.mTileAddOns[i].mAttr == src.mTileAddOns[j].mAttr)
                 {
-                    flag = true;
+                    found = true;
                     this.mTileAddOns[i].Copy(src.mTileAddOns[j]);
                     break;
                 }
             }
-            if (!flag)
+            if (!found)
             {
                 this.mTileAddOns[i].Release();
                 this.mTileAddOns.RemoveAt(i);
