@@ -966,7 +966,7 @@ public class NewTile : MonoBehaviour
     /// </summary>
     public void ClearCount()
     {
-        if ((int) this.mBuffCount == 1)
+        if (this.mBuffCount == 1)
         {
             this.ClearCountForced();
             return;
