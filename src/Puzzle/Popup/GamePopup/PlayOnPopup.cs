@@ -187,13 +187,13 @@ namespace Puzzle.Popup.GamePopup {
 				ScriptManager.Inst.WriteTextWithScriptID(gameObject.transform.FindChild("label").gameObject, eGameScript.kInviteFriendForMoreTurn);
 				// Picks one friend at random by skipping that many dictionary entries, since a
 				// dictionary cannot be indexed by position.
-				int num = UnityEngine.Random.Range(0, InviteFriendsManager.Friends.Count);
-				int num2 = 0;
+				int pick = UnityEngine.Random.Range(0, InviteFriendsManager.Friends.Count);
+				int skipped = 0;
 				using (Dictionary<string, SocialFriend>.Enumerator enumerator = InviteFriendsManager.Friends.GetEnumerator()) {
 					while (enumerator.MoveNext()) {
 						KeyValuePair<string, SocialFriend> current = enumerator.Current;
-						if (num2 < num) {
-							num2++;
+						if (skipped < pick) {
+							skipped++;
 						} else {
 							Puzzle.UI.UiManager.TextString(gameObject.transform.FindChild("friend/3_username").gameObject, current.Value.Name);
 							UITexture picture = gameObject.transform.FindChild("friend/profile").GetComponent<UITexture>();
@@ -267,17 +267,17 @@ namespace Puzzle.Popup.GamePopup {
 
 		private void SetPlayOnBtn(PlayOnPopup.Mode mode, int productID)
 		{
-			int num = 0;
+			int btnType = 0;
 			// The last digit of the product id picks the button layout: 0 gives layout 2, 1–2 give
 			// layout 1, 3–8 give layout 3, which is the only one with booster icons. For example,
 			// id 1235 gives layout 3.
 			switch (productID % 10) {
 				case 0:
-					num = 2;
+					btnType = 2;
 					break;
 				case 1:
 				case 2:
-					num = 1;
+					btnType = 1;
 					break;
 				case 3:
 				case 4:
@@ -285,41 +285,41 @@ namespace Puzzle.Popup.GamePopup {
 				case 6:
 				case 7:
 				case 8:
-					num = 3;
+					btnType = 3;
 					break;
 			}
-			Debug.Log((productID + "  btnType: " + num + "\n"));
-			GameObject text = this.res_.transform.FindChild("btn_playon_" + num).gameObject;
-			this.res_.transform.FindChild("btn_playon_1").gameObject.SetActive(num == 1);
-			this.res_.transform.FindChild("btn_playon_2").gameObject.SetActive(num == 2);
-			this.res_.transform.FindChild("btn_playon_3").gameObject.SetActive(num == 3);
+			Debug.Log((productID + "  btnType: " + btnType + "\n"));
+			GameObject button = this.res_.transform.FindChild("btn_playon_" + btnType).gameObject;
+			this.res_.transform.FindChild("btn_playon_1").gameObject.SetActive(btnType == 1);
+			this.res_.transform.FindChild("btn_playon_2").gameObject.SetActive(btnType == 2);
+			this.res_.transform.FindChild("btn_playon_3").gameObject.SetActive(btnType == 3);
 			ModelProduct_Data.Data product = GameData.TableData.GetProduct(this.product_id_);
-			this.btn_add_turn_ = new NGUI_Extend.NguiButton(text, eGameScript.kPlayOn, base.gameObject, "OnBtnMsgAddTurn");
-			Common.GO.GetChild(text, new string[]{"icon", "time"}).SetActive(false);
+			this.btn_add_turn_ = new NGUI_Extend.NguiButton(button, eGameScript.kPlayOn, base.gameObject, "OnBtnMsgAddTurn");
+			Common.GO.GetChild(button, new string[]{"icon", "time"}).SetActive(false);
 			this.mCrystalAnimator = NewAnimator.Get(this.btn_add_turn_.go_.transform.FindChild("efx_usingcrystal/usingcry").gameObject);
 			this.mCrystalAnimator.Play("usingcry_origin", false);
-			Puzzle.UI.UiManager.TextString(Common.GO.GetChild(text, "Label_amount"), "+" + product.amount_);
-			Puzzle.UI.UiManager.TextString(Common.GO.GetChild(text, "Label_cost"), product.crystal_price_.ToString());
-			if (num == 3) {
-				GameObject gameObject = text.transform.FindChild("icon_amp_cross").gameObject;
-				GameObject gameObject2 = text.transform.FindChild("Label_amp_cross").gameObject;
-				GameObject gameObject3 = text.transform.FindChild("icon_amp_octa").gameObject;
-				GameObject gameObject4 = text.transform.FindChild("Label_amp_octa").gameObject;
+			Puzzle.UI.UiManager.TextString(Common.GO.GetChild(button, "Label_amount"), "+" + product.amount_);
+			Puzzle.UI.UiManager.TextString(Common.GO.GetChild(button, "Label_cost"), product.crystal_price_.ToString());
+			if (btnType == 3) {
+				GameObject ampCrossIcon = button.transform.FindChild("icon_amp_cross").gameObject;
+				GameObject ampCrossLabel = button.transform.FindChild("Label_amp_cross").gameObject;
+				GameObject ampOctaIcon = button.transform.FindChild("icon_amp_octa").gameObject;
+				GameObject ampOctaLabel = button.transform.FindChild("Label_amp_octa").gameObject;
 				if (this.mBonusAmp.ContainsKey(eSlotAttr.kAccelerator_L_T)) {
-					gameObject.SetActive(true);
-					gameObject2.SetActive(true);
-					ScriptManager.Inst.WriteTextNumber(gameObject2, "x" + this.mBonusAmp[eSlotAttr.kAccelerator_L_T]);
+					ampCrossIcon.SetActive(true);
+					ampCrossLabel.SetActive(true);
+					ScriptManager.Inst.WriteTextNumber(ampCrossLabel, "x" + this.mBonusAmp[eSlotAttr.kAccelerator_L_T]);
 				} else {
-					gameObject.SetActive(false);
-					gameObject2.SetActive(false);
+					ampCrossIcon.SetActive(false);
+					ampCrossLabel.SetActive(false);
 				}
 				if (this.mBonusAmp.ContainsKey(eSlotAttr.kAccelerator_I_5)) {
-					gameObject3.SetActive(true);
-					gameObject4.SetActive(true);
-					ScriptManager.Inst.WriteTextNumber(gameObject4, "x" + this.mBonusAmp[eSlotAttr.kAccelerator_I_5]);
+					ampOctaIcon.SetActive(true);
+					ampOctaLabel.SetActive(true);
+					ScriptManager.Inst.WriteTextNumber(ampOctaLabel, "x" + this.mBonusAmp[eSlotAttr.kAccelerator_I_5]);
 				} else {
-					gameObject3.SetActive(false);
-					gameObject4.SetActive(false);
+					ampOctaIcon.SetActive(false);
+					ampOctaLabel.SetActive(false);
 				}
 			}
 		}
@@ -461,12 +461,12 @@ namespace Puzzle.Popup.GamePopup {
 				time += Time.deltaTime;
 				// time is used directly as the lerp factor, so the flight takes about one second.
 				t.position = Vector3.Lerp(from, to, time);
-				float num = time * 1.5f;
-				if (num > 1f)
+				float scaleX = time * 1.5f;
+				if (scaleX > 1f)
 				{
-					num = 1f;
+					scaleX = 1f;
 				}
-				t.localScale = new Vector3(num, 1f, 1f);
+				t.localScale = new Vector3(scaleX, 1f, 1f);
 				if (time > 1f)
 				{
 					break;
