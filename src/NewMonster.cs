@@ -136,7 +136,7 @@ public class NewMonster : MonoBehaviour
         o.transform.localScale = Vector3.one;
 
 		mHp		= maxHP;
-		mGauge	= o.transform.FindChild("gauge").GetComponent<UISlider>() as UISlider;
+		mGauge	= o.transform.FindChild("gauge").GetComponent<UISlider>();
 
         mAttackIcons    = new GameObject[2];
         mAttackIcons[0] = o.transform.FindChild("attack_1").gameObject;
@@ -165,7 +165,7 @@ public class NewMonster : MonoBehaviour
 		o.transform.localPosition = new Vector3(mCenterPos.x, mCenterPos.y + mCurseredImg.sprite.textureRect.height+20, 0 );
 		mCenterPos.y									+= mCurseredImg.sprite.textureRect.height / 2;
 
-		UISprite	gaugeBg	= mGauge.transform.FindChild("bg").GetComponent<UISprite>() as UISprite;
+		UISprite	gaugeBg	= mGauge.transform.FindChild("bg").GetComponent<UISprite>();
 
 		if(mIsBoss)
 		{
@@ -521,7 +521,7 @@ public class NewMonster : MonoBehaviour
             SetAttackCoolTime();
         else
         {
-            for (int i = 0; (int)i < mDarkAttackCount; ++i)
+            for (int i = 0; i < mDarkAttackCount; ++i)
             {
                 if (slots.Count > 0)
                 {
