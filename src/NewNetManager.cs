@@ -340,7 +340,7 @@ public class NewNetManager : MonoBehaviour
         {
             foreach (KeyValuePair<eTileType, int> item in tiles)
             {
-                if ((int)item.Key > 12)
+                if (item.Key > eTileType.kFossil_6)
                     continue;
 
                 RemoveTile removeTile = new RemoveTile();
