@@ -410,7 +410,7 @@ public class NewGoalScore
     }
     else
     {
-      mGauge.value = 1f - (float)(int)mScore / (float)(int)mGoalScore;
+      mGauge.value = 1f - (float)mScore / mGoalScore;
     }
 
     if (bIsClear)
