@@ -137,7 +137,7 @@ namespace Game.Tests
 				run.Do("click " + Board + "1", "wait 1");
 				Assert.Contains(FB.Sent, x => x.Kind == "apprequest" && x.To.SequenceEqual(new[] { Friend1 }) && x.Data == "kGiftRainbowForDaily");
 				Assert.True(run.WaitFor(() => Idle()));
-				Assert.Contains(run.Server.Service.Requests, r => r.SenderId == NewUserData.UserID && r.Code == 4001001 && r.To == Friend1);
+				Assert.Contains(run.Server.Service.Requests, r => r.SenderId == NewUserData.UserID && r.Code == (int)Puzzle.Global.eSocialReqeustCode.kGiftRainbowForDaily && r.To == Friend1);
 				Assert.False(run.Active(Board + "1/3_icon"));
 				run.NoExceptions();
 			}
@@ -224,7 +224,7 @@ namespace Game.Tests
 				// While the second is on its way the wait overlay stays up, so no button of the popup takes a press.
 				Assert.True(run.Active("popup_loading"));
 				Assert.True(run.WaitFor(() => Idle() && !UiManager.Inst.popup_.IsOpen(ePopup.kRequestToFriend)));
-				Assert.Equal(53, run.Server.Service.Requests.Count(r => r.SenderId == NewUserData.UserID && r.Code == 4001001));
+				Assert.Equal(53, run.Server.Service.Requests.Count(r => r.SenderId == NewUserData.UserID && r.Code == (int)Puzzle.Global.eSocialReqeustCode.kGiftRainbowForDaily));
 				run.NoExceptions();
 			}
 		}
@@ -288,8 +288,8 @@ namespace Game.Tests
 				run.Do("click " + ann, "click " + Popups + "popup_selectfriend/btn_mint", "wait 1");
 				Assert.Contains(FB.Sent, x => x.Kind == "apprequest" && x.To.SequenceEqual(new[] { Friend2, Invitable }) && x.Data == "kRequestGateKey");
 				Assert.True(run.WaitFor(() => Idle()));
-				Assert.Contains(run.Server.Service.Requests, r => r.SenderId == NewUserData.UserID && r.Code == 4002002 && r.To == Friend2);
-				Assert.DoesNotContain(run.Server.Service.Requests, r => r.Code == 4002002 && r.To == Friend1);
+				Assert.Contains(run.Server.Service.Requests, r => r.SenderId == NewUserData.UserID && r.Code == (int)Puzzle.Global.eSocialReqeustCode.kRequestGateKey && r.To == Friend2);
+				Assert.DoesNotContain(run.Server.Service.Requests, r => r.Code == (int)Puzzle.Global.eSocialReqeustCode.kRequestGateKey && r.To == Friend1);
 				Assert.False(UiManager.Inst.popup_.IsOpen(ePopup.kRequestToFriend));
 				// Back on the gate popup, the keys bought with crystals open episode 2: the Open Graph "open" story is posted.
 				run.Do("click " + Popups + "popup_key/btn_buy_crystal");
