@@ -86,7 +86,7 @@ namespace Game.Tests
 				Assert.Equal(3, (int)u.Stages[1].Star);
 				// The server's count: the 42 plus the reward for the first 3-star clear of stage 1.
 				Assert.Equal(43, u.Crystal);
-				Assert.Equal(43, (int)NewUserData.Crystal);
+				Assert.Equal(43, NewUserData.Crystal);
 				Assert.NotNull(NewUserData.GetStage(3));
 			}
 		}
