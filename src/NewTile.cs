@@ -63,7 +63,7 @@ public class NewTile : MonoBehaviour
     {
         this.mTileAddOns = new List<NewTileAddOn>();
         this.mAccel = 1f;
-        this.mBuffCount = (AHInt) 1;
+        this.mBuffCount = 1;
         this.mTargetPosition = Vector3.zero;
         return;
     }
@@ -95,7 +95,7 @@ public class NewTile : MonoBehaviour
     {
         get
         {
-            return (int) this.mBuffCount;
+            return this.mBuffCount;
         }
     }
 
@@ -295,7 +295,7 @@ public class NewTile : MonoBehaviour
     {
         base.transform.localScale = Vector3.one;
         this.mMatchingIndex = 0;
-        this.mBuffCount = (AHInt) 1;
+        this.mBuffCount = 1;
         this.mHitCount = 0;
         this.mUsedTurn = false;
         this.IsDestroy = false;
@@ -895,7 +895,7 @@ public class NewTile : MonoBehaviour
         }
         // The multiplier is stored before the under-2 check, so a value of 0 or 1 is kept without
         // a label.
-        this.mBuffCount = (AHInt) count;
+        this.mBuffCount = count;
         if (this.mBuffCount < 2)
         {
             this.ClearCountForced();
@@ -903,7 +903,7 @@ public class NewTile : MonoBehaviour
         }
         if (this.mBuffCount > 9)
         {
-            this.mBuffCount = (AHInt) 9;
+            this.mBuffCount = 9;
         }
         if (this.mAddOnCount == null)
         {
@@ -971,7 +971,7 @@ public class NewTile : MonoBehaviour
             this.ClearCountForced();
             return;
         }
-        this.mBuffCount = (AHInt) 1;
+        this.mBuffCount = 1;
         if (this.mAddOnCount == null)
         {
             return;
@@ -1061,11 +1061,11 @@ public class NewTile : MonoBehaviour
         }
         if (!this.mIsCursed)
         {
-            NewScoreManager.CollectTile(this.mData.GetType(), 1, (int) this.mBuffCount, this.IsAttr(eTileAttr.kBomb));
+            NewScoreManager.CollectTile(this.mData.GetType(), 1, this.mBuffCount, this.IsAttr(eTileAttr.kBomb));
         }
         // Read now because ClearCount at the end resets the multiplier to 1 before the delayed
         // callbacks run.
-        int buffCount = (int) this.mBuffCount;
+        int buffCount = this.mBuffCount;
         if (this.mIsCursed && (this.Type >= eTileType.kNormal_1) && (this.Type <= eTileType.kNormal_6))
         {
             if (!this.mIsCursedClear)
@@ -1285,7 +1285,7 @@ public class NewTile : MonoBehaviour
             }
             else
             {
-                this.SetCount((int) this.mBuffCount, false);
+                this.SetCount(this.mBuffCount, false);
             }
         }
         return;
