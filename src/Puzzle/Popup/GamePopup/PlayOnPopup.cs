@@ -174,17 +174,17 @@ namespace Puzzle.Popup.GamePopup {
 
 		private void SetPlayOnFree(bool isActive)
 		{
-			GameObject gameObject = this.res_.transform.FindChild("playonfree").gameObject;
-			gameObject.SetActive(isActive);
+			GameObject playOnFree = this.res_.transform.FindChild("playonfree").gameObject;
+			playOnFree.SetActive(isActive);
 			if (isActive)
 			{
 				ModelEventRewardGuide_Data.Data data = NewDataManager.EventRewardGuideData.Get(2302000);
 				this.mInviteReward = NewDataManager.RewardData.Get(data.reward_id_);
-				this.mBtnPlayonfree = new NGUI_Extend.NguiButton(gameObject.transform.FindChild("btn_playonfree").gameObject, eGameScript.kPlayFree, base.gameObject, "OnBtnPlayFree");
-				this.mInbitationAnimator = NewAnimator.Get(gameObject.transform.FindChild("efx_invitation/invitation").gameObject);
+				this.mBtnPlayonfree = new NGUI_Extend.NguiButton(playOnFree.transform.FindChild("btn_playonfree").gameObject, eGameScript.kPlayFree, base.gameObject, "OnBtnPlayFree");
+				this.mInbitationAnimator = NewAnimator.Get(playOnFree.transform.FindChild("efx_invitation/invitation").gameObject);
 				this.mInbitationAnimator.Play("playfree_origin", false);
-				ScriptManager.Inst.WriteTextNumber(gameObject.transform.FindChild("btn_playonfree/Label_amount").gameObject, "+" + this.mInviteReward.move_.ToString());
-				ScriptManager.Inst.WriteTextWithScriptID(gameObject.transform.FindChild("label").gameObject, eGameScript.kInviteFriendForMoreTurn);
+				ScriptManager.Inst.WriteTextNumber(playOnFree.transform.FindChild("btn_playonfree/Label_amount").gameObject, "+" + this.mInviteReward.move_.ToString());
+				ScriptManager.Inst.WriteTextWithScriptID(playOnFree.transform.FindChild("label").gameObject, eGameScript.kInviteFriendForMoreTurn);
 				// Picks one friend at random by skipping that many dictionary entries, since a
 				// dictionary cannot be indexed by position.
 				int pick = UnityEngine.Random.Range(0, InviteFriendsManager.Friends.Count);
@@ -195,8 +195,8 @@ namespace Puzzle.Popup.GamePopup {
 						if (skipped < pick) {
 							skipped++;
 						} else {
-							Puzzle.UI.UiManager.TextString(gameObject.transform.FindChild("friend/3_username").gameObject, current.Value.Name);
-							UITexture picture = gameObject.transform.FindChild("friend/profile").GetComponent<UITexture>();
+							Puzzle.UI.UiManager.TextString(playOnFree.transform.FindChild("friend/3_username").gameObject, current.Value.Name);
+							UITexture picture = playOnFree.transform.FindChild("friend/profile").GetComponent<UITexture>();
 							// Cleared first so the previous picture does not show while the new
 							// one downloads.
 							picture.mainTexture = null;
