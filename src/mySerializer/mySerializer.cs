@@ -68,10 +68,7 @@ namespace mySerializer
 				byte[] bytes = asset.bytes;
 				
 				MemoryStream stream = new MemoryStream(bytes);
-				// Only what is deserialized is returned.
-				object model = null;
-				
-				model = new BinaryFormatter { Binder = new VersionDeserializationBinder()}.Deserialize( stream );
+				object model = new BinaryFormatter { Binder = new VersionDeserializationBinder()}.Deserialize( stream );
 				
 				
 				stream.Close();
@@ -97,9 +94,7 @@ namespace mySerializer
 				byte[] bytes = asset.bytes;
 				
 				MemoryStream stream = new MemoryStream(bytes);
-				object model = null;
-				
-				model = new BinaryFormatter { Binder = new VersionDeserializationBinder()}.Deserialize( stream );
+				object model = new BinaryFormatter { Binder = new VersionDeserializationBinder()}.Deserialize( stream );
 				
 				
 				stream.Close();
@@ -121,9 +116,7 @@ namespace mySerializer
 			try 
 			{
 				MemoryStream stream = new MemoryStream(bytes);
-				object model = null;
-
-				model = new BinaryFormatter { Binder = new VersionDeserializationBinder()}.Deserialize( stream );
+				object model = new BinaryFormatter { Binder = new VersionDeserializationBinder()}.Deserialize( stream );
 				
 				return model;
 			} 
