@@ -209,12 +209,7 @@ namespace Puzzle.Popup.GamePopup
 		{
             Self = this;
 
-			Init (mEpNo, mStageNo);
-
-            mBtnClose = new NGUI_Extend.NguiButton(res_.transform.FindChild("btn_quit").gameObject, gameObject, "OnBtnMsgClose");
-            mBtnPlay = new NGUI_Extend.NguiButton(res_.transform.FindChild("btn_play").gameObject, 100002, gameObject, "OnBtnMsgPlay");
-
-            ScriptManager.Inst.WriteText(res_.transform.FindChild("4_content1_stroke/label_mission").gameObject, GameScript.GetGoalScript(StageModelData.goal_type_));
+			LoadStage(mEpNo, mStageNo);
 
 			EnabledAllButton(true);
 
@@ -226,8 +221,15 @@ namespace Puzzle.Popup.GamePopup
         }
         private void RefreshStage(int ep_no, int stage_no)
         {
-            // Init loads a new layout, so the old one goes and the new one's buttons are wired as in Start.
+            // LoadStage loads a new layout, so the old one goes.
             GameObject.Destroy(res_);
+            LoadStage(ep_no, stage_no);
+        }
+        /// <summary>
+        /// Loads the stage's layout and wires its close and play buttons and its mission text.
+        /// </summary>
+        private void LoadStage(int ep_no, int stage_no)
+        {
             Init(ep_no, stage_no);
             mBtnClose = new NGUI_Extend.NguiButton(res_.transform.FindChild("btn_quit").gameObject, gameObject, "OnBtnMsgClose");
             mBtnPlay = new NGUI_Extend.NguiButton(res_.transform.FindChild("btn_play").gameObject, 100002, gameObject, "OnBtnMsgPlay");
