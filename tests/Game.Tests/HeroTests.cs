@@ -153,36 +153,53 @@ namespace Game.Tests
 			}
 		}
 
-		// A player at max level clears a stage: the clear asks the server for the max-level reward once per star
-		// count; asking again for the same count grants nothing. The stage is cleared by the game's own clear
-		// (NewMatch3Stage.OnBtMsgClear: a fixed three-star score).
+		// A player at max level clears stage 1-17 by play (its monster weakened, so the next match beats it): the level
+		// bar counts the new stars up and, past its goal, asks the server for the max-level reward; asking again for the
+		// same count grants nothing. The same play again (the same board) earns no new star: the bar shows the next goal
+		// and asks for nothing.
 		[Fact]
 		public void MaxLevelRewardIsGrantedOnce()
 		{
-			using (GameRun run = OnWorldMap(1, u => u.UpgradeStar = 858))
+			using (GameRun run = OnWorldMap(16, u => u.UpgradeStar = 858))
 			{
 				Assert.Equal(EquipmentStats.GetMaxEquipClass(), EquipmentStats.GetEquipClassForStarCount(eHeroType.kViolet, NewUserData.GetStarCountForHeroLv()));
 				int crystal = NewUserData.Crystal;
-				MethodInfo clear = typeof(NewMatch3Stage).GetMethod("OnBtMsgClear", BindingFlags.Instance | BindingFlags.NonPublic);
 				NewUserData.Rainbow = NewUserData.MaxRainbow;
-				run.Do("click " + Map + "Episode_1/Root/Stage/stage_1/obj_stage(Clone)", "wait 1", "click UI_Root/PopupManager/popup_stagein/btn_play");
-				Assert.True(run.WaitFor(() => GameManager.Scene == GameManager.eScene.kMatch3));
-				run.Do("wait 6");
-				clear.Invoke(NewMatch3Stage.Self, null);
+				Func<string, int> logged = line => { lock (run.Log) return run.Log.FindAll(l => l.StartsWith(line)).Count; };
+				Action play = () =>
+				{
+					int started = logged("OnWaitingToMatch3Start");
+					Player.Commands.Click(run.Find(Map + "Episode_1/Root/Stage/stage_1").GetComponentsInChildren<NewStageIcon>()[16].gameObject);
+					run.Do("wait 1", "click " + Popups + "popup_stagein/btn_play");
+					Assert.True(run.WaitFor(() => logged("OnWaitingToMatch3Start") > started));
+					UnityEngine.Random.InitState(17);
+					Assert.True(run.WaitFor(() => NewMatch3Manager.Self.StageIndex == 17 && Ready(), 30f));
+					StageEndTests.WeakenMonsters();
+					MissionTests.DragLowest(run);
+					Assert.True(run.WaitFor(() => run.Active(Popups + "popup_stageclear/obj_lvgauge/lvupend"), 30f));
+				};
+				play();
 				Assert.True(run.WaitFor(() => Me(run).MaxLevelRewardStar > 0 && Idle()));
 				run.Do("wait 8");
 				// The reward's 10 crystals (the stage's own reward may come with them), the same on both sides.
 				int granted = Me(run).Crystal;
 				Assert.True(granted >= crystal + 10);
 				Assert.Equal(granted, NewUserData.Crystal);
-				// Asking again for the same star count, as the level bar does on the next clear: the server refuses, so the
-				// bar's callback gets no list (any list would count as granted) and nothing is added.
+				// Asking again for the same star count: the server refuses, so the bar's callback gets no list (any list
+				// would count as granted) and nothing is added.
 				object answer = "none";
 				NewNetManager.Self.RequestMaxLevelReward(p => answer = p, Me(run).MaxLevelRewardStar);
 				Assert.True(run.WaitFor(() => !"none".Equals(answer)));
 				Assert.Null(answer);
 				Assert.Equal(granted, Me(run).Crystal);
 				Assert.Equal(granted, NewUserData.Crystal);
+				int asked = logged("Send Protocol : RequestMaxLevelReward");
+				run.Do("click " + Popups + "popup_stageclear/btn_continue", "wait 6", "click " + Popups + "popup_stagein/btn_quit", "wait 2");
+				play();
+				run.Do("wait 8");
+				Assert.Equal((Me(run).MaxLevelRewardStar + 1).ToString(), run.Text(Popups + "popup_stageclear/obj_lvgauge/stars_next/amount"));
+				Assert.Equal(asked, logged("Send Protocol : RequestMaxLevelReward"));
+				Assert.Equal(granted, Me(run).Crystal);
 				run.NoExceptions();
 			}
 		}

@@ -107,10 +107,10 @@ namespace Puzzle.Popup.GamePopup
             if(NewUserData.StarInMaxLevel > 0)
             { 
                 mNextStarCount = NewUserData.StarInMaxLevel;
-                // With StarInMaxLevel set, the target becomes the first step at or above the
-                // earned stars. For example, base 300, step 50 and 420 stars give 450. A zero step
-                // with stars above the base would never leave this loop.
-                while(mNextStarCount < mRealGetStarCount)
+                // With StarInMaxLevel set, the target becomes the first step above the earned
+                // stars. For example, base 300, step 50 and 420 stars give 450. A zero step with
+                // stars at or above the base would never leave this loop.
+                while(mNextStarCount <= mRealGetStarCount)
                 {
                     mNextStarCount += mOverMaxLevelStar;
                 }
@@ -185,9 +185,8 @@ namespace Puzzle.Popup.GamePopup
                     NewUserData.StarInMaxLevel = NewUserData.GetStarCount();
                 }
                 next_level_star = NewUserData.StarInMaxLevel;
-                // Strict "<=" here, unlike the "<" loop in Start, so landing exactly on a
-                // threshold moves the target to the next step. With StarInMaxLevel 300, step 50
-                // and 350 stars, Start gives 350 but this gives 400.
+                // As in Start, landing exactly on a threshold moves the target to the next step.
+                // With StarInMaxLevel 300, step 50 and 350 stars, this gives 400.
                 while(next_level_star <= mRealGetStarCount)
                 {
                     next_level_star +=  mOverMaxLevelStar;
