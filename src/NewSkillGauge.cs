@@ -60,7 +60,7 @@ public class NewSkillGauge
         mPosition = gaugeGO.transform.position;
 
         mGauge = gaugeGO.transform.FindChild("wheel/color").GetComponent<UISprite>();
-        mHealGauge = gaugeGO.transform.FindChild("wheel/color").gameObject;
+        mHealGauge = gaugeGO.transform.FindChild("wheel/heal").gameObject;
         var trans = gaugeGO.GetComponentsInChildren<Transform>(true);
         for (int i = 0; i < trans.Length; ++i)
         {
