@@ -29,15 +29,13 @@ public class InviteFriendsPopup : PopupObject
   public List<SocialFriend> mCheckFriends = new List<SocialFriend>();
   public static void Open(int openStagePopNum = 0)
   {
-    // The waiting indicator opens before the active-popup check, so on that early return it stays
-    // open.
-    WaitResponsePopup.Open();
-
     if (PopupManager.Instance.IsActivatePopup())
     {
       Debug.Log("can not open stage info popup. already another popup active");
       return;
     }
+
+    WaitResponsePopup.Open();
 
     UniversalAnalytics.LogScreenView("친구 초대창(기본)");
 
