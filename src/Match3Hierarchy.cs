@@ -65,14 +65,15 @@ public class Match3Hierarchy : MonoBehaviour
 		mBackgrounds[1] = transform.FindChild("bg/obj_stagebg/bottom").GetComponent<SpriteRenderer>();
 
 		// Array order is red, orange, yellow, green, blue, purple, matching HeroColor and the
-		// kNormal_1..6 tile order.
-		mHeroes = new GameObject[6];
+		// kNormal_1..6 tile order, then the sieg.
+		mHeroes = new GameObject[7];
 		mHeroes[0] = mHeroesRoot.transform.FindChild("cha_red").gameObject;
 		mHeroes[1] = mHeroesRoot.transform.FindChild("cha_orange").gameObject;
 		mHeroes[2] = mHeroesRoot.transform.FindChild("cha_yellow").gameObject;
 		mHeroes[3] = mHeroesRoot.transform.FindChild("cha_green").gameObject;
 		mHeroes[4] = mHeroesRoot.transform.FindChild("cha_blue").gameObject;
 		mHeroes[5] = mHeroesRoot.transform.FindChild("cha_purple").gameObject;
+		mHeroes[6] = mHeroesRoot.transform.FindChild("cha_sieg").gameObject;
 
 		mSkillGauge = new GameObject[6];
 		mSkillGauge[0] = mPuzzleUIRoot.transform.FindChild("obj_skillgauge/gauge_red").gameObject;
@@ -182,7 +183,6 @@ public class Match3Hierarchy : MonoBehaviour
 
 	public GameObject GetSieg()
 	{
-		// mHeroes has six entries (0..5), so index 6 throws.
 		return mHeroes[6];
 	}
 
