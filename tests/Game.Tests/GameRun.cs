@@ -203,15 +203,23 @@ namespace Game.Tests
 				return first;
 			}
 			GameRun run = OnWorldMap(null, null, 1, 1, 1, n - 1);
+			StartFromMap(run, n);
+			return run;
+		}
+
+		// Stage n of episode 1 is picked on the world map and started with its stage-in popup's Play.
+		public static void StartFromMap(GameRun run, int n)
+		{
+			int started;
+			lock (run.Log) started = run.Log.FindAll(l => l.StartsWith("OnWaitingToMatch3Start")).Count;
 			// The map's pooled stage icons sit side by side under stage_1, in stage order.
 			Player.Commands.Click(run.Find(Map + "Episode_1/Root/Stage/stage_1").GetComponentsInChildren<NewStageIcon>()[n - 1].gameObject);
 			run.Do("wait 1", "click " + Popups + "popup_stagein/btn_play");
 			// A fixed seed from the frame the popup starts the stage: the same refills each run, so a play that clears
 			// once clears every time.
-			Assert.True(run.WaitFor(() => { lock (run.Log) return run.Log.Exists(l => l.StartsWith("OnWaitingToMatch3Start")); }));
+			Assert.True(run.WaitFor(() => { lock (run.Log) return run.Log.FindAll(l => l.StartsWith("OnWaitingToMatch3Start")).Count > started; }));
 			UnityEngine.Random.InitState(n);
 			Assert.True(run.WaitFor(() => NewMatch3Manager.Self.StageIndex == n && Ready(), 30f));
-			return run;
 		}
 
 		// The continue button of the tutorial's dialog that waits for it (the board is blocked until it is pressed), if one

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using GameServer;
 using Puzzle;
 using Puzzle.Global;
@@ -165,15 +164,10 @@ namespace Game.Tests
 				Assert.Equal(EquipmentStats.GetMaxEquipClass(), EquipmentStats.GetEquipClassForStarCount(eHeroType.kViolet, NewUserData.GetStarCountForHeroLv()));
 				int crystal = NewUserData.Crystal;
 				NewUserData.Rainbow = NewUserData.MaxRainbow;
-				Func<string, int> logged = line => { lock (run.Log) return run.Log.FindAll(l => l.StartsWith(line)).Count; };
+				Func<int> asked = () => { lock (run.Log) return run.Log.FindAll(l => l == "Send Protocol : RequestMaxLevelReward").Count; };
 				Action play = () =>
 				{
-					int started = logged("OnWaitingToMatch3Start");
-					Player.Commands.Click(run.Find(Map + "Episode_1/Root/Stage/stage_1").GetComponentsInChildren<NewStageIcon>()[16].gameObject);
-					run.Do("wait 1", "click " + Popups + "popup_stagein/btn_play");
-					Assert.True(run.WaitFor(() => logged("OnWaitingToMatch3Start") > started));
-					UnityEngine.Random.InitState(17);
-					Assert.True(run.WaitFor(() => NewMatch3Manager.Self.StageIndex == 17 && Ready(), 30f));
+					StartFromMap(run, 17);
 					StageEndTests.WeakenMonsters();
 					MissionTests.DragLowest(run);
 					Assert.True(run.WaitFor(() => run.Active(Popups + "popup_stageclear/obj_lvgauge/lvupend"), 30f));
@@ -193,12 +187,12 @@ namespace Game.Tests
 				Assert.Null(answer);
 				Assert.Equal(granted, Me(run).Crystal);
 				Assert.Equal(granted, NewUserData.Crystal);
-				int asked = logged("Send Protocol : RequestMaxLevelReward");
+				int before = asked();
 				run.Do("click " + Popups + "popup_stageclear/btn_continue", "wait 6", "click " + Popups + "popup_stagein/btn_quit", "wait 2");
 				play();
 				run.Do("wait 8");
 				Assert.Equal((Me(run).MaxLevelRewardStar + 1).ToString(), run.Text(Popups + "popup_stageclear/obj_lvgauge/stars_next/amount"));
-				Assert.Equal(asked, logged("Send Protocol : RequestMaxLevelReward"));
+				Assert.Equal(before, asked());
 				Assert.Equal(granted, Me(run).Crystal);
 				run.NoExceptions();
 			}

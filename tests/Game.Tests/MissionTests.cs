@@ -137,7 +137,7 @@ namespace Game.Tests
 				Assert.True(run.WaitFor(Ready));
 				Assert.True(NewHeroes.Self.GetHero(lined).SkillGauge.SkillPoint > 0);
 				// Its gauge's fill is shown.
-				Assert.True(run.Active("Match3Hierarchy/UI/obj_skillgauge/gauge_" + new[] { "red", "orange", "yellow", "green", "blue" }[lined - eTileType.kNormal_1] + "/wheel/color"));
+				Assert.True(run.Active("Match3Hierarchy/UI/obj_skillgauge/gauge_" + MatchThree.Heroes.HeroColor.GetTag(lined) + "/wheel/color"));
 				for (eTileType t = eTileType.kNormal_1; t <= eTileType.kNormal_5; t++)
 					if (t != lined) Assert.Equal(0, NewHeroes.Self.GetHero(t).SkillGauge.SkillPoint);
 				Assert.True(monster.Hp < monster.MaxHp);
